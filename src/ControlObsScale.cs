@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Scales the obstacle's height by the level's parkingnum.
+/// </summary>
+public class ControlObsScale : MonoBehaviour
+{
+    public float scaleProp = 0.217f;
+    private void OnEnable()
+    {
+        LevelDataModel levelModel = DataManager.GetDicLevelModel();
+        if (levelModel != null)
+        {
+            // For example, parkingnum 10 gives 27, times 0.217 = 5.859; a parkingnum of 0 gives
+            // infinity.
+            float getRight = 270f / levelModel.parkingnum;
+            transform.localScale = new Vector3(transform.localScale.x, getRight * scaleProp, transform.localScale.z);
+        }
+    }
+}

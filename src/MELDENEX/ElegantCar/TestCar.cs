@@ -1,0 +1,44 @@
+using UnityEngine;
+using app.cfg;
+using DG.Tweening;
+
+namespace MELDENEX.ElegantCar{
+	public class TestCar : MonoBehaviour {
+
+		// Use this for initialization
+		void Start() {
+		}
+		
+		// Update is called once per frame
+		void Update() {
+		}
+
+
+		[ContextMenu("ShowVers")]
+		public void Test(){
+			// Logs the current time as a timestamp, using the editor context menu.
+			Debug.Log(TimeManager.Instance.DateTimeToStamp(System.DateTime.Now));
+		}
+
+		/// <summary>
+		/// Prices rise ×3.15 per level above Level2, starting from 1500, so Level3 is 4725.
+		/// </summary>
+		void Init(){
+			int i = 1500;
+			BigInt midPrice = new BigInt(i);
+			foreach(var k in Cars.CarsModelData){
+				if(k.Value.level == (int)CarType.Level2)
+					k.Value.price = midPrice;
+				if(k.Value.level > (int)CarType.Level2){
+					k.Value.price = midPrice * 3.15f;
+					midPrice *= 3.15f;
+				}
+			}
+
+			foreach(var k in Cars.CarsModelData){
+				Debug.Log(k.Key + ": " + k.Value.price.GetShowNum());
+			}
+		}
+
+	}
+}

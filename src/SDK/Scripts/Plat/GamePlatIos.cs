@@ -1,0 +1,9 @@
+namespace SDK.Scripts.Plat
+{
+	public class GamePlatIos : BaseGamePlat
+	{
+		public GamePlatIos ()
+		{
+		}
+	}
+}
