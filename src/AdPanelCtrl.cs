@@ -1,5 +1,5 @@
 using FrameWork.Scripts.Module;
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 using SDK.Scripts.Plat;
 using SDK.Scripts.Utils;
 using SimpleJson;

@@ -1,4 +1,4 @@
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 using SDK.Scripts.Plat;
 using UnityEngine;
 using System;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using SDK.Scripts.App;
-using tk2dUI;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using SDK.Scripts.App;
-using tk2dUI;
 using UnityEngine;
 
 /// <summary>

@@ -1,11 +1,7 @@
-using DG.DemiLib;
-using LitJson;
 using SDK.Scripts.App;
 using System.Collections.Generic;
 using FrameWork.Scripts.Module;
 using RoadCar.Sprite;
-using SilentOrbit.ProtocolBuffers;
-using tk2dUI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;

@@ -1,7 +1,6 @@
 using FrameWork.Scripts.Module;
 using System;
 using SDK.Scripts.App;
-using tk2dUI;
 using UnityEngine;
 
 /// <summary>

@@ -7,7 +7,6 @@ using FrameWork.Scripts.Module;
 using SDK.Scripts.App;
 using SDK.Scripts.Plat;
 using SDK.Scripts.Utils;
-using tk2dUI;
 using UnityEngine;
 
 /// <summary>

@@ -2,11 +2,9 @@ using System;
 using UnityEngine;
 using DG.Tweening;
 using SDK.Scripts.Plat;
-using SDK.Scripts.App.Logic.CommonLogic.Login;
 using SDK.Scripts.App;
 using FrameWork.Scripts.Module;
-using SDK.Scripts.App.GameSDK;
-using tk2dUI;
+using static SDK.Scripts.App.GameSDK;
 
 
 /// <summary>

@@ -7,10 +7,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using SCREEN.UI;
 using FrameWork;
-using FrameWork.Scripts.DataMgr;
-using TDK;
 using SDK;
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 using G_Engine;
 
 /// <summary>

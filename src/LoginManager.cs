@@ -1,6 +1,6 @@
 using System;
 using SDK.Scripts.Plat;
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 using SimpleJson;
 using UnityEngine;
 using SCREEN.UI;
@@ -78,6 +78,7 @@ public class LoginManager
 		Debug.Log (methonName + "-OnEventBack--" + code + "---" + msg);
 		if (methonName == "login") {
 			Debug.Log ("methonName == login");
+			(code == 1 ? LoginSuccess : LoginFail)?.Invoke ();
 			mWebData = new WebData ();
 			mWebData.InfoCallBack += CallBack;
 			mWebServer = new WebServer (mWebData);
@@ -135,5 +136,6 @@ public class LoginManager
 
 	private void CallBack ()
 	{
+		PrefsData.SetSwitch (mWebData.mSwitch);
 	}
 }

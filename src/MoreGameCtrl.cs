@@ -1,5 +1,5 @@
 using FrameWork.Scripts.Module;
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 using System.Collections;
 
 using UnityEngine;

@@ -1,5 +1,5 @@
 using SDK.Scripts.App;
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 using SDK.Scripts.Plat;
 using FrameWork.Scripts.Module;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 
 /// <summary>
 /// Closes the web view through the platform before hiding the panel.

@@ -1,6 +1,6 @@
 using UnityEngine;
 using FrameWork.Scripts.Module;
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 
 /// <summary>
 /// Panel for a single recommended purchase; which buy call runs depends on the recommendation id

@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using G_Engine;
-using app.cfg;
 
 /// <summary>
 /// Empty MonoBehaviour; it has no behavior.

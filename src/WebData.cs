@@ -1,5 +1,5 @@
 using System;
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 
 /// <summary>
 /// Receives the switch-info reply; stores it first so InfoCallBack can read mRet and mSwitch.

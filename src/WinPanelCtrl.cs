@@ -1,5 +1,5 @@
 using UnityEngine;
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 using FrameWork.Scripts.Module;
 
 /// <summary>

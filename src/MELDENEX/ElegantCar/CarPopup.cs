@@ -44,9 +44,9 @@ namespace MELDENEX.ElegantCar
             ScreenDataManager.Instance.carItemDic = new Dictionary<CarType, CarItem>();
             foreach (CarType e in System.Enum.GetValues(typeof(CarType)))
             {
-                // NONE has no item. The remaining values must match BallScreenScrollRect's 1-based
+                // Null has no item. The remaining values must match BallScreenScrollRect's 1-based
                 // order.
-                if (e == CarType.NONE)
+                if (e == CarType.Null)
                 {
                     continue;
                 }

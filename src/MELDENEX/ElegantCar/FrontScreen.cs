@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using SCREEN.UI;
 using DG.Tweening;
-using FrameWork.Logger;
 using G_Engine;
 using System.Collections;
 using FrameWork.Scripts.Module;
@@ -347,7 +346,7 @@ namespace MELDENEX.ElegantCar
 		/// </summary>
 		public void OnClickStartGame()
 		{
-			if (AppStates.game == AppGame.AppGameStart)
+			if (AppStates.game == AppStates.GameType.Single)
 			{
 				GameSDK.ModuleMgr.Module<GFW_Report>().SendStandStartGame();
 			}

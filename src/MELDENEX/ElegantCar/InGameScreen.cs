@@ -7,8 +7,7 @@ using SCREEN;
 using SCREEN.UI;
 using UnityEngine.UI;
 using DG.Tweening;
-using FrameWork.Scripts.DataMgr;
-using SDK.Scripts.App.GameSDK;
+using SDK.Scripts.App;
 
 namespace MELDENEX.ElegantCar
 {

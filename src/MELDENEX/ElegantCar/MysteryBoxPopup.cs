@@ -1,5 +1,4 @@
 using DefaultNamespace;
-using FrameWork.Scripts.DataMgr;
 using SCREEN.UI;
 using UnityEngine;
 using UnityEngine.UI;

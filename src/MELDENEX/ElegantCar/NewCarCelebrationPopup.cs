@@ -4,7 +4,7 @@ using G_Engine;
 using SCREEN.UI;
 using DefaultNamespace;
 using UnityEngine.UI;
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 
 namespace MELDENEX.ElegantCar
 {

@@ -255,7 +255,7 @@ namespace MELDENEX.ElegantCar
             var carModel = Cars.CarsModelData[type];
             // From Level6 upward, the top four tiers below the current level are paid in diamonds.
             // For example, at level 10 the types 7 to 10 cost diamonds and lower types cost coins.
-            if (dataInstance.currentLevel >= (int)CarType.Level6 && (int)type > (dataInstance.currentLevel - 4))
+            if (dataInstance.currentLevel >= (int)CarType.Car_Level6 && (int)type > (dataInstance.currentLevel - 4))
             {
                 if (!UseDiamonds(carModel.diamondPrice))
                 {
@@ -271,7 +271,7 @@ namespace MELDENEX.ElegantCar
                 }
                 // The coin price grows per purchase: 7% for Level2 and below, 17% above, so 1000
                 // becomes 1070 or 1170.
-                if ((int)type <= (int)CarType.Level2)
+                if ((int)type <= (int)CarType.Car_Level2)
                 {
                     CarsManager.Instance.mLatestCarPrice[type] = CarsManager.Instance.mLatestCarPrice[type] * 1.07f;
                 }
@@ -340,7 +340,7 @@ namespace MELDENEX.ElegantCar
         {
             // These counters change only at Level6 or above and are not saved here; the next
             // SaveData call stores them.
-            if (dataInstance.currentLevel >= (int)CarType.Level6)
+            if (dataInstance.currentLevel >= (int)CarType.Car_Level6)
             {
                 dataInstance.buyTimesForUpgrade++;
             }
@@ -351,7 +351,7 @@ namespace MELDENEX.ElegantCar
         /// </summary>
         public void AddCombineTiems()
         {
-            if (dataInstance.currentLevel >= (int)CarType.Level6)
+            if (dataInstance.currentLevel >= (int)CarType.Car_Level6)
             {
                 dataInstance.combineTimes++;
             }

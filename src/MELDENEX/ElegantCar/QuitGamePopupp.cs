@@ -140,7 +140,7 @@ namespace MELDENEX.ElegantCar
 
 		public void ClosePopup()
 		{
-			ScreenManager.Instance.ClosePopup(false);
+			ScreenManager.Instance.ClosePopup();
 		}
 
 		public void QuitGame()

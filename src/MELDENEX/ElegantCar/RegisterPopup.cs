@@ -37,7 +37,7 @@ namespace MELDENEX.ElegantCar
 		public void ClosePopup()
         {
 			AudioManager.Instance.PlayAudio2D(Audios.ButtonClickType, Audios.ButtonClick);
-			ScreenManager.Instance.ClosePopup(false);
+			ScreenManager.Instance.ClosePopup();
 		}
 
 		public void GetDoubleBonus()

@@ -134,7 +134,7 @@ namespace MELDENEX.ElegantCar
             if (mType <= (CarType)PlayerInfoManager.Instance.playerInfo.currentLevel - 2)
             {
                 UnityEngine.Debug.LogError("click:" + mType.ToString());
-                var ret = ScreenDataManager.Instance.BuyCar(mType, true);              
+                ScreenDataManager.Instance.BuyCar(mType, true);              
             }
         }
     }

@@ -1,4 +1,3 @@
-using FrameWork.Language;
 using SCREEN.UI;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using app.cfg;
 using DG.Tweening;
 
 namespace MELDENEX.ElegantCar{

@@ -1,5 +1,4 @@
 using UnityEngine;
-using app.cfg;
 using DG.Tweening;
 
 namespace MELDENEX.ElegantCar{
@@ -27,9 +26,9 @@ namespace MELDENEX.ElegantCar{
 			int i = 1500;
 			BigInt midPrice = new BigInt(i);
 			foreach(var k in Cars.CarsModelData){
-				if(k.Value.level == (int)CarType.Level2)
+				if(k.Value.level == (int)CarType.Car_Level2)
 					k.Value.price = midPrice;
-				if(k.Value.level > (int)CarType.Level2){
+				if(k.Value.level > (int)CarType.Car_Level2){
 					k.Value.price = midPrice * 3.15f;
 					midPrice *= 3.15f;
 				}

@@ -6,7 +6,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Video;
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 
 namespace MELDENEX.ElegantCar
 {
@@ -51,9 +51,9 @@ namespace MELDENEX.ElegantCar
 
         public void StartGame()
         {
-            if (AppStates.game == AppState.InGame)
+            if (AppStates.game == AppStates.GameType.Single)
             {
-                // The standard start event is sent only when the app is already in game.
+                // The stand-alone start event is sent only when the app runs on its own.
                 ModuleMgr.Module<GFW_Report>().SendStandStartGame();
             }
             ModuleMgr.Module<GFW_Report>().SendGameCustomEvent(PlayerInfoManager.Instance.playerInfo.gameLevel, GFW_Report.ReportGameStyle.Start, GFW_Report.ReportGameId.ElegantCarGame);

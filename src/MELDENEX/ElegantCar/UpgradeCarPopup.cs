@@ -87,7 +87,7 @@ namespace MELDENEX.ElegantCar
 
             // Subscribed before ShowAds so the load result is caught.
             AdsManager.Instance.ReqAdsCallBackActions += OnAdsReqCallBack;
-            bool ret = AdsManager.Instance.ShowAds(AdsManager.AdsScene.UpgradeCar);
+            AdsManager.Instance.ShowAds(AdsManager.AdsScene.UpgradeCar);
         }
 
         public void OnAdsReqCallBack(int ret)

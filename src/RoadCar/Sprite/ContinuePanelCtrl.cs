@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using RoadCar.Sprite;
 using UnityEngine.UI;
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 using SDK.Scripts.Plat;
 
 namespace RoadCar.Sprite

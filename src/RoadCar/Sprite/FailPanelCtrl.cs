@@ -1,6 +1,6 @@
 using UnityEngine;
 using RoadCar.Sprite;
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 using FrameWork.Scripts.Module;
 using SDK.Scripts.Plat;
 using DG.Tweening;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using RoadCar.Sprite;
 
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 using SDK.Scripts.Plat;
 using FrameWork.Scripts.Module;
 

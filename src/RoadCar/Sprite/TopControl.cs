@@ -1,4 +1,4 @@
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 using UnityEngine;
 using SDK.Scripts.Plat;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using FrameWork.Scripts.Module;
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 using SDK.Scripts.Plat;
 
 namespace RoadCar.Sprite

@@ -1,10 +1,9 @@
     using System.Collections.Generic;
 using SimpleJson;
-using LitJson;
 using SDK.Scripts.Utils;
 using SDK.Scripts.Plat;
 using SDK.Scripts.Module;
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 using SDK.Scripts.App;
 
 

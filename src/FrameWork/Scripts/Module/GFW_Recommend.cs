@@ -1,11 +1,10 @@
 using System;
 using System.Text;
-using LitJson;
 using SimpleJson;
 using SDK.Scripts.Utils;
 using SDK.Scripts.Plat;
 using SDK.Scripts.Module;
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 
 namespace FrameWork.Scripts.Module
 {

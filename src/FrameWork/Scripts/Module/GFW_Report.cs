@@ -1,5 +1,5 @@
 using System.Collections;
-using SDK.Scripts.App.GameSDK;
+using static SDK.Scripts.App.GameSDK;
 using SDK.Scripts.Module;
 using SDK.Scripts.Plat;
 using SDK.Scripts.Utils;

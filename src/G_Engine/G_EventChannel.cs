@@ -1,0 +1,8 @@
+namespace G_Engine
+{
+    public enum G_EventChannel
+    {
+        Empty,
+        UI
+    }
+}

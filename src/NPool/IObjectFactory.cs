@@ -1,0 +1,7 @@
+namespace NPool
+{
+    public interface IObjectFactory<T>
+    {
+        T create();
+    }
+}

@@ -1,0 +1,6 @@
+namespace SDK.Scripts.Plat
+{
+	public interface IGamePlat
+	{
+	}
+}

@@ -1,0 +1,48 @@
+// Stands in for UnityEngine.Video: VideoClip placeholders and a VideoPlayer that plays silently for the clip's length.
+namespace UnityEngine.Video
+{
+	public class VideoClip : Object
+	{
+		/// <summary>Seconds; a placeholder clip lasts five seconds unless set otherwise.</summary>
+		public double length { get; set; } = 5;
+	}
+
+	public class VideoPlayer : Behaviour
+	{
+		public delegate void EventHandler(VideoPlayer source);
+		/// <summary>Raised when the clip's end is reached (checked each frame).</summary>
+		public event EventHandler loopPointReached;
+		public VideoClip clip;
+		public bool isLooping;
+		bool playing;
+		float startedAt;
+
+		public bool isPlaying { get { return playing; } }
+		public double time { get { return playing ? Time.realtimeSinceStartup - startedAt : 0; } }
+
+		public void Play()
+		{
+			if (clip == null) return;
+			startedAt = Time.realtimeSinceStartup;
+			if (!playing) EngineHost.UpdateStep += Tick;
+			playing = true;
+		}
+
+		public void Stop()
+		{
+			if (playing) EngineHost.UpdateStep -= Tick;
+			playing = false;
+		}
+
+		public void Pause() { Stop(); }
+
+		void Tick()
+		{
+			if (this == null || clip == null) { Stop(); return; }
+			if (time < clip.length) return;
+			if (isLooping) startedAt = Time.realtimeSinceStartup;
+			else Stop();
+			if (loopPointReached != null) loopPointReached(this);
+		}
+	}
+}
