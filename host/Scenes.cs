@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public static class Scenes
+public static partial class Scenes
 {
 	/// <summary>Resets the player with PlayerPrefs in dataDir, registers every scene and prefab, starts the server stand-in.</summary>
 	public static void Start(string dataDir)
@@ -17,10 +17,17 @@ public static class Scenes
 		Directory.CreateDirectory(dataDir);
 		EngineHost.Reset(dataDir);
 		EngineHost.RegisterScene("Loading", BuildLoading);
-		EngineHost.RegisterScene("EleganCarGame", () => { });
 		EngineHost.RegisterScene("Hall", () => { });
+		RegisterElegantCar();
+		RegisterParking();
+		RegisterRoad();
 		Server.ServerStandIn.Start();
 	}
+
+	// Each game's builders (scene and prefabs) are in a file of their own.
+	static partial void RegisterElegantCar();
+	static partial void RegisterParking();
+	static partial void RegisterRoad();
 
 	static void BuildLoading()
 	{
@@ -29,6 +36,11 @@ public static class Scenes
 		loading.isYSDK = false;
 		loading.loginFailObj.SetActive(false);
 		loading.gameObject.SetActive(true);
+		var more = Child(canvas, "MoreGame");
+		var moreGame = more.AddComponent<MoreGameCtrl>();
+		moreGame.moreGameImage = more.AddComponent<Image>();
+		moreGame.positionIndex = 1;
+		more.SetActive(true);
 	}
 
 	// ---- building helpers ----
@@ -108,7 +120,7 @@ public static class Scenes
 
 	public static void Drag(string from, string to) => EventSystem.Drag(Find(from), Find(to));
 
-	static readonly string[] shown = { "text", "sprite", "fillAmount", "value", "Value", "isOn" };
+	static readonly string[] shown = { "text", "sprite", "spriteName", "fillAmount", "value", "Value", "isOn" };
 
 	/// <summary>The screen as text: active objects, indented, with their components' texts, sprites and values.</summary>
 	public static string Show(string path)

@@ -136,6 +136,5 @@ public class LoginManager
 
 	private void CallBack ()
 	{
-		PrefsData.SetSwitch (mWebData.mSwitch);
 	}
 }

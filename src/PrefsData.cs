@@ -87,7 +87,7 @@ public static class PrefsData
 
 	public static string GetCarString (string key)
 	{
-		return PlayerPrefs.GetString (key, "1_" + DataManager.CarDataDic [1].valuenum);
+		return PlayerPrefs.HasKey (key) ? PlayerPrefs.GetString (key) : "1_" + DataManager.CarDataDic [1].valuenum;
 	}
 
 	public static void SetCarString (string key, string car)

@@ -21,6 +21,7 @@ public class WebData: IWeb
 	{
         mRet = ret;
         mSwitch = info;
+        PrefsData.SetSwitch (info);
 		if (InfoCallBack != null) {
             UnityEngine.Debug.Log ("InfoCallBack------------");
             InfoCallBack();

@@ -29,6 +29,7 @@ namespace DG.Tweening
                 foreach (Tween t in running.ToArray())
                     if (t.active) t.Advance(Time.deltaTime);
             };
+            EngineHost.Resetting += running.Clear;
         }
 
         public TweenCallback onComplete;

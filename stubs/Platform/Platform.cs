@@ -32,7 +32,7 @@ public static class Platform
 			return null;
 		case "pay":
 			Log.Add ("pay " + a [2]);
-			Console.WriteLine ("[platform] pay box " + a [2]);
+			Console.WriteLine ("[platform] pay " + a [2]);
 			Answer (listener, back, method, a [3], (string)a [2], PayAnswer);
 			return null;
 		}

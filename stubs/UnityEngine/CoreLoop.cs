@@ -23,12 +23,13 @@ namespace UnityEngine
 		static bool initRan;
 		static double fixedLag;
 
-		public static event Action UpdateStep, FixedStep, LateStep;
+		public static event Action UpdateStep, FixedStep, LateStep, Resetting;
 		public static bool QuitRequested;
 		public static string LoadedScene;
 
 		public static void Reset(string persistentDataPath)
 		{
+			Resetting?.Invoke();
 			foreach (var t in rootTs.ToArray()) foreach (var g in t.gameObject.Tree(true)) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
 			rootTs.Clear(); behaviours.Clear(); routines.Clear(); doomed.Clear(); loads.Clear(); prefabs.Clear();
 			building = assetBuilding = 0;

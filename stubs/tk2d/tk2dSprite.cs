@@ -10,7 +10,7 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 public class tk2dBaseSprite : MonoBehaviour
 {
     Color tint = Color.white;
-    string spriteName;
+    public string spriteName { get; private set; }
 
     public tk2dSpriteCollectionData Collection { get; set; }
 

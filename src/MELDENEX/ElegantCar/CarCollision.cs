@@ -4,8 +4,9 @@ namespace MELDENEX.ElegantCar
 {
     /// <summary>
     /// Sits on MainCar's rigidbody. The car is in the air while it touches no collider tagged
-    /// "Ground"; leaving the ground records the revive point, and staying off it for longer than
-    /// maxAirTime means it fell off the road, which ends the run. Touching the terminal wins.
+    /// "Ground". Staying off the ground for longer than maxAirTime means it fell off the road, which
+    /// ends the run. The revive point is the start of the last straight (isDirect) section driven
+    /// onto, where a revived car facing +z fits. Touching the terminal wins.
     /// </summary>
     public class CarCollision : MonoBehaviour
     {
@@ -40,6 +41,11 @@ namespace MELDENEX.ElegantCar
             if (collision.gameObject.tag == "Ground")
             {
                 groundCount++;
+                GroundData ground = collision.gameObject.GetComponentInParent<GroundData>();
+                if (ground != null && ground.isDirect)
+                {
+                    car.SetDiePos(ground.transform.localPosition);
+                }
                 if (isInAir)
                 {
                     isInAir = false;
@@ -59,7 +65,6 @@ namespace MELDENEX.ElegantCar
             isInAir = true;
             if (car.CarState == CarState.Ingame)
             {
-                car.SetDiePos(car.transform.localPosition);
                 car.ShowActionLeftGround();
             }
         }
