@@ -119,7 +119,7 @@ public class DataModule
 
     public static string ReadFileAndDecrypByByte(byte[] cbRead)
     {
-        string data = FileUtil.GetUTF8String(cbRead);
+        string data = FileUtil.GetUTF8String(ZGDesDecrypt(cbRead));
         return data;
     }
 

@@ -43,7 +43,7 @@ namespace Server
 					cert = X509Certificate2.CreateFromPemFile(Path.Combine(AppContext.BaseDirectory, "Server", "server.pem"));
 					listener = new TcpListener(IPAddress.Loopback, 0);
 					listener.Start();
-					var proxy = new WebProxy("http://127.0.0.1:" + Port);
+					var proxy = new WebProxy("http://127.0.0.1:" + Port) { BypassProxyOnLocal = true };
 					WebRequest.DefaultWebProxy = proxy;
 					System.Net.Http.HttpClient.DefaultProxy = proxy;
 					new Thread(() => { while (true) { TcpClient c = listener.AcceptTcpClient(); ThreadPool.QueueUserWorkItem(_ => Serve(c)); } }) { IsBackground = true }.Start();
