@@ -14,6 +14,9 @@ public static class Program
 		string data = Environment.GetEnvironmentVariable("GAME_DATA_DIR")
 			?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CarGames");
 		Scenes.Start(data);
+		Platform.RefuseLogin = Environment.GetEnvironmentVariable("PLATFORM_REFUSE_LOGIN") == "1";
+		// Opened without Loading, the board runs as the hall opens it: in Combine mode AdsManager listens from its constructor.
+		if (scene == "EleganCarGame") AppStates.game = AppStates.GameType.Combine;
 		SceneManager.LoadScene(scene);
 		EngineHost.Frame();
 		string line;
