@@ -1,10 +1,255 @@
 // The merge board's scene "EleganCarGame" and its prefabs, as the editor's scene would hold them.
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using MELDENEX.ElegantCar;
+using SCREEN.UI;
 using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Video;
 
 public static partial class Scenes
 {
+	// ScreenManager's inspector paths and the host's own prefab paths.
+	const string CarScreenPath = "UI/Screen/", CarPopupPath = "UI/Popup/", CarHost = "host/ElegantCar/";
+	static bool carResetHooked;
+
 	static partial void RegisterElegantCar()
 	{
-		EngineHost.RegisterScene("EleganCarGame", () => { });
+		EngineHost.RegisterScene("EleganCarGame", BuildElegantCar);
+		// A fresh player is a fresh process: the board's lazy singletons and the event registry start empty.
+		if (!carResetHooked) { carResetHooked = true; EngineHost.Resetting += ResetElegantCar; }
+		foreach (CarType t in Enum.GetValues(typeof(CarType)))
+			if (t != CarType.Null) EngineHost.RegisterPrefab(CarHost + "Cars/" + t, () => CarModelPrefab(t));
+		EngineHost.RegisterPrefab(CarHost + "UIImages_english", () => UIImagesPrefab("english", "_eng"));
+		EngineHost.RegisterPrefab(CarHost + "UIImages_chinese", () => UIImagesPrefab("chinese", ""));
+		EngineHost.RegisterPrefab(CarHost + "PackingSquare", PackingSquarePrefab);
+		EngineHost.RegisterPrefab(CarHost + "ShopItem", () => CarPrefab<ShopItem>("ShopItem"));
+		EngineHost.RegisterPrefab(CarHost + "CarItem", () => CarPrefab<CarItem>("CarItem", c => c.lockIcon = CarNode(c.gameObject, "lockIcon", false)));
+		EngineHost.RegisterPrefab(CarScreenPath + "FrontScreen", FrontScreenPrefab);
+		CarScreen<NewCarCelebrationPopup>(c => c.mRotateSpeed = -3);
+		CarScreen<ShopPopup>(c =>
+		{
+			c.mContent = CarNode(c.gameObject, "Content").AddComponent<RectTransform>();
+			c.mShopItem = Resources.Load<GameObject>(CarHost + "ShopItem");
+		});
+		CarScreen<CarPopup>(CarPopupSet);
+		CarScreen<RegisterPopup>(c =>
+		{
+			for (int d = 0; d < 7; d++) c.list.Add(CarPart<RegisterItem>(c.gameObject, "Day" + (d + 1), i => i.mDay = d));
+		});
+		CarScreen<DoubleProducePopup>();
+		CarScreen<OfflinePopup>(c => c.mRotateSpeed = -3);
+		CarScreen<NewParkingLevelPopup>();
+		CarScreen<ToturialPopup>(c =>
+		{
+			c.mButton = CarPart<Image>(c.gameObject, "StartButton", i => i.enabled = false);
+			c.mButton.gameObject.AddComponent<Button>().enabled = false;
+			c.mButton.gameObject.AddComponent<Animator>().enabled = false;
+			CarNode(c.gameObject, "Video").AddComponent<VideoPlayer>();
+		});
+		CarScreen<QuitGamePopupp>(c => c.loadingObj = CarNode(c.gameObject, "loadingObj", false), "QuitGamePopup");
+		CarScreen<UpgradeCarPopup>();
+		CarScreen<LuckyPopup>();
+		CarScreen<MysteryBoxPopup>();
+	}
+
+	/// <summary>The scene: Game, TimeManager, CarsManager, the drift level's objects, LanguageCtrl and the UI Canvas with ScreenManager.</summary>
+	static void BuildElegantCar()
+	{
+		var game = new GameObject("Game").AddComponent<Game>();
+		new GameObject("TimeManager").AddComponent<TimeManager>();
+		var cars = new GameObject("CarsManager").AddComponent<CarsManager>();
+		foreach (CarType t in Enum.GetValues(typeof(CarType)))
+			if (t != CarType.Null)
+			{
+				// The sprite list is read by position as well as by type (PackingSquare), so it runs in level order.
+				cars.prefabList.Add(new CarObj { type = t, mCarObj = Resources.Load<GameObject>(CarHost + "Cars/" + t) });
+				cars.mSpriteList.Add(new CarSprite { type = t, mCarSprite = new Sprite { name = t.ToString() }, mCarShadowSprite = new Sprite { name = t + "_shadow" } });
+			}
+		cars.car3DModelParent = CarNode(cars.gameObject, "ShowCar").transform;
+		cars.car3DModelEffects = CarNode(cars.gameObject, "ShowCarEffects", false);
+		game.car = BuildDrift();
+		var lang = new GameObject("LanguageCtrl").AddComponent<LanguageCtrl>();
+		lang.UIEnglishPrefab = Resources.Load<GameObject>(CarHost + "UIImages_english");
+		lang.UIChinesePrefab = Resources.Load<GameObject>(CarHost + "UIImages_chinese");
+		var canvas = new GameObject("Canvas");
+		var screens = canvas.AddComponent<ScreenManager>();
+		screens.mUIParent = canvas.transform;
+		screens.mScreenPath = CarScreenPath;
+		screens.mPopupPath = CarPopupPath;
+		screens.tipsObj = CarPart<Tips>(canvas, "Tips", t => { t.textColor = Color.white; t.bgColor = new Color(0, 0, 0, 0.6f); }, false);
+	}
+
+	// ==== Drift level (E17): MainCar on "Car" with its Rigidbody child (CarCollision) and the camera (CameraFlow),
+	// the road (CarSceneManager, Sections with their prefabs) and the InGameScreen prefab. Built plainly so the board
+	// runs (CarsManager.Awake calls Game.Instance.car.BuildGame()); the drift-level issue extends this method. ====
+	static MainCar BuildDrift()
+	{
+		EngineHost.RegisterPrefab(CarHost + "Trail", () => new GameObject("Trail", typeof(TrailRenderer)));
+		EngineHost.RegisterPrefab(CarHost + "Section1", () =>
+		{
+			var s = new GameObject("Section1").AddComponent<GroundData>();
+			s.sectionLength = 30; s.sectionWidth = 12;
+			CarNode(s.gameObject, "Road").AddComponent<BoxCollider>().gameObject.tag = "Ground";
+			return s.gameObject;
+		});
+		EngineHost.RegisterPrefab(CarHost + "Terminal", () => new GameObject("Terminal", typeof(BoxCollider)));
+		CarScreen<InGameScreen>(null, null, CarScreenPath);
+		var car = new GameObject("Car").AddComponent<MainCar>();
+		var body = CarNode(car.gameObject, "Rigidbody");
+		car.rigidbody = body.AddComponent<Rigidbody>();
+		car.rigidbody.isKinematic = true;
+		body.AddComponent<BoxCollider>();
+		body.AddComponent<CarCollision>();
+		car.parent = body.transform;
+		car.trail = Resources.Load<GameObject>(CarHost + "Trail");
+		car.mCamera = new GameObject("Main Camera", typeof(Camera)).AddComponent<CameraFlow>();
+		car.mCamera.transform.position = new Vector3(0, 10, -6);
+		Fill(car);
+		var sections = new GameObject("Sections").AddComponent<Sections>();
+		sections.sectionsList.Add(Resources.Load<GameObject>(CarHost + "Section1"));
+		var road = new GameObject("CarSceneManager").AddComponent<CarSceneManager>();
+		road.sectionManager = sections;
+		road.groundTextureList = Enumerable.Range(1, 3).Select(i => (Texture)new Texture2D { name = "ground" + i }).ToList();
+		road.terminal = Resources.Load<GameObject>(CarHost + "Terminal");
+		Fill(road);
+		return car;
+	}
+
+	static GameObject FrontScreenPrefab()
+	{
+		var go = new GameObject("FrontScreen");
+		var f = go.AddComponent<FrontScreen>();
+		f.mParkingSquarePrefab = Resources.Load<GameObject>(CarHost + "PackingSquare");
+		f.mGrid = CarNode(go, "Grid").transform;
+		f.garbageBox = CarNode(go, "garbageBox");
+		f.sellText = CarPart<Text>(go, "sellText", null, false);
+		// The boost panel: PlusCount hides it when the boosts run out, ShowCountLabels shows it again.
+		f.mDoubleTimeObj = CarNode(go, "mDoubleTimeObj", false);
+		f.doubleTimeLeft = CarPart<CountLeftTimeLabel>(f.mDoubleTimeObj, "doubleTimeLeft").GetComponent<Text>();
+		f.plusBonus = CarPart<Text>(f.mDoubleTimeObj, "plusBonus");
+		f.plusBonusNum = CarPart<Text>(f.mDoubleTimeObj, "plusBonusNum");
+		var boost = f.mDoubleTimeObj.AddComponent<PlusCount>();
+		boost.plusNum = f.plusBonusNum;
+		Fill(boost);
+		f.mLuckyBox = CarPart<MoveSelf>(go, "mLuckyBox", null, false).gameObject;
+		f.Toturial1 = CarNode(go, "Toturial1", false);
+		f.totuial1Text = CarPart<Text>(f.Toturial1, "totuial1Text");
+		f.Toturial2 = CarNode(go, "Toturial2", false);
+		f.totuial2Text = CarPart<Text>(f.Toturial2, "totuial2Text");
+		f.toturialNotEnoughCoins = CarNode(go, "toturialNotEnoughCoins", false);
+		f.totuial3Text = CarPart<Text>(f.toturialNotEnoughCoins, "totuial3Text");
+		f.settingPopup = CarNode(go, "settingPopup", false);
+		f.mMore = CarNode(f.settingPopup, "mMore").transform;
+		f.soundOn = CarNode(f.mMore.gameObject, "soundOn");
+		f.soundOff = CarNode(f.mMore.gameObject, "soundOff");
+		// The bonus effects fly their icons to the counters they fill.
+		f.coinsNum = CarPart<Text>(go, "coinsNum");
+		f.diamondsNum = CarPart<Text>(go, "diamondsNum");
+		f.diamondsAnimation = CarPart<DiamondAnimations>(go, "diamondsAnimation", a => CarIcons(a, f.diamondsNum.transform), false).gameObject;
+		f.coinsAnimation = CarPart<DiamondAnimations>(go, "coinsAnimation", a => CarIcons(a, f.coinsNum.transform), false).gameObject;
+		Fill(f);
+		return go;
+	}
+
+	static void CarIcons(DiamondAnimations a, Transform target)
+	{
+		a.target = target;
+		for (int i = 1; i <= 3; i++) CarNode(a.gameObject, "icon" + i);
+	}
+
+	static GameObject PackingSquarePrefab()
+	{
+		var go = new GameObject("PackingSquare");
+		go.AddComponent<RectTransform>();
+		var p = go.AddComponent<PackingSquare>();
+		p.mCarImage = CarPart<Image>(go, "Car", null, false);
+		p.mCarImage.gameObject.AddComponent<DragMe>();
+		p.mHighLight = CarPart<Image>(go, "mHighLight", i => i.enabled = false);
+		p.mProduceText = CarPart<Text>(go, "mProduceText", t => t.enabled = false);
+		p.animation = CarPart<SkeletonAnimation>(go, "Box", null, false);
+		p.mLevelIcon = CarNode(go, "mLevelIcon", false);
+		p.mLevelText = CarPart<Text>(p.mLevelIcon, "mLevelText");
+		p.mMysteryBox = CarNode(go, "mMysteryBox", false);
+		return go;
+	}
+
+	static void CarPopupSet(CarPopup c)
+	{
+		var scroll = CarPart<BallScreenScrollRect>(c.gameObject, "ScrollView", s =>
+		{
+			s.vertical = false;
+			s.content = CarNode(s.gameObject, "Content").AddComponent<RectTransform>();
+		});
+		c.content = scroll.content;
+		c.mScrollRect = scroll;
+		c.mCarItem = Resources.Load<GameObject>(CarHost + "CarItem");
+	}
+
+	static GameObject CarModelPrefab(CarType t)
+	{
+		var go = new GameObject(t.ToString());
+		var body = CarNode(go, "Body");
+		body.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = t.ToString() };
+		body.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material { name = t.ToString() } };
+		// MainCar puts a trail at the children named ..03 and ..04 (the rear wheels).
+		for (int i = 1; i <= 4; i++) CarNode(go, "Wheel0" + i);
+		return go;
+	}
+
+	/// <summary>UIImages with one sprite per UISpriteNameType member, named as the language's art is.</summary>
+	static GameObject UIImagesPrefab(string language, string suffix)
+	{
+		var go = new GameObject("UIImages_" + language);
+		var images = go.AddComponent<UIImages>();
+		images.language = language;
+		foreach (UISpriteNameType n in Enum.GetValues(typeof(UISpriteNameType)))
+			images.spriteList.Add(new UIImages.SpriteData { nameType = n, spriteData = new Sprite { name = n + suffix } });
+		return go;
+	}
+
+	// ---- small builders ----
+
+	/// <summary>Registers a screen or popup prefab under ScreenManager's path: its BaseScreen, the fields set by hand, the rest filled.</summary>
+	static void CarScreen<T>(Action<T> set = null, string name = null, string path = CarPopupPath) where T : BaseScreen
+	{
+		name = name ?? typeof(T).Name;
+		EngineHost.RegisterPrefab(path + name, () => CarPrefab(name, set));
+	}
+
+	static GameObject CarPrefab<T>(string name, Action<T> set = null) where T : Component
+	{
+		var c = new GameObject(name).AddComponent<T>();
+		set?.Invoke(c);
+		Fill(c);
+		return c.gameObject;
+	}
+
+	static GameObject CarNode(GameObject parent, string name, bool active = true)
+	{
+		var g = Child(parent, name);
+		g.SetActive(active);
+		return g;
+	}
+
+	/// <summary>A child holding the component, its fields set by hand and then filled.</summary>
+	static T CarPart<T>(GameObject parent, string name, Action<T> set = null, bool active = true) where T : Component
+	{
+		var c = Child(parent, name).AddComponent<T>();
+		set?.Invoke(c);
+		Fill(c);
+		c.gameObject.SetActive(active);
+		return c;
+	}
+
+	static void ResetElegantCar()
+	{
+		var flags = BindingFlags.Static | BindingFlags.NonPublic;
+		foreach (var t in typeof(Game).Assembly.GetTypes().Where(t => t.Namespace == typeof(Game).Namespace))
+			t.GetField("_instance", flags)?.SetValue(null, null);
+		typeof(LanguageCtrl).GetField("s_Instance", flags).SetValue(null, null);
+		((IDictionary)typeof(G_Engine.G_EventHandler).GetField("m_EventHandlerDict", flags).GetValue(null)).Clear();
 	}
 }

@@ -95,8 +95,15 @@ public static partial class Scenes
 
 	public static GameObject Find(string path)
 	{
-		var go = EngineHost.Find(path);
-		if (go == null) throw new ArgumentException("no object " + path);
+		// "Name#k" is the k-th of same-named siblings (clones of one prefab), as `show` numbers them.
+		GameObject go = null;
+		foreach (var part in path.Split('/'))
+		{
+			int h = part.LastIndexOf('#'), k = h < 0 ? 0 : int.Parse(part.Substring(h + 1));
+			string n = h < 0 ? part : part.Substring(0, h);
+			go = (go == null ? EngineHost.Roots() : go.transform.Cast<Transform>().Select(t => t.gameObject)).Where(g => g.name == n).ElementAtOrDefault(k);
+			if (go == null) throw new ArgumentException("no object " + path);
+		}
 		return go;
 	}
 
@@ -120,7 +127,7 @@ public static partial class Scenes
 
 	public static void Drag(string from, string to) => EventSystem.Drag(Find(from), Find(to));
 
-	static readonly string[] shown = { "text", "sprite", "spriteName", "fillAmount", "value", "Value", "isOn" };
+	static readonly string[] shown = { "text", "overrideSprite", "spriteName", "fillAmount", "value", "Value", "isOn" };
 
 	/// <summary>The screen as text: active objects, indented, with their components' texts, sprites and values.</summary>
 	public static string Show(string path)
@@ -133,7 +140,9 @@ public static partial class Scenes
 	static void Show(GameObject go, int depth, StringBuilder sb)
 	{
 		if (!go.activeSelf) return;
-		sb.Append(new string(' ', depth * 2)).Append(go.name);
+		int k = (go.transform.parent == null ? EngineHost.Roots() : go.transform.parent.Cast<Transform>().Select(t => t.gameObject))
+			.TakeWhile(g => g != go).Count(g => g.name == go.name);
+		sb.Append(new string(' ', depth * 2)).Append(go.name).Append(k > 0 ? "#" + k : "");
 		foreach (var c in go.GetComponents<Component>())
 			foreach (var n in shown)
 			{
@@ -142,7 +151,7 @@ public static partial class Scenes
 				if ((p == null || p.GetIndexParameters().Length > 0) && f == null) continue;
 				var v = f != null ? f.GetValue(c) : p.GetValue(c);
 				if (v is UnityEngine.Object o) v = o ? o.name : null;
-				if (v != null && !(v is string s && s.Length == 0)) sb.Append(" ").Append(n).Append('=').Append(v);
+				if (v != null && !(v is string s && s.Length == 0) && !(n == "fillAmount" && (float)v == 1f)) sb.Append(" ").Append(n).Append('=').Append(v);
 			}
 		sb.AppendLine();
 		foreach (Transform t in go.transform) Show(t.gameObject, depth + 1, sb);

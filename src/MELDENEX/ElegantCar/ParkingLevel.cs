@@ -58,17 +58,18 @@ namespace MELDENEX.ElegantCar
 				PlayerInfoManager.Instance.playerInfo.parkingLevel++;
 				ScreenManager.Instance.QueuePopup(Screens.NewParkingLevelPopup);
 				// Only level-ups that end on level 9 or lower add a slot, which matches
-				// parkingBonus being 1 for entries 1 to 9. A new slot starts empty and goes into
-				// the empty-slot queue before saving.
+				// parkingBonus being 1 for entries 1 to 9. A new slot starts empty; the board is
+				// rebuilt with its square before it goes into the empty-slot queue, where waiting
+				// gift cars may take it at once.
 				if (PlayerInfoManager.Instance.playerInfo.parkingLevel <= 9)
 				{
 					PlayerInfoManager.Instance.playerInfo.parkingList.Add(CarType.Null);
+					G_EventHandler.SendEvent(G_EventChannel.UI, EventsName.OnRefreshParkingNumEventName);
 					ScreenDataManager.Instance.AddParkingPlace(PlayerInfoManager.Instance.playerInfo.parkingList.Count -
 					                                           1);
 					PlayerInfoManager.Instance.SaveData();
 					GEventsManager.Instance.UpgrateParkingCarSuccessEvent.Reset();
 					GEventsManager.Instance.UpgrateParkingCarFailedEvent.Reset();
-					G_EventHandler.SendEvent(G_EventChannel.UI, EventsName.OnRefreshParkingNumEventName);
 				}
 			}
 

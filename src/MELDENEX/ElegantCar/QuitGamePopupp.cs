@@ -159,6 +159,7 @@ namespace MELDENEX.ElegantCar
             else
             {
                 PlayerInfoManager.Instance.playerInfo.lastLeftTime = TimeManager.Instance.DateTimeToStamp(DateTime.Now);
+                PlayerInfoManager.Instance.SaveData();
                 Application.Quit();
             }
 		}

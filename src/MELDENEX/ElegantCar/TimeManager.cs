@@ -36,12 +36,15 @@ namespace MELDENEX.ElegantCar
             this.awakeTime = DateTimeToStamp(DateTime.Now);
 
             StartCoroutine("ProduceCount");
-            // Resumes the saved x2 countdown after a restart. The saved x5 countdown is not
-            // resumed here.
+            // Resumes the saved x2 and x5 countdowns after a restart.
             if (PlayerInfoManager.Instance.playerInfo.leftPlusCoinsSeconds > 0)
             {
                 //插屏广告收益两倍的时间
                 StartCoroutine("CountSeconds");
+            }
+            if (PlayerInfoManager.Instance.playerInfo.leftX5CoinsSeconds > 0)
+            {
+                StartCoroutine("CountX5Seconds");
             }
         }
 
