@@ -1,4 +1,4 @@
-// The merge board's scene "EleganCarGame" and its prefabs, as the editor's scene would hold them.
+// The merge board's scene "EleganCarGame" with its drift level, and their prefabs, as the editor's scene would hold them.
 using System;
 using System.Collections;
 using System.Linq;
@@ -82,25 +82,26 @@ public static partial class Scenes
 		screens.tipsObj = CarPart<Tips>(canvas, "Tips", t => { t.textColor = Color.white; t.bgColor = new Color(0, 0, 0, 0.6f); }, false);
 	}
 
-	// ==== Drift level (E17): MainCar on "Car" with its Rigidbody child (CarCollision) and the camera (CameraFlow),
-	// the road (CarSceneManager, Sections with their prefabs) and the InGameScreen prefab. Built plainly so the board
-	// runs (CarsManager.Awake calls Game.Instance.car.BuildGame()); the drift-level issue extends this method. ====
+	// ==== Drift level (E17, E18, E21): MainCar on "Car" with its Rigidbody child (CarCollision) and the camera (CameraFlow),
+	// the road (CarSceneManager, Sections with their prefabs) and the InGameScreen prefab. ====
 	static MainCar BuildDrift()
 	{
 		EngineHost.RegisterPrefab(CarHost + "Trail", () => new GameObject("Trail", typeof(TrailRenderer)));
-		EngineHost.RegisterPrefab(CarHost + "Section1", () =>
-		{
-			var s = new GameObject("Section1").AddComponent<GroundData>();
-			s.sectionLength = 30; s.sectionWidth = 12;
-			CarNode(s.gameObject, "Road").AddComponent<BoxCollider>().gameObject.tag = "Ground";
-			return s.gameObject;
-		});
-		EngineHost.RegisterPrefab(CarHost + "Terminal", () => new GameObject("Terminal", typeof(BoxCollider)));
-		CarScreen<InGameScreen>(null, null, CarScreenPath);
+		// Sections' ids 1..3 (CarConfig.xml): a road, the road with the level-1 hints around its two corners, a long road.
+		// Laid turned, the section's local x runs along world -z: hint 0 lies over the straight before the first corner,
+		// 3 after the right turn, 1 before the second corner, 2 on the next straight after the left turn.
+		EngineHost.RegisterPrefab(CarHost + "Straight", () => Section("Straight", 30));
+		EngineHost.RegisterPrefab(CarHost + "Turned", () => Section("Turned", 30, (0, 17, 6, 2, 12), (3, 0, 16, 12, 2), (1, 0, 19, 12, 2), (2, -10, 36, 2, 12)));
+		EngineHost.RegisterPrefab(CarHost + "Long", () => Section("Long", 45));
+		// The end square, 25 by 25 from its near edge, where CarSceneManager places it.
+		EngineHost.RegisterPrefab(CarHost + "Terminal", () => Ground("Terminal", 25, 25));
+		CarScreen<InGameScreen>(InGameSet, null, CarScreenPath);
 		var car = new GameObject("Car").AddComponent<MainCar>();
 		var body = CarNode(car.gameObject, "Rigidbody");
 		car.rigidbody = body.AddComponent<Rigidbody>();
 		car.rigidbody.isKinematic = true;
+		// The plain physics has no resting contact: the body keeps the road by overlap, not by falling onto it.
+		car.rigidbody.useGravity = false;
 		body.AddComponent<BoxCollider>();
 		body.AddComponent<CarCollision>();
 		car.parent = body.transform;
@@ -109,13 +110,68 @@ public static partial class Scenes
 		car.mCamera.transform.position = new Vector3(0, 10, -6);
 		Fill(car);
 		var sections = new GameObject("Sections").AddComponent<Sections>();
-		sections.sectionsList.Add(Resources.Load<GameObject>(CarHost + "Section1"));
+		foreach (var n in new[] { "Straight", "Turned", "Long" }) sections.sectionsList.Add(Resources.Load<GameObject>(CarHost + n));
 		var road = new GameObject("CarSceneManager").AddComponent<CarSceneManager>();
 		road.sectionManager = sections;
 		road.groundTextureList = Enumerable.Range(1, 3).Select(i => (Texture)new Texture2D { name = "ground" + i }).ToList();
 		road.terminal = Resources.Load<GameObject>(CarHost + "Terminal");
 		Fill(road);
 		return car;
+	}
+
+	/// <summary>Ground as TestCamera lays a section out: tagged "Ground", one box 2 deep, running +z from the origin.</summary>
+	static GameObject Ground(string name, float length, float width)
+	{
+		var g = new GameObject(name) { tag = "Ground" };
+		var box = g.AddComponent<BoxCollider>();
+		box.size = new Vector3(width, 2, length);
+		box.center = new Vector3(0, -1, length / 2);
+		return g;
+	}
+
+	/// <summary>A road section 12 wide with its GroundData; hints are ToturialCollider triggers (index, local x, z, size x, z).</summary>
+	static GameObject Section(string name, float length, params (int i, float x, float z, float sx, float sz)[] hints)
+	{
+		var g = Ground(name, length, 12);
+		var s = g.AddComponent<GroundData>();
+		s.sectionLength = length; s.sectionWidth = 12;
+		foreach (var h in hints)
+		{
+			var t = CarPart<ToturialCollider>(g, "Toturial" + h.i, c => { c.mIndex = h.i; c.transform.localPosition = new Vector3(h.x, 0, h.z); });
+			var b = t.gameObject.AddComponent<BoxCollider>();
+			b.isTrigger = true;
+			b.size = new Vector3(h.sx, 2, h.sz);
+		}
+		return g;
+	}
+
+	/// <summary>The race screen: the play panel (countdown, progress, turn hints) and the revive, win and fail panels with their parts.</summary>
+	static void InGameSet(InGameScreen g)
+	{
+		var go = g.gameObject;
+		g.PlayPanel = CarNode(go, "PlayPanel");
+		g.mCountNum = CarPart<Text>(g.PlayPanel, "mCountNum");
+		g.mProgressNum = CarPart<Text>(g.PlayPanel, "mProgressNum");
+		g.mTurnLeftLabel = CarNode(g.PlayPanel, "mTurnLeftLabel", false);
+		g.trunLeft_Sprite = CarPart<Image>(g.mTurnLeftLabel, "trunLeft_Sprite");
+		g.mTurnRightLabel = CarNode(g.PlayPanel, "mTurnRightLabel", false);
+		g.turnRight_Sprite = CarPart<Image>(g.mTurnRightLabel, "turnRight_Sprite");
+		g.Revive = CarNode(go, "Revive", false);
+		g.mCountSeconds = CarPart<Image>(g.Revive, "mCountSeconds");
+		g.reviveCountText = CarPart<Text>(g.Revive, "reviveCountText");
+		g.receive_Sprite = CarPart<Image>(g.Revive, "receive_Sprite");
+		g.backHall_Sprite = CarPart<Image>(g.Revive, "backHall_Sprite");
+		g.SuccessPanel = CarNode(go, "SuccessPanel", false);
+		g.successTitle_Sprite = CarPart<Image>(g.SuccessPanel, "successTitle_Sprite");
+		g.passRecive_Sprite = CarPart<Image>(g.SuccessPanel, "passRecive_Sprite");
+		g.threeRecive_Sprite = CarPart<Image>(g.SuccessPanel, "threeRecive_Sprite");
+		g.desWinText = CarPart<Text>(g.SuccessPanel, "desWinText");
+		g.mBonusNum = CarPart<Text>(g.SuccessPanel, "mBonusNum");
+		g.FailedPanel = CarNode(go, "FailedPanel", false);
+		g.failTitle_Sprite = CarPart<Image>(g.FailedPanel, "failTitle_Sprite");
+		g.faliBack_Sprite = CarPart<Image>(g.FailedPanel, "faliBack_Sprite");
+		g.desText = CarPart<Text>(g.FailedPanel, "desText");
+		g.mPassEffects = CarNode(go, "mPassEffects", false);
 	}
 
 	static GameObject FrontScreenPrefab()

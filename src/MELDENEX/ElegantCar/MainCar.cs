@@ -11,7 +11,7 @@ namespace MELDENEX.ElegantCar
     }
 
     /// <summary>
-    /// The car always moves along local z or local x; holding a touch steers toward 90 degrees yaw,
+    /// The car always moves along world z or world x; holding a touch steers toward 90 degrees yaw,
     /// releasing steers back to 0, and drift is an exchange of speed between the two axes over
     /// driftTime seconds.
     /// </summary>
@@ -55,7 +55,7 @@ namespace MELDENEX.ElegantCar
 
         /// <summary>
         /// Movement uses Translate on the transform rather than rigidbody velocity, so speedZ and
-        /// speedX are applied in local space each physics step.
+        /// speedX are applied in world space each physics step.
         /// </summary>
         void FixedUpdate()
         {
@@ -63,8 +63,8 @@ namespace MELDENEX.ElegantCar
             {
                 // Time.deltaTime inside FixedUpdate returns the fixed step, so distance per step
                 // is speed times that step.
-                transform.Translate(speedZ * Time.deltaTime);
-                transform.Translate(speedX * Time.deltaTime);
+                transform.Translate(speedZ * Time.deltaTime, Space.World);
+                transform.Translate(speedX * Time.deltaTime, Space.World);
             }
         }
 
