@@ -63,10 +63,8 @@ public class ShopPantlCtrl : MonoBehaviour
     {
         string shopCarString = PrefsData.GetCardCar();
 
-        // Destroy only takes effect at the end of the frame, so childCount still counts the old
-        // items and the check below fails whenever the shop already had items.
         for (int index = contentParent.childCount - 1; index >= 0; index--)
-            Destroy(contentParent.GetChild(index).gameObject);
+            DestroyImmediate(contentParent.GetChild(index).gameObject);
 
         if (shopCarString != null && contentParent.childCount <= 0)
         {

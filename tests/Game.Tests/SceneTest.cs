@@ -18,7 +18,7 @@ public abstract class SceneTest : IDisposable
 	/// <summary>Runs frames until the condition holds, failing after the given game time.</summary>
 	protected void RunUntil(Func<bool> done, float seconds = 10f)
 	{
-		for (float t = 0; !done(); t += Time.deltaTime)
+		for (float t = 0; !done(); t += 1f / 60)
 		{
 			Assert.True(t < seconds, "condition not met within " + seconds + " s");
 			EngineHost.Frame();
