@@ -33,7 +33,7 @@ public static partial class Scenes
 	{
 		var canvas = new GameObject("Canvas");
 		var loading = Add<Loading>(Child(canvas, "Loading"));
-		loading.isYSDK = false;
+		loading.isYSDK = Environment.GetEnvironmentVariable("LOADING_YSDK") == "1";
 		loading.loginFailObj.SetActive(false);
 		loading.gameObject.SetActive(true);
 		var more = Child(canvas, "MoreGame");
