@@ -113,7 +113,7 @@ public class CarPoolItemCtrl : MonoBehaviour
         if (curItem != null)
         {
             OnInit(curItem.getCarId(), curItem.winMoneyText.text, 0);
-            PrefsData.SetCurCatString("LocalCurCar", curItem.getCarId().ToString());
+            PrefsData.SetCurCarString("LocalCurCar", curItem.getCarId().ToString());
             Destroy(curItem.gameObject);
             carSelectCtrl.gameObject.SetActive(false);
             CarPoolCtrl.instance.OnSelect(null);

@@ -133,7 +133,7 @@ public static class PrefsData
 		return PlayerPrefs.GetString (key, "1");
 	}
 
-	public static void SetCurCatString (string key, string carId)
+	public static void SetCurCarString (string key, string carId)
 	{
 		PlayerPrefs.SetString (key, GetCurCarString (key) + "|" + carId);
 		PlayerPrefs.Save ();
@@ -192,13 +192,14 @@ public static class PrefsData
 	/// <summary>
 	/// How many times the win panel offered more.
 	/// </summary>
-	public static int GetOpenNum {
-		get { return PlayerPrefs.GetInt ("OpenNum", 0); }
+	public static int GetOpenNum ()
+	{
+		return PlayerPrefs.GetInt ("OpenNum", 0);
 	}
 
 	public static void AddOPenNum ()
 	{
-		SetInt ("OpenNum", GetOpenNum + 1);
+		SetInt ("OpenNum", GetOpenNum () + 1);
 	}
 
 	/// <summary>

@@ -93,7 +93,7 @@ public class WinPanelCtrl : MonoBehaviour
             PrefsData.AddOPenNum();
             if (isRem)
             {
-                if (PrefsData.isInConfig(PrefsData.GetOpenNum))
+                if (PrefsData.isInConfig(PrefsData.GetOpenNum()))
                 {
                     OnReportPay(oldreomID);
                 }

@@ -468,7 +468,7 @@ public class ParkingTests : SceneTest, IDisposable
 		Assert.Equal("1_18|11_62", PrefsData.GetCarString("PlayerAllCar"));
 		Assert.Equal("62", PrefsData.GetCarMoney("PlayerAllCar", "11"));
 		Assert.False(PrefsData.isHasCar("PlayerAllCar", "16"));
-		PrefsData.SetCurCatString("LocalCurCar", "11");
+		PrefsData.SetCurCarString("LocalCurCar", "11");
 		PrefsData.UpdateCurCarString("LocalCurCar", "1", "16");
 		Assert.Equal("16|11", PrefsData.GetCurCarString("LocalCurCar"));
 		PlayerPrefs.SetString("CardCar", "12_0|2_0");
