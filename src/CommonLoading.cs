@@ -6,8 +6,8 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class CommonLoading : MonoBehaviour
 {
-	public void StartLoading (string sceneName)
+	public void StartLoading(string sceneName)
 	{
-		SceneManager.LoadSceneAsync (sceneName);
+		SceneManager.LoadSceneAsync(sceneName);
 	}
 }

@@ -3,8 +3,8 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		/// <summary>Seconds; a placeholder clip lasts one second unless set otherwise.</summary>
-		public float length { get; set; } = 1;
+		/// <summary>Seconds; a placeholder clip lasts one second.</summary>
+		public float length { get; } = 1;
 	}
 
 	public class AudioSource : Behaviour
@@ -13,13 +13,13 @@ namespace UnityEngine
 		public float volume = 1;
 		public bool loop, mute;
 		bool playing;
-		float startedAt, oneShotEnd = float.NegativeInfinity;
+		float startedAt;
 
 		static float Now { get { return Time.realtimeSinceStartup; } }
 
 		public bool isPlaying
 		{
-			get { return playing && clip != null && (loop || Now - startedAt < clip.length) || Now < oneShotEnd; }
+			get { return playing && clip != null && (loop || Now - startedAt < clip.length); }
 		}
 
 		public void Play() { PlayDelayed(0); }
@@ -31,13 +31,6 @@ namespace UnityEngine
 			startedAt = Now + delay;
 		}
 
-		public void Stop() { playing = false; oneShotEnd = float.NegativeInfinity; }
-
-		public void Pause() { playing = false; }
-
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1)
-		{
-			if (clip != null) oneShotEnd = Mathf.Max(oneShotEnd, Now + clip.length);
-		}
+		public void Stop() { playing = false; }
 	}
 }

@@ -23,7 +23,7 @@ namespace UnityEngine
 		static bool initRan;
 		static double fixedLag;
 
-		public static event Action UpdateStep, FixedStep, LateStep, Resetting;
+		public static event Action UpdateStep, FixedStep, Resetting;
 		public static bool QuitRequested;
 		public static string LoadedScene;
 
@@ -102,7 +102,6 @@ namespace UnityEngine
 				Time.inFixed = false;
 			}
 			foreach (var b in behaviours.ToArray()) if (b.live && b.started && !b.destroyed) Call(b, "LateUpdate");
-			Safe(LateStep);
 			RunRoutines(true);
 			foreach (var d in doomed.ToArray())
 				if (d.Value <= Time.now + 1e-6) { doomed.Remove(d); DestroyNow(d.Key); }
@@ -237,7 +236,7 @@ namespace UnityEngine
 					continue;
 				}
 				var y = e.Current;
-				if (y is IEnumerator inner && !(y is CustomYieldInstruction)) { co.stack.Push(inner); continue; }
+				if (y is IEnumerator inner) { co.stack.Push(inner); continue; }
 				co.wait = y;
 				co.frame = Time.frameCount;
 				if (y is WaitForSeconds w) co.until = Time.now + w.seconds;
@@ -309,9 +308,7 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 		public static float deltaTime => inFixed ? fixedDeltaTime : dt;
-		public static float unscaledDeltaTime => 1f / 60f;
 		public static float time => (float)now;
-		public static float unscaledTime => (float)unscaled;
 		public static float realtimeSinceStartup => (float)unscaled;
 		public static int frameCount { get; private set; }
 
@@ -325,25 +322,20 @@ namespace UnityEngine
 		}
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForEndOfFrame { }
 
-	public abstract class CustomYieldInstruction : IEnumerator
+	public abstract class CustomYieldInstruction
 	{
 		public abstract bool keepWaiting { get; }
-		public object Current => null;
-		public bool MoveNext() => keepWaiting;
-		public virtual void Reset() { }
 	}
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator root;
@@ -355,7 +347,7 @@ namespace UnityEngine
 		internal bool done;
 	}
 
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		internal string scene;
 		internal bool immediate, done;
@@ -371,7 +363,6 @@ namespace UnityEngine
 	public class RuntimeInitializeOnLoadMethodAttribute : Attribute
 	{
 		public RuntimeInitializeLoadType loadType { get; }
-		public RuntimeInitializeOnLoadMethodAttribute() { loadType = RuntimeInitializeLoadType.AfterSceneLoad; }
 		public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { this.loadType = loadType; }
 	}
 }

@@ -32,17 +32,12 @@ namespace UnityEngine
 			if (go != null) go.transform.root().gameObject.keep = true;
 		}
 
-		public static Object Instantiate(Object original) => Cloner.Clone(original, null, false);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, false, position, rotation);
-		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, false, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, position, rotation);
+		public static Object Instantiate(Object original) => Cloner.Clone(original);
+		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, position, rotation);
 
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 		public static Object FindObjectOfType(Type type) => EngineHost.SceneObjects().Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
-		public static T[] FindObjectsOfType<T>() where T : Object => EngineHost.SceneObjects().SelectMany(g => g.GetComponents<T>()).ToArray();
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -80,8 +75,6 @@ namespace UnityEngine
 			EngineHost.Refresh(this);
 		}
 
-		public bool CompareTag(string t) => tag == t;
-
 		public static GameObject Find(string name)
 		{
 			if (name.Contains('/'))
@@ -109,8 +102,7 @@ namespace UnityEngine
 				return t;
 			}
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var rt in r.types)
-					if (rt != null && GetComponent(rt) == null) AddComponent(rt);
+				if (r.required != null && GetComponent(r.required) == null) AddComponent(r.required);
 			var comp = (Component)Activator.CreateInstance(type, true);
 			comp.go = this;
 			comps.Add(comp);
@@ -142,7 +134,6 @@ namespace UnityEngine
 				foreach (var g in c.gameObject.Tree(includeInactive)) yield return g;
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			if (!activeInHierarchy) return;
@@ -160,15 +151,11 @@ namespace UnityEngine
 		public GameObject gameObject => go;
 		public Transform transform => go.transform;
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string t) => go.tag == t;
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
 	}
 
 	public class Behaviour : Component
@@ -222,9 +209,6 @@ namespace UnityEngine
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
-		public Vector3 forward => rotation * Vector3.forward;
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -291,7 +275,6 @@ namespace UnityEngine
 	public partial class RectTransform : Transform
 	{
 		public Vector2 anchoredPosition { get { return lp; } set { lp = new Vector3(value.x, value.y, lp.z); } }
-		public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
 	}
 
 	public enum Space { World, Self }

@@ -18,9 +18,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		internal readonly Type[] types;
-		public RequireComponent(Type requiredComponent) { types = new[] { requiredComponent }; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { types = new[] { requiredComponent, requiredComponent2 }; }
+		internal readonly Type required;
+		public RequireComponent(Type requiredComponent) { required = requiredComponent; }
 	}
 
 	internal static class Ser
@@ -54,7 +53,7 @@ namespace UnityEngine
 	/// <summary>Instantiate: copies a whole hierarchy with its components' serialized fields, re-pointing references inside the copy to the copies.</summary>
 	internal static class Cloner
 	{
-		internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos = null, Quaternion? rot = null)
+		internal static Object Clone(Object original, Vector3? pos = null, Quaternion? rot = null)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -75,13 +74,9 @@ namespace UnityEngine
 				}
 			root.name = go.name + "(Clone)";
 			var t = root.transform;
-			bool asset = parent != null ? parent.gameObject.asset : EngineHost.assetBuilding > 0;
-			if (parent == null) { t.lp = go.transform.position; t.lr = go.transform.rotation; t.ls = go.transform.lossyScale; }
-			else if (worldStays) { t.lp = parent.InverseTransformPoint(go.transform.position); t.lr = Quaternion.Inverse(parent.rotation) * go.transform.rotation; }
-			if (pos != null) { t.lp = parent == null ? pos.Value : parent.InverseTransformPoint(pos.Value); t.lr = parent == null ? rot.Value : Quaternion.Inverse(parent.rotation) * rot.Value; }
-			t.parentT = parent;
-			if (parent != null) parent.children.Add(t);
-			else if (!asset) EngineHost.rootTs.Add(t);
+			bool asset = EngineHost.assetBuilding > 0;
+			t.lp = pos ?? go.transform.position; t.lr = rot ?? go.transform.rotation; t.ls = go.transform.lossyScale;
+			if (!asset) EngineHost.rootTs.Add(t);
 			foreach (var g in root.Tree(true))
 			{
 				g.asset = asset;

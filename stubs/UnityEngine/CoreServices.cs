@@ -1,7 +1,6 @@
-// Stands in for the Unity engine's services and plain assets: Application, Input, Screen, Debug, PlayerPrefs, Resources, WWW, LayerMask, TextAsset, Sprite, Texture, Material, Mesh, Shader.
+// Stands in for the Unity engine's services and plain assets: Application, Input, Screen, Debug, PlayerPrefs, Resources, WWW, LayerMask, TextAsset, Sprite, Texture, Material, Mesh.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -19,7 +18,7 @@ namespace UnityEngine
 		public static void Quit() => EngineHost.QuitRequested = true;
 	}
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Input
 	{
@@ -75,9 +74,7 @@ namespace UnityEngine
 			using (var doc = JsonDocument.Parse(System.IO.File.ReadAllText(File)))
 				foreach (var p in doc.RootElement.EnumerateObject())
 				{
-					var raw = p.Value.GetRawText();
-					values[p.Name] = p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString()
-						: raw.IndexOfAny(new[] { '.', 'e', 'E' }) >= 0 ? (object)p.Value.GetSingle() : p.Value.GetInt32();
+					values[p.Name] = p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : (object)p.Value.GetInt32();
 				}
 		}
 
@@ -89,7 +86,6 @@ namespace UnityEngine
 				if (sb.Length > 1) sb.Append(',');
 				sb.Append('\n').Append(JsonSerializer.Serialize(kv.Key, JsonUtility.Plain)).Append(": ");
 				if (kv.Value is string s) sb.Append(JsonSerializer.Serialize(s, JsonUtility.Plain));
-				else if (kv.Value is float f) { var t = f.ToString("R", CultureInfo.InvariantCulture); sb.Append(t.IndexOfAny(new[] { '.', 'E' }) >= 0 ? t : t + ".0"); }
 				else sb.Append(kv.Value);
 			}
 			Directory.CreateDirectory(Application.persistentDataPath);
@@ -99,14 +95,10 @@ namespace UnityEngine
 		static void Set(string key, object value) { values[key] = value; Save(); }
 		static T Get<T>(string key, T defaultValue) => values.TryGetValue(key, out var v) && v is T t ? t : defaultValue;
 		public static void SetInt(string key, int value) => Set(key, value);
-		public static void SetFloat(string key, float value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value);
 		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-		public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
 		public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
 		public static bool HasKey(string key) => values.ContainsKey(key);
-		public static void DeleteKey(string key) { values.Remove(key); Save(); }
-		public static void DeleteAll() { values.Clear(); Save(); }
 	}
 
 	/// <summary>Prefabs come from the host's registered builders; text assets from the output's Resources folder; other assets are blank placeholders named after the path.</summary>
@@ -114,7 +106,6 @@ namespace UnityEngine
 	{
 		internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
-		public static Object Load(string path) => Load(path, typeof(Object));
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 		public static Object Load(string path, Type systemTypeInstance)
 		{
@@ -172,7 +163,6 @@ namespace UnityEngine
 		public bool isDone => finished;
 		public string error => finished ? failure : null;
 		public byte[] bytes => data ?? new byte[0];
-		public string text => Encoding.UTF8.GetString(bytes);
 		/// <summary>A blank texture with the image's size (PNG header), as the icon code needs only that.</summary>
 		public Texture2D texture
 		{
@@ -188,7 +178,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public byte[] bytes { get; internal set; } = new byte[0];
-		public string text => Encoding.UTF8.GetString(bytes);
 	}
 
 	public class Texture : Object
@@ -205,17 +194,13 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = texture?.name };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture?.name };
 	}
 
 	public class Material : Object
 	{
 		public Texture mainTexture { get; set; }
-		public Color color { get; set; } = Color.white;
 	}
 
 	public class Mesh : Object { }
-	public class Shader : Object { }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine.EventSystems
 	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-	public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
 	public abstract class UIBehaviour : MonoBehaviour
@@ -14,58 +13,35 @@ namespace UnityEngine.EventSystems
 		public virtual bool IsActive() { return enabled && gameObject.activeInHierarchy; }
 	}
 
-	public class BaseEventData
-	{
-		public BaseEventData(EventSystem eventSystem) { }
-	}
-
 	public struct RaycastResult
 	{
 		public GameObject gameObject;
 	}
 
-	public class PointerEventData : BaseEventData
+	public class PointerEventData
 	{
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-		public Vector2 position, delta, pressPosition;
-		public GameObject pointerEnter, pointerDrag;
-		public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
-		public bool dragging;
+		public Vector2 position;
+		public RaycastResult pointerCurrentRaycast;
 	}
 
 	public class EventSystem : UIBehaviour
 	{
-		public static EventSystem current { get; set; }
-
 		/// <summary>
-		/// A finger pressed on <paramref name="from"/>, moved onto <paramref name="to"/> and lifted there: begin-drag and drag
-		/// go to the first object up from <paramref name="from"/> that handles dragging, then drop to the first object up
-		/// from <paramref name="to"/> that handles it, then end-drag. Positions are the objects' positions (screen space UI).
+		/// A finger pressed on <paramref name="from"/>, moved onto <paramref name="to"/> and lifted there: begin-drag, drag
+		/// and end-drag go to the first object up from <paramref name="from"/> that handles dragging.
+		/// Positions are the objects' positions (screen space UI).
 		/// </summary>
 		public static void Drag(GameObject from, GameObject to)
 		{
-			Vector2 start = from.transform.position, end = to.transform.position;
-			PointerEventData data = new PointerEventData(current) { position = start, pressPosition = start, pointerEnter = from };
-			data.pointerPressRaycast = data.pointerCurrentRaycast = new RaycastResult { gameObject = from };
-			data.pointerDrag = Handler<IDragHandler>(from);
-			if (data.pointerDrag != null)
-			{
-				data.dragging = true;
-				Execute<IBeginDragHandler>(data.pointerDrag, h => h.OnBeginDrag(data));
-			}
-			data.delta = end - start;
-			data.position = end;
-			data.pointerEnter = to;
+			PointerEventData data = new PointerEventData { position = from.transform.position };
+			data.pointerCurrentRaycast = new RaycastResult { gameObject = from };
+			GameObject drag = Handler<IDragHandler>(from);
+			if (drag == null) return;
+			Execute<IBeginDragHandler>(drag, h => h.OnBeginDrag(data));
+			data.position = to.transform.position;
 			data.pointerCurrentRaycast = new RaycastResult { gameObject = to };
-			if (data.pointerDrag != null) Execute<IDragHandler>(data.pointerDrag, h => h.OnDrag(data));
-			data.delta = Vector2.zero;
-			GameObject drop = Handler<IDropHandler>(to);
-			if (drop != null) Execute<IDropHandler>(drop, h => h.OnDrop(data));
-			if (data.pointerDrag != null)
-			{
-				Execute<IEndDragHandler>(data.pointerDrag, h => h.OnEndDrag(data));
-				data.dragging = false;
-			}
+			Execute<IDragHandler>(drag, h => h.OnDrag(data));
+			Execute<IEndDragHandler>(drag, h => h.OnEndDrag(data));
 		}
 
 		static GameObject Handler<T>(GameObject go)

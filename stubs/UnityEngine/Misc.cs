@@ -1,8 +1,8 @@
 // Stands in for Unity's QualitySettings: the shadow settings the code reads and sets.
 namespace UnityEngine
 {
-	public enum ShadowQuality { Disable, HardOnly, All }
-	public enum ShadowResolution { Low, Medium, High, VeryHigh }
+	public enum ShadowQuality { Disable, All }
+	public enum ShadowResolution { Low, Medium }
 
 	public static class QualitySettings
 	{

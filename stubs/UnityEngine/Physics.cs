@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Acceleration, Impulse, VelocityChange }
 
 	public static class Physics
 	{
@@ -13,27 +13,23 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		static Rigidbody() { PhysicsWorld.Hook(); }
-		public Vector3 velocity, angularVelocity;
+		public Vector3 velocity;
 		public bool isKinematic, useGravity = true;
-		public float mass = 1, drag;
+		public float drag;
 		Vector3 accel;
 
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+		// Every body has mass 1, so an impulse is a change of velocity.
+		public void AddForce(Vector3 force, ForceMode mode)
 		{
-			switch (mode)
-			{
-				case ForceMode.Force: accel += force / mass; break;
-				case ForceMode.Acceleration: accel += force; break;
-				case ForceMode.Impulse: velocity += force / mass; break;
-				default: velocity += force; break;
-			}
+			if (mode == ForceMode.Acceleration) accel += force;
+			else velocity += force;
 		}
 
 		// Plain: the force acts on the centre; no torque is worked out.
-		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) { AddForce(force, mode); }
+		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { AddForce(force, mode); }
 
 		// Push away from the centre (lowered by upwardsModifier), falling off linearly to nothing at the radius.
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0, ForceMode mode = ForceMode.Force)
+		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
 		{
 			Vector3 d = transform.position - (explosionPosition - new Vector3(0, upwardsModifier, 0));
 			float f = explosionRadius > 0 ? explosionForce * Mathf.Max(0, 1 - d.magnitude / explosionRadius) : explosionForce;
@@ -47,7 +43,6 @@ namespace UnityEngine
 			velocity = (velocity + accel * dt) * (1 / (1 + drag * dt));
 			accel = Vector3.zero;
 			transform.position += velocity * dt;
-			if (angularVelocity != Vector3.zero) transform.rotation = Quaternion.Euler(angularVelocity * (Mathf.Rad2Deg * dt)) * transform.rotation;
 		}
 	}
 
@@ -83,15 +78,11 @@ namespace UnityEngine
 
 	public class Collision
 	{
-		public Collider collider { get; }
-		public Rigidbody rigidbody { get; }
 		public GameObject gameObject { get; }
 		public Transform transform { get { return gameObject.transform; } }
 
 		internal Collision(Collider other, Rigidbody body)
 		{
-			collider = other;
-			rigidbody = body;
 			gameObject = body != null ? body.gameObject : other.gameObject;
 		}
 	}

@@ -1,47 +1,35 @@
 // Stands in for Unity's 2D physics: Rigidbody2D, box colliders in the x-y plane, 2D collision and trigger messages (no bounce, no resting contact).
-using System;
-
 namespace UnityEngine
 {
-	[Flags]
-	public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+	public enum RigidbodyConstraints2D { None = 0, FreezeRotation = 4 }
 
-	public static class Physics2D
-	{
-		public static Vector2 gravity = new Vector2(0, -9.81f);
-	}
-
+	// Nothing here spins a body, so angularDrag and constraints are only kept.
 	public class Rigidbody2D : Component
 	{
 		static Rigidbody2D() { PhysicsWorld.Hook(); }
 		public Vector2 velocity;
-		public float angularVelocity, drag, angularDrag = 0.05f, gravityScale = 1;
+		public float drag, angularDrag = 0.05f, gravityScale = 1;
 		public bool isKinematic;
 		public RigidbodyConstraints2D constraints;
 
 		internal void Step(float dt)
 		{
 			if (isKinematic) return;
-			velocity = (velocity + Physics2D.gravity * (gravityScale * dt)) * (1 / (1 + drag * dt));
-			if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) velocity.x = 0;
-			if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) velocity.y = 0;
+			velocity = (velocity + new Vector2(0, -9.81f) * (gravityScale * dt)) * (1 / (1 + drag * dt));
 			transform.position += new Vector3(velocity.x, velocity.y, 0) * dt;
-			if ((constraints & RigidbodyConstraints2D.FreezeRotation) != 0) angularVelocity = 0;
-			angularVelocity *= 1 / (1 + angularDrag * dt);
-			if (angularVelocity != 0) transform.rotation = Quaternion.Euler(0, 0, angularVelocity * dt) * transform.rotation;
 		}
 	}
 
 	public class Collider2D : Component, PhysicsWorld.IShape
 	{
 		static Collider2D() { PhysicsWorld.Hook(); }
-		public bool enabled = true, isTrigger;
+		public bool isTrigger;
 		public Vector2 offset;
 		public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 
 		internal virtual Vector2 Size { get { return Vector2.one; } }
 
-		bool PhysicsWorld.IShape.Live { get { return enabled && gameObject.activeInHierarchy; } }
+		bool PhysicsWorld.IShape.Live { get { return gameObject.activeInHierarchy; } }
 		bool PhysicsWorld.IShape.Trigger { get { return isTrigger; } }
 		Component PhysicsWorld.IShape.Body { get { return attachedRigidbody; } }
 		bool PhysicsWorld.IShape.Moving { get { Rigidbody2D r = attachedRigidbody; return r != null && !r.isKinematic; } }
@@ -69,15 +57,10 @@ namespace UnityEngine
 
 	public class Collision2D
 	{
-		public Collider2D collider { get; }
-		public Rigidbody2D rigidbody { get; }
 		public GameObject gameObject { get; }
-		public Transform transform { get { return gameObject.transform; } }
 
 		internal Collision2D(Collider2D other, Rigidbody2D body)
 		{
-			collider = other;
-			rigidbody = body;
 			gameObject = body != null ? body.gameObject : other.gameObject;
 		}
 	}

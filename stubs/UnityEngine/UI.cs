@@ -16,12 +16,9 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		public virtual Color color { get; set; } = Color.white;
-		public RectTransform rectTransform { get { return (RectTransform)transform; } }
 	}
 
-	public abstract class MaskableGraphic : Graphic { }
-
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		public Sprite sprite;
 		Sprite m_OverrideSprite;
@@ -29,61 +26,43 @@ namespace UnityEngine.UI
 		public Sprite overrideSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : sprite; } set { m_OverrideSprite = value; } }
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 
-		/// <summary>Sizes the rect to the shown sprite's pixel size.</summary>
-		public void SetNativeSize()
-		{
-			Sprite s = overrideSprite;
-			if (s != null) rectTransform.sizeDelta = new Vector2(s.rect.width, s.rect.height);
-		}
+		// There is no layout here, so a rect's size is nothing the code reads.
+		public void SetNativeSize() { }
 	}
 
-	public class RawImage : MaskableGraphic
+	public class RawImage : Graphic
 	{
 		public Texture texture;
 	}
 
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public virtual string text { get; set; } = "";
 	}
 
-	public class Selectable : UIBehaviour
-	{
-		public bool interactable = true;
-	}
-
-	public class Button : Selectable, IPointerClickHandler
+	public class Button : UIBehaviour, IPointerClickHandler
 	{
 		public class ButtonClickedEvent : UnityEvent { }
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
-			if (IsActive() && interactable) onClick.Invoke();
+			if (IsActive()) onClick.Invoke();
 		}
 	}
 
-	public class Slider : Selectable
+	public class Slider : UIBehaviour
 	{
-		public class SliderEvent : UnityEvent<float> { }
-		public SliderEvent onValueChanged = new SliderEvent();
-		public float minValue, maxValue = 1;
 		float m_Value;
 
 		public virtual float value
 		{
 			get { return m_Value; }
-			set
-			{
-				float v = Mathf.Clamp(value, minValue, maxValue);
-				if (v == m_Value) return;
-				m_Value = v;
-				onValueChanged.Invoke(v);
-			}
+			set { m_Value = Mathf.Clamp01(value); }
 		}
 	}
 
-	public class InputField : Selectable
+	public class InputField : UIBehaviour
 	{
 		public string text = "";
 	}
@@ -92,7 +71,7 @@ namespace UnityEngine.UI
 	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		public RectTransform content;
-		public bool horizontal = true, vertical = true;
+		public bool vertical = true;
 		protected Vector2 m_ContentStartPosition;
 		Vector2 m_PointerStartPosition;
 
@@ -110,7 +89,7 @@ namespace UnityEngine.UI
 		{
 			if (!IsActive() || content == null) return;
 			Vector2 move = eventData.position - m_PointerStartPosition, pos = m_ContentStartPosition;
-			if (horizontal) pos.x += move.x;
+			pos.x += move.x;
 			if (vertical) pos.y += move.y;
 			content.anchoredPosition = pos;
 		}

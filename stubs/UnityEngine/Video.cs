@@ -3,17 +3,13 @@ namespace UnityEngine.Video
 {
 	public class VideoClip : Object
 	{
-		/// <summary>Seconds; a placeholder clip lasts five seconds unless set otherwise.</summary>
-		public double length { get; set; } = 5;
+		/// <summary>Seconds; a placeholder clip lasts five seconds.</summary>
+		public double length { get; } = 5;
 	}
 
 	public class VideoPlayer : Behaviour
 	{
-		public delegate void EventHandler(VideoPlayer source);
-		/// <summary>Raised when the clip's end is reached (checked each frame).</summary>
-		public event EventHandler loopPointReached;
 		public VideoClip clip;
-		public bool isLooping;
 		bool playing;
 		float startedAt;
 
@@ -34,15 +30,10 @@ namespace UnityEngine.Video
 			playing = false;
 		}
 
-		public void Pause() { Stop(); }
-
 		void Tick()
 		{
 			if (this == null || clip == null) { Stop(); return; }
-			if (time < clip.length) return;
-			if (isLooping) startedAt = Time.realtimeSinceStartup;
-			else Stop();
-			if (loopPointReached != null) loopPointReached(this);
+			if (time >= clip.length) Stop();
 		}
 	}
 }

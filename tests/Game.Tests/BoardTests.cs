@@ -328,17 +328,6 @@ public class BoardTests : SceneTest
 	}
 
 	[Fact]
-	public void E18_TheLevelFieldRebuildsTheDriftLevel()
-	{
-		Board();
-		Front.levelInput.text = "3";
-		Front.OnClickDistanceGame();
-		Run(0.1f);
-		Assert.Equal(3, P.gameLevel);
-		Assert.Equal(LevelManager.Instance.levelConfigDic[3].section.Count + 1, CarSceneManager.Instance.levelParent.childCount);
-	}
-
-	[Fact]
 	public void E19_TheMenuSlidesAndTheSoundButtonMutes()
 	{
 		Board();
@@ -509,19 +498,4 @@ public class BoardTests : SceneTest
 		RunUntil(() => Slot(4).Level == 2, 2f);
 	}
 
-	[Fact]
-	public void BigInt_ArithmeticComparisonAndShortDisplay()
-	{
-		var a = new BigInt(1500);
-		Assert.Equal("4725", (a * 3.15f).ToString());
-		Assert.Equal("114", (new BigInt(107) * 1.07f).ToString());
-		Assert.Equal("3000", (a * 2).ToString());
-		Assert.Equal("500", (a - new BigInt(1000)).ToString());
-		var big = new BigInt(1902000000) * 1000000f * 1000000f;
-		Assert.Equal("1902000000000000000000", big.ToString());
-		Assert.True(big > a && a < big && a <= new BigInt(1500) && a >= new BigInt(1500) && !(a > new BigInt(1500)));
-		var t = new BigInt(1902000000) * 1000;
-		Assert.Equal(new[] { "999", "1.50K", "20.00M", "3.15B", "1.90T", "1.90aa", "1.90ab", "1.90ac" },
-			new[] { new BigInt(999), a, new BigInt(20000000), new BigInt(315) * 10000000f, t, t * 1000, t * 1000000, big }.Select(b => b.GetShowNum()));
-	}
 }

@@ -140,6 +140,7 @@ public class DriftTests : SceneTest
 		Board();
 		Front.levelInput.text = "4"; // 1|3|3|2|1-8, width 10
 		Front.OnClickDistanceGame();
+		Assert.Equal(4, P.gameLevel);
 		var parts = CarSceneManager.Instance.levelParent.Cast<Transform>().ToArray();
 		Assert.Equal(new[] { "Straight", "Long", "Long", "Turned", "Straight", "terminal" }, Road);
 		Assert.Equal(new[] { 0f, 90, 0, 90, 0, 0 }, parts.Select(t => (float)Math.Round(t.localEulerAngles.y)));

@@ -289,14 +289,6 @@ public class LibraryTests : SceneTest
 		Assert.Equal(DataManager.LevleDic[5].passmoney, DataManager.passLevelMoney());
 	}
 
-	[Fact]
-	public void U6_LevelsPast24WrapIntoTheTableAndPayByFormula()
-	{
-		PrefsData.SetInt("PlayerLevel", 30);
-		Assert.Same(DataManager.LevleDic[18], DataManager.GetDicLevelModel());
-		Assert.Equal(1400, DataManager.passLevelMoney());
-	}
-
 	// ---- U7 event system and screen manager ----
 
 	[Fact]

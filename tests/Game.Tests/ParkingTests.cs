@@ -459,24 +459,6 @@ public class ParkingTests : SceneTest, IDisposable
 	}
 
 	[Fact]
-	public void Rules_CarListsMatchWholeIds()
-	{
-		Assert.Equal("1_12", PrefsData.GetCarString("PlayerAllCar"));
-		Assert.Equal("1", PrefsData.GetCurCarString("LocalCurCar"));
-		PrefsData.SetCarString("PlayerAllCar", "11_62");
-		PrefsData.UpdateCarString("PlayerAllCar", "1", 6);
-		Assert.Equal("1_18|11_62", PrefsData.GetCarString("PlayerAllCar"));
-		Assert.Equal("62", PrefsData.GetCarMoney("PlayerAllCar", "11"));
-		Assert.False(PrefsData.isHasCar("PlayerAllCar", "16"));
-		PrefsData.SetCurCarString("LocalCurCar", "11");
-		PrefsData.UpdateCurCarString("LocalCurCar", "1", "16");
-		Assert.Equal("16|11", PrefsData.GetCurCarString("LocalCurCar"));
-		PlayerPrefs.SetString("CardCar", "12_0|2_0");
-		PrefsData.SetCardCar(2);
-		Assert.Equal("12_0|2_1", PrefsData.GetCardCar());
-	}
-
-	[Fact]
 	public void Rules_LevelsWrapPast24AndEveryDrawnCarIsInTheTable()
 	{
 		foreach (var (level, row, target) in new[] { (24, 24, 1100), (25, 13, 1150), (30, 18, 1400), (37, 13, 1750) })

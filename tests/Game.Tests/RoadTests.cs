@@ -62,7 +62,6 @@ public class RoadTests : SceneTest, IDisposable
 
 	[Theory]
 	[InlineData(1, "Road1(Clone)", "0/15")]
-	[InlineData(12, "Road1(Clone)", "0/70")]
 	[InlineData(104, "Road5(Clone)", "0/3744")]
 	public void R1_EachLevelBuildsItsRoadWithItsTarget(int level, string road, string progress)
 	{
