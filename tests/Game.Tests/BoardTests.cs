@@ -261,7 +261,7 @@ public class BoardTests : SceneTest
 		Board(p => p.lastLeftTime -= 600);
 		var popup = Popup<OfflinePopup>();
 		Assert.True(popup.gameObject.activeSelf);
-		Assert.Equal("15.00K", popup.mTotal.text);
+		Assert.Matches(@"^15\.0[0-5]K$", popup.mTotal.text); // 600 s at 25/s, plus the wall-clock second or two of the run
 		Thread.Sleep(1000); // the popup ignores taps in the first second after it was made
 		var coins = P.mOwnCoins;
 		popup.GetDoubleCoins();
