@@ -29,6 +29,8 @@ namespace UnityEngine
 
 		public static void Reset(string persistentDataPath)
 		{
+			// The old player quits: its objects get OnDisable and OnDestroy, as Unity sends them on quitting.
+			foreach (var t in rootTs.ToArray()) DestroyNow(t.gameObject);
 			Resetting?.Invoke();
 			foreach (var t in rootTs.ToArray()) foreach (var g in t.gameObject.Tree(true)) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
 			rootTs.Clear(); behaviours.Clear(); routines.Clear(); doomed.Clear(); loads.Clear(); prefabs.Clear();

@@ -21,12 +21,7 @@ public class BoardTests : SceneTest
 	static int[] Parking => P.parkingList.Select(c => (int)c).ToArray();
 	static Dictionary<CarType, CarModel> Cars => MELDENEX.ElegantCar.Cars.CarsModelData;
 
-	// Loading.Start's part before the board: one ad listener on the platform (earlier Loading runs in this process left theirs).
-	public BoardTests()
-	{
-		for (int i = 0; i < 10; i++) AdsManager.Instance.ClearEventBack();
-		AdsManager.Instance.Init();
-	}
+	public BoardTests() { AdsListening(true); }
 
 	/// <summary>A returning player (both tutorials done): the first run makes the save, edit changes it, the next run opens the board.</summary>
 	void Board(Action<PlayerData> edit = null)
@@ -39,7 +34,7 @@ public class BoardTests : SceneTest
 	}
 
 	/// <summary>The next run: a fresh process on the same PlayerPrefs.</summary>
-	void Restart() { Scenes.Start(Application.persistentDataPath); Load("EleganCarGame"); Run(0.5f); }
+	void Restart() { Scenes.Start(Application.persistentDataPath); AdsListening(true); Load("EleganCarGame"); Run(0.5f); }
 
 	static void Run(float s) => EngineHost.Run(s);
 

@@ -18,12 +18,7 @@ public class DriftTests : SceneTest
 	static FrontScreen Front => Object.FindObjectOfType<FrontScreen>();
 	static string[] Road => CarSceneManager.Instance.levelParent.Cast<Transform>().Select(t => t.name).ToArray();
 
-	// Loading.Start's part before the board: one ad listener on the platform (as BoardTests).
-	public DriftTests()
-	{
-		for (int i = 0; i < 10; i++) AdsManager.Instance.ClearEventBack();
-		AdsManager.Instance.Init();
-	}
+	public DriftTests() { AdsListening(true); }
 
 	/// <summary>A returning player on the given drift level: the first run makes the save, the next run opens the board.</summary>
 	void Board(int level = 1)
@@ -33,6 +28,7 @@ public class DriftTests : SceneTest
 		P.gameLevel = level;
 		PlayerInfoManager.Instance.SaveData();
 		Scenes.Start(Application.persistentDataPath);
+		AdsListening(true);
 		Load("EleganCarGame");
 		EngineHost.Run(0.5f);
 	}

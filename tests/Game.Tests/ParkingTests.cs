@@ -5,21 +5,14 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Jobs P1–P15: the street-parking game in scene "ParkingGame" as the host builds it.</summary>
-public class ParkingTests : SceneTest, IDisposable
+public class ParkingTests : SceneTest
 {
 	public ParkingTests()
 	{
 		Platform.Log.Clear();
 		// The parking scene is reached from the hub, not after Loading: the merge board's AdsManager (which plays
 		// every ad created) is not listening, as earlier tests' Loading and board scenes leave it.
-		for (int i = 0; i < 10; i++) AdsManager.Instance.ClearEventBack();
-	}
-
-	// Leaving the scene runs OnDestroy, so this test's AdPanelCtrl stops listening to the shared platform.
-	public new void Dispose()
-	{
-		Load("Hall");
-		base.Dispose();
+		AdsListening(false);
 	}
 
 	static GameObject Go(string path) => EngineHost.Find(path);

@@ -6,28 +6,18 @@ using SDK.Scripts.Plat;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using static SDK.Scripts.App.GameSDK;
 using R = RoadCar.Sprite;
 
 /// <summary>Jobs R1–R13: the road-crossing game in scene RoadGame as the host builds it.</summary>
-public class RoadTests : SceneTest, IDisposable
+public class RoadTests : SceneTest
 {
-	static readonly FieldInfo platEvent = typeof(BaseGamePlat).GetField("gamePlatEvent", BindingFlags.Instance | BindingFlags.NonPublic);
-	readonly object savedEvent = platEvent.GetValue(GamePlat);
-
-	// A fresh process: no platform handlers left by scenes of earlier tests (the engine's Reset sends no OnDestroy), no cached car list.
+	// A fresh process: the board's AdsManager not listening (the road game is reached from the hub), no cached car list.
 	public RoadTests()
 	{
-		platEvent.SetValue(GamePlat, null);
+		AdsListening(false);
 		typeof(LocalData).GetField("localCars", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		LocalData.IsBuyCar = false;
 		Platform.Log.Clear();
-	}
-
-	void IDisposable.Dispose()
-	{
-		platEvent.SetValue(GamePlat, savedEvent);
-		Dispose();
 	}
 
 	static R.GameMainCtrl Main => R.GameMainCtrl.instance;

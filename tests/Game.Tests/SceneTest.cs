@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Reflection;
+using SDK.Scripts.Plat;
+using static SDK.Scripts.App.GameSDK;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -12,6 +15,17 @@ public abstract class SceneTest : IDisposable
 	readonly string dir = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
 
 	protected SceneTest() { Scenes.Start(dir); }
+
+	static readonly FieldInfo platEvent = typeof(BaseGamePlat).GetField("gamePlatEvent", BindingFlags.Instance | BindingFlags.NonPublic);
+
+	/// <summary>AdsManager is a static singleton that outlives the player's Reset, and each Loading.Start adds its
+	/// platform handler again: takes every one off, then, as Loading.Start does before the board, adds one.</summary>
+	protected static void AdsListening(bool on)
+	{
+		foreach (var d in ((Delegate)platEvent.GetValue(GamePlat))?.GetInvocationList() ?? new Delegate[0])
+			if (d.Target == AdsManager.Instance) AdsManager.Instance.ClearEventBack();
+		if (on) AdsManager.Instance.Init();
+	}
 
 	protected void Load(string scene) { SceneManager.LoadScene(scene); EngineHost.Frame(); }
 
