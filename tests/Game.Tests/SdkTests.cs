@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using FrameWork.Scripts.Module;
@@ -18,7 +19,11 @@ public class SdkTests : SceneTest
 	public SdkTests()
 	{
 		Platform.Log.Clear();
-		ModuleMgr.Module<GFW_GameItemMgr>().ClearData(); // an earlier test's pending batch would hold position 1
+		// An earlier test's pending batch would hold position 1, and its timer (which ClearData leaves running) would
+		// fire into this test's window.
+		var mgr = ModuleMgr.Module<GFW_GameItemMgr>();
+		(typeof(GFW_GameItemMgr).GetField("_recommend_time", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mgr) as System.Timers.Timer)?.Stop();
+		mgr.ClearData();
 	}
 
 	/// <summary>Runs frames with real time between them (web answers and timers run on other threads) until done, for at most 5 s.</summary>
