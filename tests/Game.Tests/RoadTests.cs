@@ -50,6 +50,15 @@ public class RoadTests : SceneTest
 		RunUntil(() => !Main.IsGame, 5);
 	}
 
+	/// <summary>A level-1 round that scores, then crashes; the points it had.</summary>
+	int CrashAfterAPoint()
+	{
+		Begin(1);
+		RunUntil(() => Road.CurPoint > 0, 8);
+		Crash();
+		return Road.CurPoint;
+	}
+
 	[Theory]
 	[InlineData(1, "Road1(Clone)", "0/15")]
 	[InlineData(104, "Road5(Clone)", "0/3744")]
@@ -182,10 +191,7 @@ public class RoadTests : SceneTest
 	[Fact]
 	public void R8_WatchingTheAdWithinTenSecondsRevivesTheRoadKeepingThePoints()
 	{
-		Begin(1);
-		RunUntil(() => Road.CurPoint > 0, 8);
-		Crash();
-		int points = Road.CurPoint;
+		int points = CrashAfterAPoint();
 		var cont = Ui<ContinuePanelCtrl>("ContinuePanel");
 		RunUntil(() => cont.gameObject.activeSelf, 2.1f);
 		RunUntil(() => cont.IsCanMove, 1);
@@ -203,10 +209,7 @@ public class RoadTests : SceneTest
 	[Fact]
 	public void R9_WithoutTheAdTheFailPanelPaysThePointsAndTheAdDoublesThem()
 	{
-		Begin(1);
-		RunUntil(() => Road.CurPoint > 0, 8);
-		Crash();
-		int points = Road.CurPoint;
+		int points = CrashAfterAPoint();
 		var fail = Ui<R.FailPanelCtrl>("FailPanel");
 		RunUntil(() => fail.gameObject.activeSelf, 12.2f);
 		Assert.True(fail.gameObject.activeSelf && !Scenes.Find("UI/ContinuePanel").activeSelf);
@@ -349,10 +352,7 @@ public class RoadTests : SceneTest
 	[Fact]
 	public void UnreadyOrFailedAdsFallBackWithoutTheReward()
 	{
-		Begin(1);
-		RunUntil(() => Road.CurPoint > 0, 8);
-		Crash();
-		int points = Road.CurPoint;
+		int points = CrashAfterAPoint();
 		var cont = Ui<ContinuePanelCtrl>("ContinuePanel");
 		RunUntil(() => cont.gameObject.activeSelf, 2.1f);
 		Send("UI/ContinuePanel", "AliveClick"); // the ad is not created yet
