@@ -26,30 +26,30 @@ public static partial class Scenes
 		EngineHost.RegisterPrefab(CarHost + "UIImages_chinese", () => UIImagesPrefab("chinese", ""));
 		EngineHost.RegisterPrefab(CarHost + "PackingSquare", PackingSquarePrefab);
 		EngineHost.RegisterPrefab(CarHost + "ShopItem", () => CarPrefab<ShopItem>("ShopItem"));
-		EngineHost.RegisterPrefab(CarHost + "CarItem", () => CarPrefab<CarItem>("CarItem", c => c.lockIcon = CarNode(c.gameObject, "lockIcon", false)));
+		EngineHost.RegisterPrefab(CarHost + "CarItem", () => CarPrefab<CarItem>("CarItem", c => c.lockIcon = Node(c.gameObject, "lockIcon", false)));
 		EngineHost.RegisterPrefab(CarScreenPath + "FrontScreen", FrontScreenPrefab);
 		CarScreen<NewCarCelebrationPopup>(c => c.mRotateSpeed = -3);
 		CarScreen<ShopPopup>(c =>
 		{
-			c.mContent = CarNode(c.gameObject, "Content").AddComponent<RectTransform>();
+			c.mContent = Node(c.gameObject, "Content").AddComponent<RectTransform>();
 			c.mShopItem = Resources.Load<GameObject>(CarHost + "ShopItem");
 		});
 		CarScreen<CarPopup>(CarPopupSet);
 		CarScreen<RegisterPopup>(c =>
 		{
-			for (int d = 0; d < 7; d++) c.list.Add(CarPart<RegisterItem>(c.gameObject, "Day" + (d + 1), i => i.mDay = d));
+			for (int d = 0; d < 7; d++) c.list.Add(Part<RegisterItem>(c.gameObject, "Day" + (d + 1), i => i.mDay = d));
 		});
 		CarScreen<DoubleProducePopup>();
 		CarScreen<OfflinePopup>(c => c.mRotateSpeed = -3);
 		CarScreen<NewParkingLevelPopup>();
 		CarScreen<ToturialPopup>(c =>
 		{
-			c.mButton = CarPart<Image>(c.gameObject, "StartButton", i => i.enabled = false);
+			c.mButton = Part<Image>(c.gameObject, "StartButton", i => i.enabled = false);
 			c.mButton.gameObject.AddComponent<Button>().enabled = false;
 			c.mButton.gameObject.AddComponent<Animator>().enabled = false;
-			CarNode(c.gameObject, "Video").AddComponent<VideoPlayer>();
+			Node(c.gameObject, "Video").AddComponent<VideoPlayer>();
 		});
-		CarScreen<QuitGamePopupp>(c => c.loadingObj = CarNode(c.gameObject, "loadingObj", false), "QuitGamePopup");
+		CarScreen<QuitGamePopupp>(c => c.loadingObj = Node(c.gameObject, "loadingObj", false), "QuitGamePopup");
 		CarScreen<UpgradeCarPopup>();
 		CarScreen<LuckyPopup>();
 		CarScreen<MysteryBoxPopup>();
@@ -68,8 +68,8 @@ public static partial class Scenes
 				cars.prefabList.Add(new CarObj { type = t, mCarObj = Resources.Load<GameObject>(CarHost + "Cars/" + t) });
 				cars.mSpriteList.Add(new CarSprite { type = t, mCarSprite = new Sprite { name = t.ToString() }, mCarShadowSprite = new Sprite { name = t + "_shadow" } });
 			}
-		cars.car3DModelParent = CarNode(cars.gameObject, "ShowCar").transform;
-		cars.car3DModelEffects = CarNode(cars.gameObject, "ShowCarEffects", false);
+		cars.car3DModelParent = Node(cars.gameObject, "ShowCar").transform;
+		cars.car3DModelEffects = Node(cars.gameObject, "ShowCarEffects", false);
 		game.car = BuildDrift();
 		var lang = new GameObject("LanguageCtrl").AddComponent<LanguageCtrl>();
 		lang.UIEnglishPrefab = Resources.Load<GameObject>(CarHost + "UIImages_english");
@@ -79,7 +79,7 @@ public static partial class Scenes
 		screens.mUIParent = canvas.transform;
 		screens.mScreenPath = CarScreenPath;
 		screens.mPopupPath = CarPopupPath;
-		screens.tipsObj = CarPart<Tips>(canvas, "Tips", t => { t.textColor = Color.white; t.bgColor = new Color(0, 0, 0, 0.6f); }, false);
+		screens.tipsObj = Part<Tips>(canvas, "Tips", t => { t.textColor = Color.white; t.bgColor = new Color(0, 0, 0, 0.6f); }, false);
 	}
 
 	// ==== Drift level (E17, E18, E21): MainCar on "Car" with its Rigidbody child (CarCollision) and the camera (CameraFlow),
@@ -97,7 +97,7 @@ public static partial class Scenes
 		EngineHost.RegisterPrefab(CarHost + "Terminal", () => Ground("Terminal", 25, 25));
 		CarScreen<InGameScreen>(InGameSet, null, CarScreenPath);
 		var car = new GameObject("Car").AddComponent<MainCar>();
-		var body = CarNode(car.gameObject, "Rigidbody");
+		var body = Node(car.gameObject, "Rigidbody");
 		car.rigidbody = body.AddComponent<Rigidbody>();
 		car.rigidbody.isKinematic = true;
 		// The plain physics has no resting contact: the body keeps the road by overlap, not by falling onto it.
@@ -137,7 +137,7 @@ public static partial class Scenes
 		s.sectionLength = length; s.sectionWidth = 12;
 		foreach (var h in hints)
 		{
-			var t = CarPart<ToturialCollider>(g, "Toturial" + h.i, c => { c.mIndex = h.i; c.transform.localPosition = new Vector3(h.x, 0, h.z); });
+			var t = Part<ToturialCollider>(g, "Toturial" + h.i, c => { c.mIndex = h.i; c.transform.localPosition = new Vector3(h.x, 0, h.z); });
 			var b = t.gameObject.AddComponent<BoxCollider>();
 			b.isTrigger = true;
 			b.size = new Vector3(h.sx, 2, h.sz);
@@ -149,29 +149,29 @@ public static partial class Scenes
 	static void InGameSet(InGameScreen g)
 	{
 		var go = g.gameObject;
-		g.PlayPanel = CarNode(go, "PlayPanel");
-		g.mCountNum = CarPart<Text>(g.PlayPanel, "mCountNum");
-		g.mProgressNum = CarPart<Text>(g.PlayPanel, "mProgressNum");
-		g.mTurnLeftLabel = CarNode(g.PlayPanel, "mTurnLeftLabel", false);
-		g.trunLeft_Sprite = CarPart<Image>(g.mTurnLeftLabel, "trunLeft_Sprite");
-		g.mTurnRightLabel = CarNode(g.PlayPanel, "mTurnRightLabel", false);
-		g.turnRight_Sprite = CarPart<Image>(g.mTurnRightLabel, "turnRight_Sprite");
-		g.Revive = CarNode(go, "Revive", false);
-		g.mCountSeconds = CarPart<Image>(g.Revive, "mCountSeconds");
-		g.reviveCountText = CarPart<Text>(g.Revive, "reviveCountText");
-		g.receive_Sprite = CarPart<Image>(g.Revive, "receive_Sprite");
-		g.backHall_Sprite = CarPart<Image>(g.Revive, "backHall_Sprite");
-		g.SuccessPanel = CarNode(go, "SuccessPanel", false);
-		g.successTitle_Sprite = CarPart<Image>(g.SuccessPanel, "successTitle_Sprite");
-		g.passRecive_Sprite = CarPart<Image>(g.SuccessPanel, "passRecive_Sprite");
-		g.threeRecive_Sprite = CarPart<Image>(g.SuccessPanel, "threeRecive_Sprite");
-		g.desWinText = CarPart<Text>(g.SuccessPanel, "desWinText");
-		g.mBonusNum = CarPart<Text>(g.SuccessPanel, "mBonusNum");
-		g.FailedPanel = CarNode(go, "FailedPanel", false);
-		g.failTitle_Sprite = CarPart<Image>(g.FailedPanel, "failTitle_Sprite");
-		g.faliBack_Sprite = CarPart<Image>(g.FailedPanel, "faliBack_Sprite");
-		g.desText = CarPart<Text>(g.FailedPanel, "desText");
-		g.mPassEffects = CarNode(go, "mPassEffects", false);
+		g.PlayPanel = Node(go, "PlayPanel");
+		g.mCountNum = Part<Text>(g.PlayPanel, "mCountNum");
+		g.mProgressNum = Part<Text>(g.PlayPanel, "mProgressNum");
+		g.mTurnLeftLabel = Node(g.PlayPanel, "mTurnLeftLabel", false);
+		g.trunLeft_Sprite = Part<Image>(g.mTurnLeftLabel, "trunLeft_Sprite");
+		g.mTurnRightLabel = Node(g.PlayPanel, "mTurnRightLabel", false);
+		g.turnRight_Sprite = Part<Image>(g.mTurnRightLabel, "turnRight_Sprite");
+		g.Revive = Node(go, "Revive", false);
+		g.mCountSeconds = Part<Image>(g.Revive, "mCountSeconds");
+		g.reviveCountText = Part<Text>(g.Revive, "reviveCountText");
+		g.receive_Sprite = Part<Image>(g.Revive, "receive_Sprite");
+		g.backHall_Sprite = Part<Image>(g.Revive, "backHall_Sprite");
+		g.SuccessPanel = Node(go, "SuccessPanel", false);
+		g.successTitle_Sprite = Part<Image>(g.SuccessPanel, "successTitle_Sprite");
+		g.passRecive_Sprite = Part<Image>(g.SuccessPanel, "passRecive_Sprite");
+		g.threeRecive_Sprite = Part<Image>(g.SuccessPanel, "threeRecive_Sprite");
+		g.desWinText = Part<Text>(g.SuccessPanel, "desWinText");
+		g.mBonusNum = Part<Text>(g.SuccessPanel, "mBonusNum");
+		g.FailedPanel = Node(go, "FailedPanel", false);
+		g.failTitle_Sprite = Part<Image>(g.FailedPanel, "failTitle_Sprite");
+		g.faliBack_Sprite = Part<Image>(g.FailedPanel, "faliBack_Sprite");
+		g.desText = Part<Text>(g.FailedPanel, "desText");
+		g.mPassEffects = Node(go, "mPassEffects", false);
 	}
 
 	static GameObject FrontScreenPrefab()
@@ -179,33 +179,33 @@ public static partial class Scenes
 		var go = new GameObject("FrontScreen");
 		var f = go.AddComponent<FrontScreen>();
 		f.mParkingSquarePrefab = Resources.Load<GameObject>(CarHost + "PackingSquare");
-		f.mGrid = CarNode(go, "Grid").transform;
-		f.garbageBox = CarNode(go, "garbageBox");
-		f.sellText = CarPart<Text>(go, "sellText", null, false);
+		f.mGrid = Node(go, "Grid").transform;
+		f.garbageBox = Node(go, "garbageBox");
+		f.sellText = Part<Text>(go, "sellText", null, false);
 		// The boost panel: PlusCount hides it when the boosts run out, ShowCountLabels shows it again.
-		f.mDoubleTimeObj = CarNode(go, "mDoubleTimeObj", false);
-		f.doubleTimeLeft = CarPart<CountLeftTimeLabel>(f.mDoubleTimeObj, "doubleTimeLeft").GetComponent<Text>();
-		f.plusBonus = CarPart<Text>(f.mDoubleTimeObj, "plusBonus");
-		f.plusBonusNum = CarPart<Text>(f.mDoubleTimeObj, "plusBonusNum");
+		f.mDoubleTimeObj = Node(go, "mDoubleTimeObj", false);
+		f.doubleTimeLeft = Part<CountLeftTimeLabel>(f.mDoubleTimeObj, "doubleTimeLeft").GetComponent<Text>();
+		f.plusBonus = Part<Text>(f.mDoubleTimeObj, "plusBonus");
+		f.plusBonusNum = Part<Text>(f.mDoubleTimeObj, "plusBonusNum");
 		var boost = f.mDoubleTimeObj.AddComponent<PlusCount>();
 		boost.plusNum = f.plusBonusNum;
 		Fill(boost);
-		f.mLuckyBox = CarPart<MoveSelf>(go, "mLuckyBox", null, false).gameObject;
-		f.Toturial1 = CarNode(go, "Toturial1", false);
-		f.totuial1Text = CarPart<Text>(f.Toturial1, "totuial1Text");
-		f.Toturial2 = CarNode(go, "Toturial2", false);
-		f.totuial2Text = CarPart<Text>(f.Toturial2, "totuial2Text");
-		f.toturialNotEnoughCoins = CarNode(go, "toturialNotEnoughCoins", false);
-		f.totuial3Text = CarPart<Text>(f.toturialNotEnoughCoins, "totuial3Text");
-		f.settingPopup = CarNode(go, "settingPopup", false);
-		f.mMore = CarNode(f.settingPopup, "mMore").transform;
-		f.soundOn = CarNode(f.mMore.gameObject, "soundOn");
-		f.soundOff = CarNode(f.mMore.gameObject, "soundOff");
+		f.mLuckyBox = Part<MoveSelf>(go, "mLuckyBox", null, false).gameObject;
+		f.Toturial1 = Node(go, "Toturial1", false);
+		f.totuial1Text = Part<Text>(f.Toturial1, "totuial1Text");
+		f.Toturial2 = Node(go, "Toturial2", false);
+		f.totuial2Text = Part<Text>(f.Toturial2, "totuial2Text");
+		f.toturialNotEnoughCoins = Node(go, "toturialNotEnoughCoins", false);
+		f.totuial3Text = Part<Text>(f.toturialNotEnoughCoins, "totuial3Text");
+		f.settingPopup = Node(go, "settingPopup", false);
+		f.mMore = Node(f.settingPopup, "mMore").transform;
+		f.soundOn = Node(f.mMore.gameObject, "soundOn");
+		f.soundOff = Node(f.mMore.gameObject, "soundOff");
 		// The bonus effects fly their icons to the counters they fill.
-		f.coinsNum = CarPart<Text>(go, "coinsNum");
-		f.diamondsNum = CarPart<Text>(go, "diamondsNum");
-		f.diamondsAnimation = CarPart<DiamondAnimations>(go, "diamondsAnimation", a => CarIcons(a, f.diamondsNum.transform), false).gameObject;
-		f.coinsAnimation = CarPart<DiamondAnimations>(go, "coinsAnimation", a => CarIcons(a, f.coinsNum.transform), false).gameObject;
+		f.coinsNum = Part<Text>(go, "coinsNum");
+		f.diamondsNum = Part<Text>(go, "diamondsNum");
+		f.diamondsAnimation = Part<DiamondAnimations>(go, "diamondsAnimation", a => CarIcons(a, f.diamondsNum.transform), false).gameObject;
+		f.coinsAnimation = Part<DiamondAnimations>(go, "coinsAnimation", a => CarIcons(a, f.coinsNum.transform), false).gameObject;
 		Fill(f);
 		return go;
 	}
@@ -213,7 +213,7 @@ public static partial class Scenes
 	static void CarIcons(DiamondAnimations a, Transform target)
 	{
 		a.target = target;
-		for (int i = 1; i <= 3; i++) CarNode(a.gameObject, "icon" + i);
+		for (int i = 1; i <= 3; i++) Node(a.gameObject, "icon" + i);
 	}
 
 	static GameObject PackingSquarePrefab()
@@ -221,23 +221,23 @@ public static partial class Scenes
 		var go = new GameObject("PackingSquare");
 		go.AddComponent<RectTransform>();
 		var p = go.AddComponent<PackingSquare>();
-		p.mCarImage = CarPart<Image>(go, "Car", null, false);
+		p.mCarImage = Part<Image>(go, "Car", null, false);
 		p.mCarImage.gameObject.AddComponent<DragMe>();
-		p.mHighLight = CarPart<Image>(go, "mHighLight", i => i.enabled = false);
-		p.mProduceText = CarPart<Text>(go, "mProduceText", t => t.enabled = false);
-		p.animation = CarPart<SkeletonAnimation>(go, "Box", null, false);
-		p.mLevelIcon = CarNode(go, "mLevelIcon", false);
-		p.mLevelText = CarPart<Text>(p.mLevelIcon, "mLevelText");
-		p.mMysteryBox = CarNode(go, "mMysteryBox", false);
+		p.mHighLight = Part<Image>(go, "mHighLight", i => i.enabled = false);
+		p.mProduceText = Part<Text>(go, "mProduceText", t => t.enabled = false);
+		p.animation = Part<SkeletonAnimation>(go, "Box", null, false);
+		p.mLevelIcon = Node(go, "mLevelIcon", false);
+		p.mLevelText = Part<Text>(p.mLevelIcon, "mLevelText");
+		p.mMysteryBox = Node(go, "mMysteryBox", false);
 		return go;
 	}
 
 	static void CarPopupSet(CarPopup c)
 	{
-		var scroll = CarPart<BallScreenScrollRect>(c.gameObject, "ScrollView", s =>
+		var scroll = Part<BallScreenScrollRect>(c.gameObject, "ScrollView", s =>
 		{
 			s.vertical = false;
-			s.content = CarNode(s.gameObject, "Content").AddComponent<RectTransform>();
+			s.content = Node(s.gameObject, "Content").AddComponent<RectTransform>();
 		});
 		c.content = scroll.content;
 		c.mScrollRect = scroll;
@@ -247,11 +247,11 @@ public static partial class Scenes
 	static GameObject CarModelPrefab(CarType t)
 	{
 		var go = new GameObject(t.ToString());
-		var body = CarNode(go, "Body");
+		var body = Node(go, "Body");
 		body.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = t.ToString() };
 		body.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material { name = t.ToString() } };
 		// MainCar puts a trail at the children named ..03 and ..04 (the rear wheels).
-		for (int i = 1; i <= 4; i++) CarNode(go, "Wheel0" + i);
+		for (int i = 1; i <= 4; i++) Node(go, "Wheel0" + i);
 		return go;
 	}
 
@@ -281,23 +281,6 @@ public static partial class Scenes
 		set?.Invoke(c);
 		Fill(c);
 		return c.gameObject;
-	}
-
-	static GameObject CarNode(GameObject parent, string name, bool active = true)
-	{
-		var g = Child(parent, name);
-		g.SetActive(active);
-		return g;
-	}
-
-	/// <summary>A child holding the component, its fields set by hand and then filled.</summary>
-	static T CarPart<T>(GameObject parent, string name, Action<T> set = null, bool active = true) where T : Component
-	{
-		var c = Child(parent, name).AddComponent<T>();
-		set?.Invoke(c);
-		Fill(c);
-		c.gameObject.SetActive(active);
-		return c;
 	}
 
 	static void ResetElegantCar()

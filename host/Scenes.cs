@@ -62,6 +62,25 @@ public static partial class Scenes
 		return c;
 	}
 
+	/// <summary>A child holding component T: set gives the fields the scene sets by hand, Fill the rest; then active or hidden.</summary>
+	public static T Part<T>(GameObject parent, string name, Action<T> set = null, bool active = true) where T : Component
+	{
+		var c = Child(parent, name).AddComponent<T>();
+		set?.Invoke(c);
+		Fill(c);
+		c.gameObject.SetActive(active);
+		return c;
+	}
+
+	/// <summary>A plain child at a local position, active or hidden as the scene keeps it.</summary>
+	public static GameObject Node(GameObject parent, string name, bool active = true, float x = 0, float y = 0, float z = 0)
+	{
+		var go = Child(parent, name);
+		go.transform.localPosition = new Vector3(x, y, z);
+		go.SetActive(active);
+		return go;
+	}
+
 	/// <summary>Every serialized field of an engine or asset type that the scene would set and is still null gets a blank placeholder.</summary>
 	public static void Fill(Component c)
 	{
