@@ -22,14 +22,6 @@ public class ParkingTests : SceneTest
 	static string Sprite(string path) => Get<tk2dSprite>(path).spriteName;
 	static GameObject Car => Go("Car/carParent/NPCAR");
 	static bool Driving => Car != null && Car.GetComponent<Rigidbody>().useGravity; // CompleteCtrl has put the car down
-	static bool Logged(string action, string part) => Platform.Log.Any(l => l.StartsWith("action " + action + " ") && l.Contains(part));
-
-	static void Send(string path, string method)
-	{
-		Scenes.Send(path, method, null);
-		EngineHost.Frame();
-	}
-
 	/// <summary>A player at this level past the tutorial, optionally owning these cars, who taps "start".</summary>
 	void Play(int level, string cars = null)
 	{

@@ -26,9 +26,7 @@ public class RoadTests : SceneTest
 	static Transform Lane(int k) => Road.allDepatures[k].transform;
 	static CarCtrl First(int k) => Lane(k).childCount > 0 ? Lane(k).GetChild(0).GetComponent<CarCtrl>() : null;
 	static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
-	static bool Logged(string action, string part) => Platform.Log.Any(l => l.StartsWith("action " + action + " ") && l.Contains(part));
 
-	static void Send(string path, string method, string arg = null) { Scenes.Send(path, method, arg); EngineHost.Frame(); }
 	static void Tap(int lane) => Send(PathOf(Lane(lane)) + "/CarModel(Clone)", "StopMove");
 
 	/// <summary>Opens the road at a level and starts the round; every crossing lane gets one car, stopped at its entry, so lane 0 scores alone.</summary>

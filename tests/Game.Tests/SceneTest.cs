@@ -27,6 +27,12 @@ public abstract class SceneTest : IDisposable
 		if (on) AdsManager.Instance.Init();
 	}
 
+	/// <summary>The host's `send`: the method on the object at path, then a frame.</summary>
+	protected static void Send(string path, string method, string arg = null) { Scenes.Send(path, method, arg); EngineHost.Frame(); }
+
+	/// <summary>Whether the platform was asked for this action with a parameter containing part.</summary>
+	protected static bool Logged(string action, string part) => Platform.Log.Exists(l => l.StartsWith("action " + action + " ") && l.Contains(part));
+
 	protected void Load(string scene) { SceneManager.LoadScene(scene); EngineHost.Frame(); }
 
 	/// <summary>Runs frames until the condition holds, failing after the given game time.</summary>
