@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Diagnostics;
 using System.Reflection;
+using System.Threading;
 using SDK.Scripts.Plat;
 using static SDK.Scripts.App.GameSDK;
 using UnityEngine;
@@ -45,8 +47,15 @@ public abstract class SceneTest : IDisposable
 		}
 	}
 
+	static readonly FieldInfo loginWeb = typeof(LoginManager).GetField("mWebData", BindingFlags.Instance | BindingFlags.NonPublic);
+
 	public void Dispose()
 	{
+		// A login's switch answer comes on another thread and is written to PlayerPrefs when it lands: it must land
+		// in this test's player, not in the next test's, where it would overwrite the switches that test set.
+		var web = (WebData)loginWeb.GetValue(LoginManager.Instance);
+		for (var clock = Stopwatch.StartNew(); web != null && web.mSwitch == null && clock.ElapsedMilliseconds < 5000; EngineHost.Frame())
+			Thread.Sleep(10);
 		EngineHost.Reset(dir);
 		try { Directory.Delete(dir, true); } catch (IOException) { }
 	}
