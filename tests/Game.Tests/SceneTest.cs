@@ -47,6 +47,16 @@ public abstract class SceneTest : IDisposable
 		}
 	}
 
+	/// <summary>Runs frames with real time between them (web answers and timers run on other threads) until done, for at most 5 s.</summary>
+	protected static void Pump(Func<bool> done)
+	{
+		for (var clock = Stopwatch.StartNew(); !done(); EngineHost.Frame())
+		{
+			Assert.True(clock.ElapsedMilliseconds < 5000, "condition not met within 5 s");
+			Thread.Sleep(40); // slower than game time, so the Loading scene stays for the wait
+		}
+	}
+
 	static readonly FieldInfo loginWeb = typeof(LoginManager).GetField("mWebData", BindingFlags.Instance | BindingFlags.NonPublic);
 
 	public void Dispose()
@@ -54,8 +64,7 @@ public abstract class SceneTest : IDisposable
 		// A login's switch answer comes on another thread and is written to PlayerPrefs when it lands: it must land
 		// in this test's player, not in the next test's, where it would overwrite the switches that test set.
 		var web = (WebData)loginWeb.GetValue(LoginManager.Instance);
-		for (var clock = Stopwatch.StartNew(); web != null && web.mSwitch == null && clock.ElapsedMilliseconds < 5000; EngineHost.Frame())
-			Thread.Sleep(10);
+		Pump(() => web == null || web.mSwitch != null);
 		EngineHost.Reset(dir);
 		try { Directory.Delete(dir, true); } catch (IOException) { }
 	}

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using System.Threading;
 using FrameWork.Scripts.Module;
 using Server;
 using UnityEngine;
@@ -24,16 +22,6 @@ public class SdkTests : SceneTest
 		var mgr = ModuleMgr.Module<GFW_GameItemMgr>();
 		(typeof(GFW_GameItemMgr).GetField("_recommend_time", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mgr) as System.Timers.Timer)?.Stop();
 		mgr.ClearData();
-	}
-
-	/// <summary>Runs frames with real time between them (web answers and timers run on other threads) until done, for at most 5 s.</summary>
-	static void Pump(Func<bool> done)
-	{
-		for (var clock = Stopwatch.StartNew(); !done(); EngineHost.Frame())
-		{
-			Assert.True(clock.ElapsedMilliseconds < 5000, "condition not met within 5 s");
-			Thread.Sleep(40); // slower than game time, so the Loading scene stays for the wait
-		}
 	}
 
 	Loading LoadLoading()
