@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 public static class Program
 {
@@ -15,17 +14,20 @@ public static class Program
 			?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CarGames");
 		Scenes.Start(data);
 		Platform.RefuseLogin = Environment.GetEnvironmentVariable("PLATFORM_REFUSE_LOGIN") == "1";
-		// Opened without Loading, the board runs as the hall opens it: in Combine mode AdsManager listens from its constructor.
-		if (scene == "EleganCarGame") AppStates.game = AppStates.GameType.Combine;
-		SceneManager.LoadScene(scene);
-		EngineHost.Frame();
+		if (int.TryParse(Environment.GetEnvironmentVariable("PLATFORM_AD_RESULT"), out int ad)) Platform.ShowAdvertRet = ad;
+		Server.ServerStandIn.SwitchFile = Environment.GetEnvironmentVariable("SERVER_SWITCHES") ?? Server.ServerStandIn.SwitchFile;
+		Scenes.Open(scene);
 		string line;
 		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
 		{
 			string[] a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (a.Length == 0 || a[0].StartsWith("#")) continue;
 			try { if (!Command(a)) break; }
-			catch (Exception e) { Console.WriteLine("[host] " + e.GetType().Name + ": " + e.Message); }
+			catch (Exception e)
+			{
+				if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+				Console.WriteLine("[host] " + e.GetType().Name + ": " + e.Message);
+			}
 		}
 		return 0;
 	}

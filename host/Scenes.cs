@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -22,6 +23,18 @@ public static partial class Scenes
 		RegisterParking();
 		RegisterRoad();
 		Server.ServerStandIn.Start();
+	}
+
+	/// <summary>Opens a scene as the app does: Loading logs in for itself; the games, which the hall opens after its
+	/// login, are logged in once loaded, so their own listeners hear the answer.</summary>
+	public static void Open(string scene)
+	{
+		// Opened without Loading, the board runs as the hall opens it: in Combine mode AdsManager listens from its constructor.
+		if (scene == "EleganCarGame") AppStates.game = AppStates.GameType.Combine;
+		SceneManager.LoadScene(scene);
+		EngineHost.Frame();
+		if (scene != "Loading") LoginManager.Instance.LoadSDK();
+		EngineHost.Frame();
 	}
 
 	// Each game's builders (scene and prefabs) are in a file of their own.

@@ -64,7 +64,7 @@ namespace UnityEngine.UI
 
 	public class InputField : UIBehaviour
 	{
-		public string text = "";
+		public string text { get; set; } = "";
 	}
 
 	/// <summary>Drags its content with the pointer (along the allowed axes); no inertia or elasticity.</summary>

@@ -139,9 +139,8 @@ public class SdkTests : SceneTest
 		Platform.UserId = 10000; // the stand-in recommends 959 to this user
 		try
 		{
-			LoadLoading();
+			Scenes.Open("ParkingGame"); // logged in as the hall would, so AdPanelCtrl asks for the recommendation
 			var recommend = ModuleMgr.Module<GFW_Recommend>();
-			recommend.ReqRecomd();
 			Pump(() => recommend.GetItemId() == 959);
 			Assert.True(recommend.IdHanRecomId());
 		}
