@@ -448,6 +448,16 @@ public class BoardTests : SceneTest
 	// ---- the rules the jobs rest on ----
 
 	[Fact]
+	public void GiftCarsStillWaitingAtAStartTakeTheFreePlaces()
+	{
+		Board(p => { Park(p, 6, 6, 0, 6, 0); p.luckyCars = 3; });
+		Assert.Equal(4, Front.mGrid.childCount);
+		Assert.Equal(new[] { 6, 3, 6, 3 }, Parking); // lucky cars: gift level + 1
+		Assert.Equal(1, P.luckyCars);
+		RunUntil(() => Slot(3).Level == 3, 3f);
+	}
+
+	[Fact]
 	public void Save_KeepsHugeCoinsAndTheBoardAcrossRuns()
 	{
 		var coins = new BigInt(1902000000) * 1000000f;

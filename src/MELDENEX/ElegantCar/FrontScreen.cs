@@ -267,6 +267,7 @@ namespace MELDENEX.ElegantCar
 				// increment advances the column for the next square.
 				rect.localPosition = new Vector3(startX + (lieNum++ * squaresGap), startY - (hangNum * 150), 0);
 			}
+			ScreenDataManager.Instance.ProduceGiftCars();
 		}
 
 		/// <summary>

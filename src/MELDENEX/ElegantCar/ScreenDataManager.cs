@@ -45,14 +45,15 @@ namespace MELDENEX.ElegantCar
 		private void InitData()
 		{
 			// Built once from the saved slot list at first access. Value 0 marks an empty slot,
-			// and empty slots are queued in index order.
+			// and empty slots are queued in index order. Waiting gift cars are produced by
+			// FrontScreen.InitUI once the squares exist.
 			emptyParkingList = new Queue<int>();
 
 			for (int i = 0; i < PlayerInfoManager.Instance.playerInfo.parkingList.Count; i++)
 			{
 				if ((int)PlayerInfoManager.Instance.playerInfo.parkingList[i] == 0)
 				{
-					EnqueueParkingList(i);
+					emptyParkingList.Enqueue(i);
 				}
 			}
 		}
