@@ -34,7 +34,6 @@ public static partial class Scenes
 		SceneManager.LoadScene(scene);
 		EngineHost.Frame();
 		if (scene != "Loading") LoginManager.Instance.LoadSDK();
-		EngineHost.Frame();
 	}
 
 	// Each game's builders (scene and prefabs) are in a file of their own.
