@@ -155,10 +155,9 @@ public class AdsManager
 	public void CallBack ()
 	{
 		IsShowAds = true;
-		// Indexes TryBallUI, which has no entry in AdsDic, so this line throws
-		// KeyNotFoundException after IsShowAds is set.
+		// TryBallUI has no entry in AdsDic; its probability is logged as 0.
 		Debug.Log ("after InfoCallBack:" + IsShowAds + "-----" + AdsDic [AdsScene.ReviveUI].probability 
-			+ "---------" + AdsDic [AdsScene.TryBallUI].probability);
+			+ "---------" + (AdsDic.TryGetValue (AdsScene.TryBallUI, out AdsData tryBall) ? tryBall.probability : 0f));
 	}
 
 	public int GetRandomTimes ()

@@ -37,9 +37,8 @@ public class BuyItemCtrl : MonoBehaviour
     public void OnSetData(List<int> carIds)
     {
         _carIds.Clear();
-        // This keeps the caller's list rather than a copy, so later changes the caller makes to it
-        // also change what OnNext shows.
-        _carIds = carIds;
+        // A copy of the caller's list, so the caller's later changes do not change what OnNext shows.
+        _carIds.AddRange(carIds);
         _index = 0;
         // An empty list throws here; the list needs at least one id.
         OnInit(carIds[0]);

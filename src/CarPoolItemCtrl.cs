@@ -52,6 +52,7 @@ public class CarPoolItemCtrl : MonoBehaviour
         }
         else
         {
+            car_Id = 0;
             carBg.gameObject.SetActive(false);
         }
 

@@ -228,7 +228,7 @@ public class DataModule
     {
         try
         {
-            FileStream fs = new FileStream(fullLocalPath, FileMode.Open, FileAccess.Read);
+            using FileStream fs = new FileStream(fullLocalPath, FileMode.Open, FileAccess.Read);
             byte[] buffer = new byte[fs.Length];
             fs.Read(buffer, 0, buffer.Length);
             buffer = ZGDesDecrypt(buffer);
@@ -247,7 +247,7 @@ public class DataModule
     {
         try
         {
-            FileStream fs = new FileStream(fulleLocalPath, FileMode.Open);
+            using FileStream fs = new FileStream(fulleLocalPath, FileMode.Open, FileAccess.Read);
             MD5 md5 = new MD5CryptoServiceProvider();
             byte[] encryptBytes = md5.ComputeHash(fs);
             fs.Close();
@@ -287,7 +287,7 @@ public class DataModule
                 dirInfo.Create();
             }
 
-            System.Net.WebClient wClient = new System.Net.WebClient();
+            using System.Net.WebClient wClient = new System.Net.WebClient();
             wClient.DownloadFile(fullRemotePath, fullLocalPath);
             wClient.Dispose();
             return true;
@@ -311,7 +311,7 @@ public class DataModule
     {
         try
         {
-            System.Net.WebClient wClient = new System.Net.WebClient();
+            using System.Net.WebClient wClient = new System.Net.WebClient();
             byte[] data = wClient.DownloadData(fullRemotePath);
             data = ZGDesEncrypt(data);
             FileUtil.WriteToFile(fullLocalPath, data);
@@ -342,7 +342,7 @@ public class DataModule
             {
                 File.Delete(files[i]);
             }
-            Directory.Delete(fullLocalPath);
+            Directory.Delete(fullLocalPath, true);
         }
     }
     #endregion

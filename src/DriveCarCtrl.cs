@@ -25,6 +25,7 @@ public class DriveCarCtrl : MonoBehaviour
         }
         else
         {
+            StopCoroutine("diveObjHide");
             driveObj.SetActive(true);
         }
 
@@ -44,13 +45,15 @@ public class DriveCarCtrl : MonoBehaviour
         whiteObj.gameObject.SetActive(true);
 
         whiteObj.state.SetAnimation(0, "animation", false);
-        // This adds a new handler on every call and never removes it, so after n calls n handlers
-        // run on each completion.
-        whiteObj.state.Complete += delegate (Spine.AnimationState state, int trackIndex, int loopCount)
-        {
-            whiteObj.gameObject.SetActive(false);
-        };
+        // The handler is taken off before it is added, so it runs once per completion.
+        whiteObj.state.Complete -= OnWhiteComplete;
+        whiteObj.state.Complete += OnWhiteComplete;
 
+    }
+
+    void OnWhiteComplete(Spine.AnimationState state, int trackIndex, int loopCount)
+    {
+        whiteObj.gameObject.SetActive(false);
     }
 
 }

@@ -126,7 +126,7 @@ public class FileUtil
     {
         try
         {
-            FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
+            using FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
             byte[] bytes = new byte[fs.Length];
             int length = fs.Read(bytes, 0, bytes.Length);
             string head = String.Empty;

@@ -22,20 +22,20 @@ public class MoreGameCtrl : MonoBehaviour
             {
                 // Stops an earlier icon load so a later result cannot overwrite this one.
                 StopCoroutine("IReStart");
-                StartCoroutine(IReStart(info.iconInfo.icon));
+                StartCoroutine("IReStart", info.iconInfo.icon);
                 appKey = info.key;
             });
         }
         else if (moreGameImage.sprite == null)
         {
             var data = ModuleMgr.Module<GFW_GameItemMgr>().GetRecommendGameByKey(appKey);
-            StartCoroutine(IReStart(data.iconInfo.icon));
+            StartCoroutine("IReStart", data.iconInfo.icon);
         }
     }
 
     IEnumerator IReStart(string iconUrl)
     {
-        var www = new WWW(iconUrl);
+        using var www = new WWW(iconUrl);
         yield return www;
         // On a load error the icon is hidden.
         if (www != null && string.IsNullOrEmpty(www.error))

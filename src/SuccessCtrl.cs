@@ -93,15 +93,17 @@ public class SuccessCtrl : MonoBehaviour
 
         guoguanAnimatio.gameObject.SetActive(true);
         guoguanAnimatio.state.SetAnimation(0, "animation", false);
-        // The handler is added each time this runs, so repeated wins stack handlers on the same
-        // state.
-        guoguanAnimatio.state.Complete += delegate
-        {
-            guoguanAnimatio.gameObject.SetActive(false);
-        };
+        // The handler is taken off before it is added, so repeated wins do not stack handlers.
+        guoguanAnimatio.state.Complete -= OnGuoguanComplete;
+        guoguanAnimatio.state.Complete += OnGuoguanComplete;
 
         OnSetFontStyle(levelModel);
     } 
+
+    private void OnGuoguanComplete(Spine.AnimationState state, int trackIndex, int loopCount)
+    {
+        guoguanAnimatio.gameObject.SetActive(false);
+    }
  
     private void OnClickWinCar() 
     {

@@ -171,7 +171,7 @@ public class TrackSegment : MonoBehaviour
                     {
                         randomRate = 1;
                     }
-                    if (randomRate > float.Parse(levelModel.parkingrate))
+                    if (randomRate > float.Parse(levelModel.parkingrate, System.Globalization.CultureInfo.InvariantCulture))
                     {
                         this.OnCreatorObs(obsLeft, disNum, i);
                     }
@@ -195,7 +195,7 @@ public class TrackSegment : MonoBehaviour
                     {
                         randomRate = 1;
                     }
-                    if (randomRate > float.Parse(levelModel.parkingrate))
+                    if (randomRate > float.Parse(levelModel.parkingrate, System.Globalization.CultureInfo.InvariantCulture))
                     {
                         this.OnCreatorObs(obsRight, disNum, i);
                     }

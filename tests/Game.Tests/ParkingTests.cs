@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using SDK.Scripts.App;
 using UnityEngine;
@@ -94,11 +96,14 @@ public class ParkingTests : SceneTest
 	[Fact]
 	public void P2_DriveAndParkPerfectParkedTooFarNotStopped()
 	{
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a device with a decimal comma reads the level's "0.6" rate alike
 		Play(2);
 		Assert.True(On("UI/GameScene"));
 		Assert.False(On("UI/GameMain"));
 		Assert.Equal("0/80", Text("UI/GameScene/moneyText"));
 		var car = Park(3);
+		Assert.All(Go("Track/cityParent").GetComponentsInChildren<TrackSegment>().SelectMany(s => s.airCarObj).Where(b => b.activeSelf),
+			b => Assert.True(b.transform.localPosition.z > 0)); // the first three places of a segment are never bays
 		Assert.Equal("OverNPCar", car.name);
 		Assert.Same(Go("ParkedCars").transform, car.transform.parent);
 		Assert.InRange(car.transform.position.x, 23.3f, 30f);
@@ -315,6 +320,10 @@ public class ParkingTests : SceneTest
 		Assert.True(new[] { 10, 11, 12, 16, 19 }.Count(id => PrefsData.isHasCar("PlayerAllCar", id.ToString())) > 0);
 		EngineHost.Frame();
 		Assert.Equal(3, Go("UI/Shop/contentParent").transform.childCount);
+		var ids = new List<int> { 2, 3 };
+		Get<BuyItemCtrl>("UI/Shop/BuyItem").OnSetData(ids);
+		Get<BuyItemCtrl>("UI/Shop/BuyItem").OnSetData(ids);
+		Assert.Equal(new[] { 2, 3 }, ids);
 	}
 
 	[Fact]
