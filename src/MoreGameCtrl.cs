@@ -20,6 +20,11 @@ public class MoreGameCtrl : MonoBehaviour
         {
             ModuleMgr.Module<GFW_GameItemMgr>().GetRecommendGame(positionIndex, (ret, info, index) =>
             {
+                // A failed request leaves the key unset, so the next OnEnable asks again.
+                if (!ret)
+                {
+                    return;
+                }
                 // Stops an earlier icon load so a later result cannot overwrite this one.
                 StopCoroutine("IReStart");
                 StartCoroutine("IReStart", info.iconInfo.icon);

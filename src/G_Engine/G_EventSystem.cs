@@ -169,6 +169,7 @@ namespace G_Engine
         {
             OnCallBackEventVoid = null;
             OnCallBackEventInt = null;
+            OnCallBackEventIntForBool = null;
             OnCallBackEventFloat = null;
             OnCallBackEventBool = null;
             OnCallBackEventDouble = null;

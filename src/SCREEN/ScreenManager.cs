@@ -128,6 +128,16 @@ namespace SCREEN
                 else
                 {
                     BaseScreen screen = CreateScreen(name, true);
+                    // A missing popup is skipped: its entry leaves the queue and the next one shows.
+                    if (screen == null)
+                    {
+                        waitQueuePopup.Dequeue();
+                        if (waitQueuePopup.Count > 0)
+                        {
+                            StartCoroutine(DelayQueuePopup(waitQueuePopup.Peek()));
+                        }
+                        yield break;
+                    }
                     // Popups and pages share one cache keyed by bare name, so a popup and a page
                     // with the same name resolve to the same object.
                     mCacheScreen.Add(name, screen);
@@ -218,8 +228,11 @@ namespace SCREEN
                         screen.transform.DOScale(Vector3.zero, mHideSecondTime).onComplete = () =>
                         {
                             screen.Hide();
-                            // This clears mCurrentPopup even when name was not the popup it
-                            // referred to.
+                            // Only closing the current popup clears it and lets the next queued one show.
+                            if (mCurrentPopup != screen)
+                            {
+                                return;
+                            }
                             mCurrentPopup = null;
 
                             if (waitQueuePopup.Count > 0)

@@ -221,7 +221,7 @@ public class SdkTests : SceneTest
 	}
 
 	[Fact]
-	public void FailedRecommendRequestClearsTheItem()
+	public void FailedRecommendRequestsClearTheItemAndTellTheWaitingCallers()
 	{
 		LoadLoading();
 		var recommend = ModuleMgr.Module<GFW_Recommend>();
@@ -234,6 +234,10 @@ public class SdkTests : SceneTest
 			recommend.ReqRecomd();
 			Pump(() => recommend.GetItemId() == 0);
 			Assert.False(recommend.IdHanRecomId());
+			string told = null;
+			ModuleMgr.Module<GFW_GameItemMgr>().GetRecommendGame(3, (ret, info, index) => told = ret + " " + index);
+			Pump(() => told != null);
+			Assert.Equal("False 3", told);
 		}
 		finally { WebRequest.DefaultWebProxy = proxy; }
 	}
@@ -245,9 +249,11 @@ public class SdkTests : SceneTest
 		var mgr = ModuleMgr.Module<GFW_GameItemMgr>();
 		var got = new Dictionary<int, GFW_GameItemMgr.RecommendInfo>();
 		mgr.GetRecommendGame(2, (ret, info, index) => got[index] = info);
+		bool again = false;
+		mgr.GetRecommendGame(2, (ret, info, index) => again = ret); // the same position in one window: both are told
 		mgr.GetRecommendGame(0, (ret, info, index) => got[index] = info); // positions start at 1
 		lock (ServerStandIn.Requests) ServerStandIn.Requests.Clear();
-		Pump(() => got.ContainsKey(2) && UnityEngine.Object.FindObjectOfType<MoreGameCtrl>().moreGameImage.sprite != null);
+		Pump(() => got.ContainsKey(2) && again && UnityEngine.Object.FindObjectOfType<MoreGameCtrl>().moreGameImage.sprite != null);
 		lock (ServerStandIn.Requests) Assert.Single(ServerStandIn.Requests, u => u.Contains("position=1%7C2%7C&"));
 		Assert.Single(got);
 		Platform.Log.Clear();

@@ -83,8 +83,8 @@ namespace FrameWork.Scripts.Module
         private Dictionary<int, GetRecommendFunc> _recommend_index_back;
         private System.Timers.Timer _recommend_time;
         /// <summary>
-        /// A failed request calls back with only ret false, so index keeps its default of -1. No
-        /// stored position matches it, because positions must be greater than zero.
+        /// A failed request calls back with only ret false, so index keeps its default of -1; the
+        /// batch then tells each of its callers still waiting, at that caller's position.
         /// </summary>
         public delegate void GetRecommendFunc(bool ret, RecommendInfo recommedn = new RecommendInfo(), int index = -1);
         //转换成字典
@@ -199,9 +199,10 @@ namespace FrameWork.Scripts.Module
                 return;
             }
 
-            // Dictionary.Add throws if the same position is requested twice before the pending
-            // batch is sent.
-            _recommend_index.Add(pos, cb);
+            // A position requested twice before the pending batch is sent tells both callers.
+            GetRecommendFunc waiting;
+            _recommend_index.TryGetValue(pos, out waiting);
+            _recommend_index[pos] = waiting + cb;
 
             // Only the first request in a window starts the timer. Later requests join that batch
             // until it fires 1000 ms later.
@@ -210,21 +211,34 @@ namespace FrameWork.Scripts.Module
                 _recommend_time = Timer.SetTimeOut(() => 
                 {
                     string pos_info = string.Empty;
+                    Dictionary<int, GetRecommendFunc> batch = new Dictionary<int, GetRecommendFunc>(_recommend_index);
                     foreach (KeyValuePair<int, GetRecommendFunc> e in _recommend_index)
                     {
                         // Builds the position list with a trailing separator. For example,
                         // positions 1 and 3 give "1|3|".
                         pos_info += e.Key + "|";
-                        //请求返回的回调列表
-                        if (!_recommend_index_back.ContainsKey(e.Key))
-                        {
-							_recommend_index_back.Add(e.Key, e.Value);
-                        }
+                        //请求返回的回调列表 (a newer request replaces a callback still waiting from an earlier batch)
+                        _recommend_index_back[e.Key] = e.Value;
                     }
 
                     Debuger.Log(string.Format("批量请求 = {0}",pos_info));
                     GetRecommendList((ret, obj, index) =>
                     {
+                        if (index == -1)
+                        {
+                            foreach (KeyValuePair<int, GetRecommendFunc> e in batch)
+                            {
+                                GetRecommendFunc failed;
+                                if (_recommend_index_back.TryGetValue(e.Key, out failed) && failed == e.Value)
+                                {
+                                    _recommend_index_back.Remove(e.Key);
+                                    if (null != failed)
+                                    {
+                                        failed(ret, obj, e.Key);
+                                    }
+                                }
+                            }
+                        }
                         if (_recommend_index_back.ContainsKey(index))
                         {
                             GetRecommendFunc grf = _recommend_index_back[index];

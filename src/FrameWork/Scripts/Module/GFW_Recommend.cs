@@ -60,6 +60,8 @@ namespace FrameWork.Scripts.Module
             HttpClient.Request(sbUrl.ToString(), "", (HttpClient.WebData data) =>
             {
                 //状态
+                // A reply that fails to parse leaves itemId at 0, not at the previous reply's id.
+                this.itemId = 0;
                 if (data.isSuccess)
                 {
                     // An empty body also fails to parse below, so itemId stays 0 here.

@@ -92,7 +92,11 @@ namespace SDK.Scripts.Plat
 
 		private void UpdateChannel ()
 		{
-			Channel = DoAction (platActionID.actionGetChannelId, string.Empty);
+			// A platform that answers no channel keeps the configured one.
+			string channel = DoAction (platActionID.actionGetChannelId, string.Empty);
+			if (!string.IsNullOrEmpty (channel)) {
+				Channel = channel;
+			}
 			Debuger.Log ("channel = " + Channel);
 		}
 
