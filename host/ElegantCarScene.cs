@@ -238,6 +238,7 @@ public static partial class Scenes
 		{
 			s.vertical = false;
 			s.content = Node(s.gameObject, "Content").AddComponent<RectTransform>();
+			s.content.gameObject.AddComponent<HorizontalLayoutGroup>().spacing = 300; // the cars sit 300 apart
 		});
 		c.content = scroll.content;
 		c.mScrollRect = scroll;

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.UI: graphics that keep what the code sets, Button, Slider, InputField, a dragged ScrollRect, and UnityEngine.CanvasGroup.
+// Stands in for UnityEngine.UI: graphics that keep what the code sets, Button, Slider, InputField, a dragged ScrollRect, a HorizontalLayoutGroup, and UnityEngine.CanvasGroup.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -65,6 +65,19 @@ namespace UnityEngine.UI
 	public class InputField : UIBehaviour
 	{
 		public string text { get; set; } = "";
+	}
+
+	/// <summary>Lays its active children out from left to right, spacing apart, each frame.</summary>
+	public class HorizontalLayoutGroup : UIBehaviour
+	{
+		public float spacing;
+
+		void LateUpdate()
+		{
+			int i = 0;
+			foreach (Transform child in transform)
+				if (child.gameObject.activeSelf) child.localPosition = new Vector3(i++ * spacing, 0, 0);
+		}
 	}
 
 	/// <summary>Drags its content with the pointer (along the allowed axes); no inertia or elasticity.</summary>

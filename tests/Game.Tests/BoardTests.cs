@@ -162,6 +162,8 @@ public class BoardTests : SceneTest
 		popup.OnClickGet();
 		Assert.Equal(3, P.ownDiamondNum);
 		RunUntil(() => !popup.gameObject.activeSelf, 1f);
+		var levels = ParkingLevelManager.parkingLevelDic; // each level up to 29 asks for more XP than the one before
+		Assert.All(Enumerable.Range(1, 28), i => Assert.True(levels[i].experience > levels[i - 1].experience, "level " + levels[i].level));
 	}
 
 	[Fact]
@@ -192,6 +194,15 @@ public class BoardTests : SceneTest
 		Assert.True(Slot(1).animation.gameObject.activeSelf);
 		RunUntil(() => Slot(1).mCarImage.gameObject.activeSelf, 2f);
 		Assert.Equal("1", Slot(1).mLevelText.text);
+
+		// a lucky car waits behind a mystery car though places are free: the box's turn gives it a place
+		Board(p => { Park(p, 2, 1, 0, 0, 0); p.mysteryCars = 1; p.luckyCars = 1; });
+		Assert.Equal(2, Parking.Count(c => c == 0));
+		Run(20f);
+		Assert.Equal(0, P.luckyCars);
+		Assert.Equal(1, Parking.Count(c => c == 0));
+		Run(20f);
+		Assert.Equal(0, Parking.Count(c => c == 0));
 	}
 
 	[Fact]
@@ -297,6 +308,9 @@ public class BoardTests : SceneTest
 		var popup = Popup<UpgradeCarPopup>();
 		Assert.Equal(new[] { "5", "6" }, new[] { popup.upgradeCarLv.text, popup.targetCarLv.text });
 		popup.UpgradeCar();
+		Thread.Sleep(1000);
+		popup.UpgradeCar(); // a second tap, a second later, before the ad has answered
+		Assert.Single(AdsManager.Instance.ReqAdsCallBackActions.GetInvocationList());
 		RunUntil(() => Slot(1).Level == 6, 2f);
 		Assert.Equal(new[] { 10, 6, 0, 0 }, Parking);
 	}
@@ -310,7 +324,7 @@ public class BoardTests : SceneTest
 		Run(0.5f);
 		var popup = Popup<CarPopup>();
 		Assert.Equal(50, popup.content.childCount);
-		Scenes.Drag("Canvas/CarPopup(Clone)/ScrollView/Content/Car_Level1", "Canvas/CarPopup(Clone)/ScrollView/Content/Car_Level2");
+		Scenes.Drag("Canvas/CarPopup(Clone)/ScrollView/Content/Car_Level2", "Canvas/CarPopup(Clone)/ScrollView/Content/Car_Level1"); // the next car pulled in
 		Run(0.2f);
 		Assert.Equal(new[] { "2", Cars[CarType.Car_Level2].name }, new[] { popup.mLevel.text, popup.mName.text });
 		Assert.False(popup.mSelectedGray.activeSelf);
@@ -320,6 +334,12 @@ public class BoardTests : SceneTest
 		Run(0.1f);
 		Assert.NotNull(EngineHost.Find("CarsManager/ShowCar/Car_Level2"));
 		Assert.NotNull(EngineHost.Find("Car/Rigidbody/Car_Level2(Clone)"));
+		var scroll = popup.GetComponentInChildren<BallScreenScrollRect>();
+		scroll.centerIndex = 50; // the last car centred, then a drag with no horizontal movement
+		Scenes.Drag("Canvas/CarPopup(Clone)/ScrollView/Content/Car_Level50", "Canvas/CarPopup(Clone)/ScrollView/Content/Car_Level50");
+		Run(0.2f);
+		Assert.Equal(50, scroll.centerIndex);
+		Assert.Equal("50", popup.mLevel.text);
 	}
 
 	[Fact]
@@ -398,6 +418,11 @@ public class BoardTests : SceneTest
 	public void E22_TipsFadeOutOneAtATimeAndBonusEffectsFlyToTheCounters()
 	{
 		Board();
+		int stale = 0;
+		GEventsManager.Instance.OnShowBonusEvent.OnCallBackEventInt += n => stale++; // a listener of this board scene
+		Load("Hall"); // to the hub and back: the board scene is destroyed and made anew
+		Load("EleganCarGame");
+		Run(0.5f);
 		ScreenManager.Instance.ShowTips("first");
 		ScreenManager.Instance.ShowTips("second");
 		Assert.Equal("first", Tip);
@@ -413,6 +438,7 @@ public class BoardTests : SceneTest
 		Assert.False(f.diamondsAnimation.transform.GetChild(0).gameObject.activeSelf); // arrived
 		Run(0.3f);
 		Assert.False(f.diamondsAnimation.activeSelf || f.coinsAnimation.activeSelf);
+		Assert.Equal(0, stale);
 	}
 
 	[Fact]

@@ -62,13 +62,13 @@ namespace MELDENEX.ElegantCar
                 }
                 else
                 {
-                    // A zero-distance drag falls to the else branch and moves right.
+                    // A zero-distance drag keeps the index and snaps back to the centred car.
                     if (targetPosX > 0)
                     {
                         //向左滑（屏幕）
                         centerIndex -= 1; ;
                     }
-                    else
+                    else if (targetPosX < 0)
                     {
                         //向右滑(屏幕)
                         centerIndex += 1; ;

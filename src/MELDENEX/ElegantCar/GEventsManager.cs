@@ -146,7 +146,7 @@ namespace MELDENEX.ElegantCar
             OnToturialColliderEvent.Reset();
             OnRefreshRedPointEvent.Reset();
             OnShowCountLabelEvent.Reset();
-            // OnShowBonusEvent is not reset in this list, unlike every other event field.
+            OnShowBonusEvent.Reset();
             OnShowLuckyBoxEvent.Reset();
         }
     }

@@ -282,6 +282,7 @@ namespace MELDENEX.ElegantCar
                 return;
             }
             adsType = UIAdsType.GameOver;
+            AdsManager.Instance.ReqAdsCallBackActions -= OnAdsReqCallBack;
             AdsManager.Instance.ReqAdsCallBackActions += OnAdsReqCallBack;
             AdsManager.Instance.ShowAds(AdsManager.AdsScene.OverUI);
         }
@@ -297,6 +298,7 @@ namespace MELDENEX.ElegantCar
             }
             AudioManager.Instance.PlayAudio2D(Audios.ButtonClickType, Audios.ButtonClick, false, 0);
             adsType = UIAdsType.Revive;
+            AdsManager.Instance.ReqAdsCallBackActions -= OnAdsReqCallBack;
             AdsManager.Instance.ReqAdsCallBackActions += OnAdsReqCallBack;
             // Freezes the game while the revive ad plays; PauseGame(false) is called in both ad
             // callbacks, whether the request fails or the ad ends.

@@ -138,11 +138,12 @@ namespace MELDENEX.ElegantCar
                     else
                     {
                         section.Add(int.Parse(ss[0]));
-                        // If the width part is unparsable, the id has already been added but no
-                        // width is, so section and sectionWidth fall out of step from here on.
+                        // If the width part is unparsable, the section takes the level width, so
+                        // section and sectionWidth stay in step.
                         if (!int.TryParse(ss[1], out temp))
                         {
                             Debug.LogError(this.levelId + "---" + j);
+                            sectionWidth.Add(width);
                         }
                         else
                         {

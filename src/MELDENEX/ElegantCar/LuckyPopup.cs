@@ -95,6 +95,7 @@ namespace MELDENEX.ElegantCar
                 return;
             }
 
+            AdsManager.Instance.ReqAdsCallBackActions -= OnAdsReqCallBack;
             AdsManager.Instance.ReqAdsCallBackActions += OnAdsReqCallBack;
             AdsManager.Instance.ShowAds(AdsManager.AdsScene.LuckyBox);
 

@@ -59,6 +59,7 @@ namespace MELDENEX.ElegantCar
                 return;
             }
 
+            AdsManager.Instance.ReqAdsCallBackActions -= OnAdsReqCallBack;
             AdsManager.Instance.ReqAdsCallBackActions += OnAdsReqCallBack;
             AdsManager.Instance.ShowAds(AdsManager.AdsScene.MysteryBox);
 

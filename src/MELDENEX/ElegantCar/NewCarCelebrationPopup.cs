@@ -99,6 +99,7 @@ namespace MELDENEX.ElegantCar
                 return;
             }
 
+            AdsManager.Instance.ReqAdsCallBackActions -= OnAdsReqCallBack;
             AdsManager.Instance.ReqAdsCallBackActions += OnAdsReqCallBack;
             AdsManager.Instance.ShowAds(AdsManager.AdsScene.NewCarUI);
 

@@ -122,6 +122,7 @@ namespace MELDENEX.ElegantCar{
                 Debug.Log("can not click again");
                 return;
             }
+            AdsManager.Instance.ReqAdsCallBackActions -= this.OnAdsReqCallBack;
             AdsManager.Instance.ReqAdsCallBackActions += this.OnAdsReqCallBack;
             AdsManager.Instance.ShowAds(AdsManager.AdsScene.ParkLevel);
         }

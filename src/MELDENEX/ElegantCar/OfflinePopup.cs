@@ -68,6 +68,7 @@ namespace MELDENEX.ElegantCar {
                 return;
             }
             AudioManager.Instance.PlayAudio2D(Audios.GetBonusType, Audios.GetCoins);
+            AdsManager.Instance.ReqAdsCallBackActions -= this.OnAdsReqCallBack;
             AdsManager.Instance.ReqAdsCallBackActions += this.OnAdsReqCallBack;
             AdsManager.Instance.ShowAds(AdsManager.AdsScene.OfflineUI);
         }

@@ -53,7 +53,10 @@ namespace MELDENEX.ElegantCar {
             // Restores the car from saved data when the slot comes back with no car, unless a box
             // animation or a mystery box has the slot locked.
             if (canChange && mIndex != -1 && mCarType == CarType.Null && (PlayerInfoManager.Instance.playerInfo.parkingList[mIndex] != CarType.Null))
+            {
                 SetCarType(PlayerInfoManager.Instance.playerInfo.parkingList[mIndex]);
+                StartCoroutine("ProduceCroutine");
+            }
         }
 
         private void OnDisable() {

@@ -245,7 +245,7 @@ namespace MELDENEX.ElegantCar
 				},
 				new ParkingLevelData()
 				{
-					level = 28, experience = 6, parkingBonus = 0,
+					level = 28, experience = 7420, parkingBonus = 0,
 					coinBonus = new BigInt(286853000)*1000000f, diamondBonus = 10
 				},
 				new ParkingLevelData()

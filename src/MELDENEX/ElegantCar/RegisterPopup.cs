@@ -55,6 +55,7 @@ namespace MELDENEX.ElegantCar
 			{
 				// The handler is added per request and removed on its first callback, so each ad
 				// request receives one response.
+				AdsManager.Instance.ReqAdsCallBackActions -= OnAdsReqCallBack;
 				AdsManager.Instance.ReqAdsCallBackActions += OnAdsReqCallBack;
 				AdsManager.Instance.ShowAds(AdsManager.AdsScene.RegisterUI);
 			}

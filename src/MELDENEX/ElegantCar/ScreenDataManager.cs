@@ -165,7 +165,12 @@ namespace MELDENEX.ElegantCar
 			if (index != -1)
 			{
 				//优先出车
-				if (CheckAnyCars()) return;
+				if (CheckAnyCars())
+				{
+					// The place goes back to the queue, where the waiting gift cars take it.
+					EnqueueParkingList(index);
+					return;
+				}
 
 				packingSquaresList[index].ProduceCar(RandomCarType(), true, CarBoxType.Red);
 				AudioManager.Instance.PlayAudio2D(Audios.ButtonClickType, Audios.BuyCarClick);

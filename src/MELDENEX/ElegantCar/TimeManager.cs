@@ -140,6 +140,11 @@ namespace MELDENEX.ElegantCar
             if (PlayerInfoManager.Instance.playerInfo.leftPlusCoinsSeconds > 0)
             {
                 PlayerInfoManager.Instance.DecreaseLeftPlusSeconds();
+            }
+            // The boost ends on the tick that reaches 0, so no second countdown can start in a
+            // last second that still counts its multiplier.
+            if (PlayerInfoManager.Instance.playerInfo.leftPlusCoinsSeconds > 0)
+            {
                 StartCoroutine("CountSeconds");
             }
             else
@@ -167,6 +172,9 @@ namespace MELDENEX.ElegantCar
             if (PlayerInfoManager.Instance.playerInfo.leftX5CoinsSeconds > 0)
             {
                 PlayerInfoManager.Instance.DecreaseLeftX5Seconds();
+            }
+            if (PlayerInfoManager.Instance.playerInfo.leftX5CoinsSeconds > 0)
+            {
                 StartCoroutine("CountX5Seconds");
             }
             else

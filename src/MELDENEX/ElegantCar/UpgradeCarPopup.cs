@@ -85,7 +85,9 @@ namespace MELDENEX.ElegantCar
                 return;
             }
 
-            // Subscribed before ShowAds so the load result is caught.
+            // Taken off first, so a tap before the last request answered adds no second handler;
+            // subscribed before ShowAds so the load result is caught.
+            AdsManager.Instance.ReqAdsCallBackActions -= OnAdsReqCallBack;
             AdsManager.Instance.ReqAdsCallBackActions += OnAdsReqCallBack;
             AdsManager.Instance.ShowAds(AdsManager.AdsScene.UpgradeCar);
         }
