@@ -245,6 +245,22 @@ public class RoadTests : SceneTest
 		Send("UI/CarPoolPanel", "CloseGamePanel");
 		Send("UI/GameStartPanel", "StartGame");
 		Assert.Contains(Road.allDepatures, d => d.GetComponentInChildren<CarCtrl>().carSprite.spriteName == "car_7");
+
+		// bought between rounds, a car reaches every lane's spawner, not only the first one to spawn
+		LocalData.SetPlayerUserCoin(100);
+		CrashAfterAPoint();
+		var fail = Ui<R.FailPanelCtrl>("FailPanel");
+		RunUntil(() => fail.IsCanMove, 13);
+		Send("UI/FailPanel", "ReciveWinMoney");
+		RunUntil(() => Scenes.Find("UI/NormalStartPanel").activeSelf, 1);
+		Send("UI/NormalStartPanel", "OpenPool");
+		Send("UI/CarPoolPanel/conentParent/CarShopItem(Clone)#7", "OnBuyClick");
+		Send("UI/CarPoolPanel", "CloseGamePanel");
+		Send("UI/NormalStartPanel", "OnNextClick");
+		foreach (var d in Road.allDepatures) d.SetCdTime(); // each spawns on its next frame
+		EngineHost.Frame();
+		var cars = typeof(DepatureCtrl).GetField("myCars", BindingFlags.Instance | BindingFlags.NonPublic);
+		Assert.All(Road.allDepatures, d => Assert.Contains("8", (string[])cars.GetValue(d)));
 	}
 
 	[Fact]
@@ -370,6 +386,22 @@ public class RoadTests : SceneTest
 			Assert.Equal(3, Platform.Log.Count(l => l.StartsWith("action actionShowToast")));
 		}
 		finally { Platform.ShowAdvertRet = 3; }
+	}
+
+	[Fact]
+	public void FadeKeepsEachSpriteWithinItsOwnAlpha()
+	{
+		var flash = Scenes.Child(null, "Flash");
+		var dim = new GameObject("Dim").AddComponent<tk2dSprite>();
+		dim.color = new Color(1, 1, 1, 0.5f);
+		var full = new GameObject("Full").AddComponent<tk2dSprite>();
+		dim.transform.SetParent(flash.transform, false);
+		full.transform.SetParent(flash.transform, false);
+		var fade = flash.AddComponent<Ef_FadeInOut>();
+		flash.SetActive(true);
+		fade.FadeInOut(0f, 1f, 0.2f, false);
+		EngineHost.Run(0.3f);
+		Assert.Equal((0.5f, 1f), (dim.color.a, full.color.a));
 	}
 
 	[Fact]

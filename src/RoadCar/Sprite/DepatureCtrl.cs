@@ -17,6 +17,7 @@ namespace RoadCar.Sprite
         private float cdTime;                      //CD时间
         private float timing;                      //计时
         private string[] myCars;
+        private string myCarString;
         private List<string> beLowCar=new List<string>();
         private List<string> aboveCar=new List<string>();
         private RoadCarModel carModel;
@@ -84,8 +85,9 @@ namespace RoadCar.Sprite
                 tempCarObj.transform.localEulerAngles = Vector3.zero;
                 CarCtrl carCtrl = tempCarObj.GetComponent<CarCtrl>();
 
-                // After a purchase the newest car (last entry of the car string) spawns once, and
-                // the cached lists are reset so they are rebuilt from the new string.
+                // After a purchase the newest car (last entry of the car string) spawns once on the
+                // first spawner to run, and its cached lists are reset so they are rebuilt from the
+                // new string.
                 if (LocalData.IsBuyCar)
                 {
                     LocalData.IsBuyCar = false;
@@ -98,10 +100,15 @@ namespace RoadCar.Sprite
                 }
                 else
                 {
-                    if (myCars == null)
+                    // Rebuilt whenever the owned cars change, so a car bought after another spawner
+                    // took the purchase flag reaches this one too.
+                    string carString = LocalData.GetCurCarString();
+                    if (carString != myCarString)
                     {
-                        string carString = LocalData.GetCurCarString();
+                        myCarString = carString;
                         myCars = carString.Split('|');
+                        beLowCar.Clear();
+                        aboveCar.Clear();
                     }
                     // With no level gap every owned car is equally likely.
                     if (roadCtrlSprite.LevelLow <= 0)

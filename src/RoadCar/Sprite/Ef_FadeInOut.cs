@@ -120,7 +120,7 @@ namespace RoadCar.Sprite
 
         public void FadeInOut(float from, float to, float time, int loop)
         {
-            FadeInOut(from, to, time, -1, false);
+            FadeInOut(from, to, time, loop, false);
         }
 
         public void FadeInOut(float from, float to, float time, bool isAutoDestroy = true)
@@ -205,18 +205,20 @@ namespace RoadCar.Sprite
                 {
                     if (sp.gameObject.activeSelf)
                     {
-                        if (child.a <= value)
+                        // Each sprite is clamped to its own original alpha.
+                        float alpha = value;
+                        if (child.a <= alpha)
                         {
-                            value = child.a;
+                            alpha = child.a;
                         }
                         if (isNormalColor(sp))
                         {
-                            normlC.a = value;
+                            normlC.a = alpha;
                             sp.color = normlC;
                         }
                         else
                         {
-                            sp.color = new Color(sp.color.r, sp.color.g, sp.color.b, value);
+                            sp.color = new Color(sp.color.r, sp.color.g, sp.color.b, alpha);
                         }
                     }
                 }

@@ -49,14 +49,14 @@ namespace RoadCar.Sprite
         {
             winPanelMoney.text = LocalData.GetPlayerUserCoin().ToString();
             // Shows the first unowned car in id order; when all are owned the old sprite remains.
+            // The old pulse is stopped before the search, so an unaffordable or owned car never
+            // keeps pulsing.
+            KillTween();
             for (int a = 1; a <= DataManager.RoadCarDic.Count; a++)
             {
                 RoadCarModel model = DataManager.RoadCarDic[a];
                 if (!LocalData.GetCurCarHas(model.carnameid))
                 {
-                    // The old pulse is stopped before the check so an unaffordable car never keeps
-                    // pulsing.
-                    KillTween();
                     if(LocalData.GetPlayerUserCoin() >= model.price)
                     {
                         tranfTween = newCarObj.DOScale(new Vector3(1.05f, 1.05f, 1), 0.5f).SetLoops(-1, LoopType.Yoyo);
