@@ -247,7 +247,7 @@ public class DataModule
     {
         try
         {
-            using FileStream fs = new FileStream(fulleLocalPath, FileMode.Open, FileAccess.Read);
+            FileStream fs = new FileStream(fulleLocalPath, FileMode.Open);
             MD5 md5 = new MD5CryptoServiceProvider();
             byte[] encryptBytes = md5.ComputeHash(fs);
             fs.Close();
@@ -287,7 +287,7 @@ public class DataModule
                 dirInfo.Create();
             }
 
-            using System.Net.WebClient wClient = new System.Net.WebClient();
+            System.Net.WebClient wClient = new System.Net.WebClient();
             wClient.DownloadFile(fullRemotePath, fullLocalPath);
             wClient.Dispose();
             return true;
@@ -311,7 +311,7 @@ public class DataModule
     {
         try
         {
-            using System.Net.WebClient wClient = new System.Net.WebClient();
+            System.Net.WebClient wClient = new System.Net.WebClient();
             byte[] data = wClient.DownloadData(fullRemotePath);
             data = ZGDesEncrypt(data);
             FileUtil.WriteToFile(fullLocalPath, data);

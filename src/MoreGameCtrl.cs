@@ -40,7 +40,7 @@ public class MoreGameCtrl : MonoBehaviour
 
     IEnumerator IReStart(string iconUrl)
     {
-        using var www = new WWW(iconUrl);
+        var www = new WWW(iconUrl);
         yield return www;
         // On a load error the icon is hidden.
         if (www != null && string.IsNullOrEmpty(www.error))

@@ -134,7 +134,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Reads file:// URLs at once and http(s) URLs on a thread (through HttpClient's default proxy); done without the frame loop.</summary>
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		volatile bool finished;
 		byte[] data;
@@ -163,8 +163,6 @@ namespace UnityEngine
 		public bool isDone => finished;
 		public string error => finished ? failure : null;
 		public byte[] bytes => data ?? new byte[0];
-		/// <summary>Nothing native to release here.</summary>
-		public void Dispose() { }
 		/// <summary>A blank texture with the image's size (PNG header), as the icon code needs only that.</summary>
 		public Texture2D texture
 		{

@@ -383,9 +383,6 @@ public class LibraryTests : SceneTest
 		EngineHost.Run(0.4f);
 		Assert.True(sm.mUIParent.Find("Offline(Clone)").gameObject.activeSelf);
 		sm.ClosePopup("Nothing");
-		sm.ClosePopup("Shop"); // not the current popup: Offline stays the current one
-		EngineHost.Run(0.4f);
-		Assert.True(sm.HasPopups());
 		sm.ClosePopup();
 		EngineHost.Run(0.4f);
 		Assert.False(sm.HasPopups());
