@@ -207,14 +207,21 @@ public class WinPanelCtrl : MonoBehaviour
         shopSaleCarCtrl.gameObject.SetActive(false);
         gameObject.SetActive(false);
         carPoolCtrl.gameObject.SetActive(true);
+        // A car OnClickAgain has saved (its video then not finished) is not saved a second time.
         if (newObj.activeSelf) //新车添加
         {
-            PrefsData.SetCarString("PlayerAllCar", car_dataModel.id + "_" + car_dataModel.valuenum);
+            if (isClick)
+            {
+                PrefsData.SetCarString("PlayerAllCar", car_dataModel.id + "_" + car_dataModel.valuenum);
+            }
             carPoolCtrl.OnInit(true, string.Empty, 0);
         }
         else
         {
-            PrefsData.UpdateCarString("PlayerAllCar", car_dataModel.id.ToString(), car_dataModel.addnum);
+            if (isClick)
+            {
+                PrefsData.UpdateCarString("PlayerAllCar", car_dataModel.id.ToString(), car_dataModel.addnum);
+            }
             carPoolCtrl.OnInit(false,car_dataModel.id.ToString(), car_dataModel.addnum);
         }
         // The "screenwigth" switch is a percent chance of a random ad; int.Parse throws if it is

@@ -118,8 +118,10 @@ namespace SCREEN
                     mCurrentPopup.Hide();
                 }
 
+                // The popup is current before its Show runs, so Show may close it at once.
                 if (mCacheScreen.ContainsKey(name))
                 {
+                    mCurrentPopup = mCacheScreen[name];
                     mCacheScreen[name].Show();
                     // A reused popup starts from scale zero, which is where its close animation
                     // left it. A new one keeps the scale of 1 set by CreateScreen.
@@ -141,6 +143,7 @@ namespace SCREEN
                     // Popups and pages share one cache keyed by bare name, so a popup and a page
                     // with the same name resolve to the same object.
                     mCacheScreen.Add(name, screen);
+                    mCurrentPopup = screen;
                     screen.Show();
                 }
 

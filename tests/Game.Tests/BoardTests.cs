@@ -164,6 +164,15 @@ public class BoardTests : SceneTest
 		RunUntil(() => !popup.gameObject.activeSelf, 1f);
 		var levels = ParkingLevelManager.parkingLevelDic; // each level up to 29 asks for more XP than the one before
 		Assert.All(Enumerable.Range(1, 28), i => Assert.True(levels[i].experience > levels[i - 1].experience, "level " + levels[i].level));
+
+		// the last level's popup closes itself, and later popups still open
+		Board(p => { Park(p, 2, 1, 1, 0, 0); p.parkingLevel = 29; p.XP = levels[28].experience - 1; });
+		Drag(0, 1);
+		Run(1f);
+		Assert.Equal(30, P.parkingLevel);
+		Assert.Null(Popup<NewParkingLevelPopup>());
+		Front.OnClickSelectCar();
+		RunUntil(() => Popup<CarPopup>() != null, 1f);
 	}
 
 	[Fact]
@@ -313,6 +322,12 @@ public class BoardTests : SceneTest
 		Assert.Single(AdsManager.Instance.ReqAdsCallBackActions.GetInvocationList());
 		RunUntil(() => Slot(1).Level == 6, 2f);
 		Assert.Equal(new[] { 10, 6, 0, 0 }, Parking);
+
+		P.buyTimesForUpgrade = 15; // the next offer closed with Back: the bought car still comes
+		Front.OnClickBuy();
+		RunUntil(() => Popup<UpgradeCarPopup>() != null, 1f);
+		Input.PressKey(KeyCode.Escape);
+		RunUntil(() => Slot(2).Level == 5, 2f);
 	}
 
 	[Fact]
@@ -387,6 +402,20 @@ public class BoardTests : SceneTest
 		Assert.True(quit.loadingObj.activeSelf);
 		RunUntil(() => EngineHost.LoadedScene == "Hall", 5f);
 		Assert.False(EngineHost.QuitRequested);
+
+		// back from the hall 20 s later: the boost counts down and a red box comes 20 s on
+		EngineHost.Run(20f);
+		Load("EleganCarGame");
+		Run(0.5f);
+		int cars = Parking.Count(c => c != 0);
+		P.ownDiamondNum = 3;
+		Front.OnClickDouble();
+		Run(0.5f);
+		Popup<DoubleProducePopup>().OnClickAccecalate();
+		Run(1.1f);
+		Assert.Equal(99, P.leftPlusCoinsSeconds);
+		Run(19f);
+		Assert.Equal(cars + 1, Parking.Count(c => c != 0));
 	}
 
 	[Fact]

@@ -220,6 +220,24 @@ public class ParkingTests : SceneTest
 		Assert.Equal("ShenZhen(Clone)", Go("Track/cityParent").transform.GetChild(0).name);
 	}
 
+	[Fact]
+	public void P6_AgainWithTheVideoCancelledThenClaimSavesTheCarOnce()
+	{
+		Play(2, "1_100");
+		Park(16);
+		RunUntil(() => On("UI/Success/carPoolGet"), 2);
+		Send("UI/Success", "OnClickWinCar");
+		int id = Spin();
+		var car = DataManager.CarDataDic[id];
+		Platform.ShowAdvertRet = 2;
+		try { Send("UI/Lottery/WinPanel", "OnClickAgain"); }
+		finally { Platform.ShowAdvertRet = 3; }
+		Assert.True(On("UI/Lottery/WinPanel"));
+		Send("UI/Lottery/WinPanel", "OnClickLingqu");
+		Assert.Equal(new[] { id + "_" + (id == 1 ? 100 + car.addnum : car.valuenum) },
+			PrefsData.GetCarString("PlayerAllCar").Split('|').Where(c => c.StartsWith(id + "_")));
+	}
+
 	/// <summary>Lets the cars go round (those hitting the wall come back behind), stops, waits for the won car's panel.</summary>
 	int Spin()
 	{

@@ -21,7 +21,7 @@ namespace MELDENEX.ElegantCar
 
         public static CarSceneManager Instance
         {
-            get { return _instance ?? (_instance = FindObjectOfType<CarSceneManager>()); }
+            get { return _instance != null ? _instance : (_instance = FindObjectOfType<CarSceneManager>()); }
         }
 
 

@@ -170,7 +170,7 @@ namespace MELDENEX.ElegantCar
         {
             get
             {
-                return _instance ?? (_instance = FindObjectOfType<CarsManager>());
+                return _instance != null ? _instance : (_instance = FindObjectOfType<CarsManager>());
             }
         }
         #endregion

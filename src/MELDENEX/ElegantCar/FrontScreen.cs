@@ -64,6 +64,8 @@ namespace MELDENEX.ElegantCar
 
 		void Awake()
 		{
+			// OnEnable runs before Start, so the first enable measures from here.
+			enterTime = Time.realtimeSinceStartup;
 			// These are global settings. The stronger gravity affects every physics object, and
 			// single-touch stops a second finger from dragging a car at the same time.
 			Physics.gravity = new Vector3(0, -11, 0);

@@ -23,7 +23,7 @@ namespace MELDENEX.ElegantCar
 
         public static TimeManager Instance
         {
-            get { return _instance ?? (_instance = GameObject.Find("TimeManager").GetComponent<TimeManager>()); }
+            get { return _instance != null ? _instance : (_instance = GameObject.Find("TimeManager").GetComponent<TimeManager>()); }
         }
 
         //离线时间控制在一定时间内

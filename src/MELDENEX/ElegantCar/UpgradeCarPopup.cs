@@ -33,6 +33,8 @@ namespace MELDENEX.ElegantCar
         private DateTime lastClick;
 
         int upgradeIndex = -1;
+        // Set once a car has been produced in the reserved place.
+        bool produced;
         // Use this for initialization
         void Start()
         {
@@ -52,6 +54,7 @@ namespace MELDENEX.ElegantCar
         public override void Show()
         {
             base.Show();
+            produced = false;
             // The slot and car type are taken from ScreenDataManager when shown, so it must set
             // them before this popup opens.
             upgradeIndex = ScreenDataManager.Instance.needUpgradeCarIndex;
@@ -130,6 +133,7 @@ namespace MELDENEX.ElegantCar
 
         public void PayBonus()
         {
+            produced = true;
             ScreenDataManager.Instance.ProduceCar(upgradeTargetCar,upgradeIndex);
             ScreenManager.Instance.ClosePopup();
         }
@@ -137,8 +141,20 @@ namespace MELDENEX.ElegantCar
         public void OnAdsFailed()
         {
             // Cancel or play failure still produces the original car in the same slot.
+            produced = true;
             ScreenDataManager.Instance.ProduceCar(upgradeCar, upgradeIndex);
             ScreenManager.Instance.ClosePopup();
+        }
+
+        public override void Hide()
+        {
+            // Closed with Back before the ad ended: the bought car still takes its place.
+            if (!produced)
+            {
+                produced = true;
+                ScreenDataManager.Instance.ProduceCar(upgradeCar, upgradeIndex);
+            }
+            base.Hide();
         }
     }
 }
