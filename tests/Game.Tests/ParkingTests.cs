@@ -195,12 +195,7 @@ public class ParkingTests : SceneTest
 	[Fact]
 	public void P6_LotteryClaimAgainAndShop()
 	{
-		Play(2, "1_100");
-		Park(16);
-		RunUntil(() => On("UI/Success/carPoolGet"), 2);
-		Send("UI/Success", "OnClickWinCar");
-		Assert.True(On("UI/Lottery"));
-		int first = Spin();
+		int first = WinADraw();
 		// Offered either the video ("again") or the recommended pack.
 		Assert.NotEqual(On("UI/Lottery/WinPanel/zailaiyici"), On("UI/Lottery/WinPanel/shopMoreObj"));
 		Send("UI/Lottery/WinPanel", "OnClickAgain");
@@ -223,11 +218,7 @@ public class ParkingTests : SceneTest
 	[Fact]
 	public void P6_AgainWithTheVideoCancelledThenClaimSavesTheCarOnce()
 	{
-		Play(2, "1_100");
-		Park(16);
-		RunUntil(() => On("UI/Success/carPoolGet"), 2);
-		Send("UI/Success", "OnClickWinCar");
-		int id = Spin();
+		int id = WinADraw();
 		var car = DataManager.CarDataDic[id];
 		Platform.ShowAdvertRet = 2;
 		try { Send("UI/Lottery/WinPanel", "OnClickAgain"); }
@@ -236,6 +227,17 @@ public class ParkingTests : SceneTest
 		Send("UI/Lottery/WinPanel", "OnClickLingqu");
 		Assert.Equal(new[] { id + "_" + (id == 1 ? 100 + car.addnum : car.valuenum) },
 			PrefsData.GetCarString("PlayerAllCar").Split('|').Where(c => c.StartsWith(id + "_")));
+	}
+
+	/// <summary>A level-2 player owning car 1 wins the level, opens the lottery and draws a car.</summary>
+	int WinADraw()
+	{
+		Play(2, "1_100");
+		Park(16);
+		RunUntil(() => On("UI/Success/carPoolGet"), 2);
+		Send("UI/Success", "OnClickWinCar");
+		Assert.True(On("UI/Lottery"));
+		return Spin();
 	}
 
 	/// <summary>Lets the cars go round (those hitting the wall come back behind), stops, waits for the won car's panel.</summary>

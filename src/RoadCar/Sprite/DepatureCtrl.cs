@@ -95,6 +95,7 @@ namespace RoadCar.Sprite
                     beLowCar.Clear();
                     aboveCar.Clear();
                     string carString = LocalData.GetCurCarString();
+                    myCarString = carString;
                     myCars = carString.Split('|');
                     carModel=DataManager.RoadCarDic[int.Parse(myCars[myCars.Length-1])];
                 }
