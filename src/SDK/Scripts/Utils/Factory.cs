@@ -11,18 +11,18 @@ namespace SDK.Scripts.Utils
 
 		public static T Create<T> (string typeName) where T : class
 		{
-			return Create<T> (typeName, (object[])null);
+			return Create<T> (typeName, null);
 		}
 
 		public static T Create<T> (string typeName, object[] args) where T : class
 		{
-			T t = (T)((object)null);
+			T t = null;
 			try {
-				return (T)((object)Activator.CreateInstance (Type.GetType (typeName, true), args));
+				return (T)Activator.CreateInstance (Type.GetType (typeName, true), args);
 			} catch (TypeLoadException ex) {
 				Debuger.LogError ("load type error " + typeName + " ==> " + ex.Message);
-			} catch (Exception ex2) {
-				Debuger.LogError ("type error " + ex2.Message);
+			} catch (Exception ex) {
+				Debuger.LogError ("type error " + ex.Message);
 				return t;
 			}
 			return t;
@@ -30,18 +30,16 @@ namespace SDK.Scripts.Utils
 
 		private static T _Create<T> (string typeName) where T : class
 		{
-			T t = (T)((object)null);
+			T t = null;
 			System.Reflection.Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies ();
-			System.Reflection.Assembly[] array = assemblies;
-			for (int i = 0; i < array.Length; i++) {
-				System.Reflection.Assembly assembly = array [i];
+			for (int i = 0; i < assemblies.Length; i++) {
+				System.Reflection.Assembly assembly = assemblies [i];
 				try {
 					Type[] types = assembly.GetTypes ();
-					Type[] array2 = types;
-					for (int j = 0; j < array2.Length; j++) {
-						Type type = array2 [j];
+					for (int j = 0; j < types.Length; j++) {
+						Type type = types [j];
 						if (type.BaseType == typeof(T) && type.Name == typeName) {
-							return (T)((object)Activator.CreateInstance (type));
+							return (T)Activator.CreateInstance (type);
 						}
 					}
 				} catch {
