@@ -16,7 +16,7 @@ namespace SDK.Scripts.App
 
 		static GameSDK ()
 		{
-			Debuger.debugerEvent += (methonName, msg) => Debug.Log (msg);
+			Debuger.debugerEvent += (methodName, msg) => Debug.Log (msg);
 			GamePlat = new GamePlatAndroid ();
 			ModuleMgr = new ModuleManager ();
 		}

@@ -32,7 +32,7 @@ namespace SDK.Scripts.Plat
 
 	public class BaseGamePlat : IGamePlat
 	{
-		public delegate void GamePlatDelegate (string methonName, int code, string msg);
+		public delegate void GamePlatDelegate (string methodName, int code, string msg);
 
 		private int _gameId;
 
@@ -213,8 +213,7 @@ namespace SDK.Scripts.Plat
 			JsonData jsonData = Json.Deserialize<JsonData>(msg);
 			string data = jsonData.data;
 			int code = int.Parse (jsonData.errorCode);
-			string methodName;
-			switch (methodName = jsonData.methodName) {
+			switch (jsonData.methodName) {
 			case "login":
 				OnLoginBack (code, data);
 				break;
@@ -246,26 +245,26 @@ namespace SDK.Scripts.Plat
 		{
 			JsonObject jsonObject = (JsonObject)SimpleJson.SimpleJson.DeserializeObject (loginMsg);
 			if (jsonObject != null) {
-				int num = -1;
+				int ret = -1;
 				if (jsonObject.ContainsKey ("ret")) {
-					num = Util.string2int (jsonObject ["ret"].ToString ());
+					ret = Util.string2int (jsonObject ["ret"].ToString ());
 				}
-				if (num < 0) {
-					Debuger.LogDebug ("login plat faild ,ret = " + num);
+				if (ret < 0) {
+					Debuger.LogDebug ("login plat faild ,ret = " + ret);
 					return false;
 				}
 				if (jsonObject.ContainsKey ("userId")) {
 					UserID = Util.string2int (jsonObject ["userId"].ToString ());
 				}
-				string text = string.Empty;
-				string text2 = string.Empty;
+				string username = string.Empty;
+				string password = string.Empty;
 				if (jsonObject.ContainsKey ("username")) {
-					text = jsonObject ["username"].ToString ();
-					Prefs.SetItem ("plat_username", text);
+					username = jsonObject ["username"].ToString ();
+					Prefs.SetItem ("plat_username", username);
 				}
 				if (jsonObject.ContainsKey ("password")) {
-					text2 = jsonObject ["password"].ToString ();
-					Prefs.SetItem ("plat_password", text2);
+					password = jsonObject ["password"].ToString ();
+					Prefs.SetItem ("plat_password", password);
 				}
 			}
 			return true;
@@ -287,15 +286,15 @@ namespace SDK.Scripts.Plat
 
 		public string GetUrl (string key)
 		{
-			string arg = "https://";
-			string arg2 = "http://";
+			string https = "https://";
+			string http = "http://";
 			switch (key) {
 			case "login":
-				return string.Format ("{0}wegame.{1}/user/h5Login", arg2, Domain);
+				return string.Format ("{0}wegame.{1}/user/h5Login", http, Domain);
 			case "gameUnifySwitch":
-				return string.Format ("{0}wegame.{1}/game/mobile/stat/gameUnifySwitch", arg, Domain);
+				return string.Format ("{0}wegame.{1}/game/mobile/stat/gameUnifySwitch", https, Domain);
 			case "recommendGame":
-				return string.Format ("{0}gws.{1}/wx/getJumpInfo", arg, Domain);
+				return string.Format ("{0}gws.{1}/wx/getJumpInfo", https, Domain);
 			}
 			return string.Empty;
 		}

@@ -5,7 +5,7 @@ namespace SDK.Scripts.Utils
 {
 	public class Debuger
 	{
-		public delegate void DebugerDelegate (string methonName, object msg);
+		public delegate void DebugerDelegate (string methodName, object msg);
 
 		public enum LogType
 		{
