@@ -10,16 +10,16 @@ namespace FrameWork.Scripts.Module
 	{
 		public enum ReportGameStyle
 		{
-			Start = 0x1,
-			Win = 0x2,
-			Fail = 0x3
+			Start = 1,
+			Win = 2,
+			Fail = 3
 		}
 
 		public enum ReportGameId
 		{
-			ParkingGame = 0x1,
-			ElegantCarGame = 0x2,
-			RoadGame = 0x3
+			ParkingGame = 1,
+			ElegantCarGame = 2,
+			RoadGame = 3
 		}
 
 		private long _startGame;
@@ -31,17 +31,16 @@ namespace FrameWork.Scripts.Module
 
 		private string getCustomBaseInfo(int eventId)
 		{
-			string text = GamePlat.PlatName;
+			string platName = GamePlat.PlatName;
 			int userID = GamePlat.UserID;
 			long timeStamp = Timer.GetTimeStamp(false);
-			string arg = string.Format("H5GC|{0}|{1}|{2}|{3}", new object[]
+			return string.Format("H5GC|{0}|{1}|{2}|{3}", new object[]
 			{
-				text,
+				platName,
 				timeStamp,
 				userID,
 				eventId
 			});
-			return arg;
 		}
 
 		public void SendEvent(int eventId, object data)
@@ -69,53 +68,51 @@ namespace FrameWork.Scripts.Module
 		public void SendClickRecommendGame(string appid, string icon, string index)
 		{
 			Debuger.Log("点击互推小游戏上报 ,账单1025");
-			int count = 1025;
+			int eventId = 1025;
 			ArrayList value = new ArrayList
 			{
 				appid,
 				icon,
 				index
 			};
-			SendEvent(count, value);
+			SendEvent(eventId, value);
 		}
 
 		public void SendCustomEvent(string module, string eventName, int step = 0)
 		{
-			int count = 1017;
-			int num = 0;
-			string text = "0";
+			int eventId = 1017;
 			ArrayList value = new ArrayList
 			{
 				module,
 				eventName,
 				step,
-				num,
-				text
+				0,
+				"0"
 			};
-			SendEvent(count, value);
+			SendEvent(eventId, value);
 		}
 
 		public void SendGameToturialEvent(int step)
 		{
-			int count = 1001;
+			int eventId = 1001;
 			ArrayList value = new ArrayList
 			{
 				step,
 				1
 			};
-			SendEvent(count, value);
+			SendEvent(eventId, value);
 		}
 
-		public void SendGameCustomEvent(int gameLevel, ReportGameStyle statue, ReportGameId gameState)
+		public void SendGameCustomEvent(int gameLevel, ReportGameStyle status, ReportGameId gameId)
 		{
-			int count = 1017;
+			int eventId = 1017;
 			ArrayList value = new ArrayList
 			{
 				"300",
 				"null",
 				GamePlat.GameVersion,
 				gameLevel,
-				(int)statue,
+				(int)status,
 				"null",
 				"null",
 				"null",
@@ -123,16 +120,16 @@ namespace FrameWork.Scripts.Module
 				"null",
 				"null",
 				"null",
-				(int)gameState,
+				(int)gameId,
 				"null",
 				"null"
 			};
-			SendEvent(count, value);
+			SendEvent(eventId, value);
 		}
 
 		public void SendAdClickEvent(string model, string submodel)
 		{
-			int count = 1004;
+			int eventId = 1004;
 			ArrayList value = new ArrayList
 			{
 				"1001",
@@ -141,7 +138,7 @@ namespace FrameWork.Scripts.Module
 				"AdClick",
 				0
 			};
-			SendEvent(count, value);
+			SendEvent(eventId, value);
 		}
 
 		public void SendPlayGame(int time)
@@ -151,24 +148,23 @@ namespace FrameWork.Scripts.Module
 				return;
 			}
 			Debuger.Log(string.Format("游戏时长上报,帐单1021,时长 = {0}", time));
-			int count = 1021;
+			int eventId = 1021;
 			ArrayList value = new ArrayList
 			{
 				time
 			};
-			SendEvent(count, value);
+			SendEvent(eventId, value);
 		}
 
 		public void SendStandStartGame()
 		{
 			Debuger.Log("开始对局,帐单1009");
-			int count = 1009;
-			int value = 1;
-			ArrayList value2 = new ArrayList
+			int eventId = 1009;
+			ArrayList value = new ArrayList
 			{
-				value
+				1
 			};
-			SendEvent(count, value2);
+			SendEvent(eventId, value);
 		}
 
 		public void StartGame()
