@@ -86,7 +86,7 @@ namespace FrameWork.Scripts.Module
         /// A failed request calls back with only ret false, so index keeps its default of -1; the
         /// batch then tells each of its callers still waiting, at that caller's position.
         /// </summary>
-        public delegate void GetRecommendFunc(bool ret, RecommendInfo recommedn = new RecommendInfo(), int index = -1);
+        public delegate void GetRecommendFunc(bool ret, RecommendInfo recommendInfo = new RecommendInfo(), int index = -1);
         //转换成字典
         private Dictionary<string, RecommendInfo> _recommendCfg;
         public GFW_GameItemMgr()
@@ -350,21 +350,21 @@ namespace FrameWork.Scripts.Module
             if (data != null)
             { 
                 //位置信息构造
-                IconInfo iW = new IconInfo();
-				iW.icon = data["icon"].ToString();
-                iW.iconType = Util.string2int(data["iconType"].ToString());
-                iW.pos = pos;
+                IconInfo iconInfo = new IconInfo();
+				iconInfo.icon = data["icon"].ToString();
+                iconInfo.iconType = Util.string2int(data["iconType"].ToString());
+                iconInfo.pos = pos;
                 //游戏信息构造
-                GameInfo gI = new GameInfo();
-				gI.gameId = Util.string2int(data["gameId"].ToString());
-                gI.gameType = Util.string2int(data["mAppType"].ToString());
-                gI.downloadUrl = data["downloadUrl"].ToString();
-                gI.newVersion = Util.string2int(data["newVersion"].ToString());
+                GameInfo gameInfo = new GameInfo();
+				gameInfo.gameId = Util.string2int(data["gameId"].ToString());
+                gameInfo.gameType = Util.string2int(data["mAppType"].ToString());
+                gameInfo.downloadUrl = data["downloadUrl"].ToString();
+                gameInfo.newVersion = Util.string2int(data["newVersion"].ToString());
                 // extend is parsed again from its text form so that it ends up as a JsonObject.
-                gI.extend = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(data["extend"].ToString());
+                gameInfo.extend = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(data["extend"].ToString());
                 reInfo.key = key;
-                reInfo.iconInfo = iW;
-                reInfo.gameInfo = gI;
+                reInfo.iconInfo = iconInfo;
+                reInfo.gameInfo = gameInfo;
             }
             //构建索引
             //构造推荐结构体
