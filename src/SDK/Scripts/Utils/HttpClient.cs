@@ -94,13 +94,13 @@ namespace SDK.Scripts.Utils
 					Common.SafeCall (() => {
 						Debuger.LogDebug ("request response");
 						Common.ChildThreadCall (()=>{
-							RequestState response = rts.AsyncState as RequestState;
+							RequestState state = rts.AsyncState as RequestState;
 
-							if (response.waitHandle != null) {
-								response.waitHandle.Unregister (response.doDone);
+							if (state.waitHandle != null) {
+								state.waitHandle.Unregister (state.doDone);
 							}
 
-							HttpWebRequest httpTemp = response.request;
+							HttpWebRequest httpTemp = state.request;
 
 							if (httpTemp == null) {
 								Debuger.LogError ("request is null");
@@ -108,23 +108,23 @@ namespace SDK.Scripts.Utils
 							}
 
 							try {
-								if (response.isTimeOut) {
+								if (state.isTimeOut) {
 									Debuger.LogDebug ("已经超时 丢弃本次响应 " + url);
 								} else {
 									HttpWebResponse httpPostResponse = httpTemp.EndGetResponse (rts) as HttpWebResponse;
 									if (httpPostResponse.StatusCode == HttpStatusCode.OK) {
-										var sr = string.Empty;
+										var body = string.Empty;
 										using (StreamReader reader = new StreamReader(httpPostResponse.GetResponseStream()))
 										{
-											sr = reader.ReadToEnd();
+											body = reader.ReadToEnd();
 										}
 
 
 										if (webCallBack != null) {
 											WebData data = new WebData ();
 											data.isSuccess = true;
-											data.msg = sr;
-											data.param = response.param;
+											data.msg = body;
+											data.param = state.param;
 											data.statedesc = httpPostResponse.StatusDescription;
 											webCallBack (data);
 										}
@@ -133,7 +133,7 @@ namespace SDK.Scripts.Utils
 											WebData data = new WebData ();
 											data.isSuccess = false;
 											data.msg = string.Empty;
-											data.param = response.param;
+											data.param = state.param;
 											data.statedesc = httpPostResponse.StatusDescription;
 											webCallBack (data);
 										}
@@ -147,7 +147,7 @@ namespace SDK.Scripts.Utils
 									WebData data = new WebData ();
 									data.isSuccess = false;
 									data.msg = string.Empty;
-									data.param = response.param;
+									data.param = state.param;
 									data.statedesc = "WebException " + er.Message;
 									webCallBack (data);
 								}
