@@ -9,14 +9,14 @@ namespace NPool
     public class GameObjectFactory<T> : IObjectFactory<T>
     {
 
-        GameObject Obj;
+        GameObject mPrefab;
         public GameObjectFactory(GameObject prefab)
         {
-            Obj = prefab;
+            mPrefab = prefab;
         }
         public GameObject create()
         {
-            return GameObject.Instantiate(Obj);
+            return GameObject.Instantiate(mPrefab);
         }
 
         T IObjectFactory<T>.create()
