@@ -13,11 +13,11 @@ namespace SDK.Scripts.Module
 
 		public ModuleManager ()
 		{
-			var ary = AppDomain.CurrentDomain.GetAssemblies ().SelectMany (a => a.GetTypes ().Where (t => t.GetInterfaces ().Contains (typeof(IModule))));
-			foreach (Type tp in ary) {
+			var moduleTypes = AppDomain.CurrentDomain.GetAssemblies ().SelectMany (a => a.GetTypes ().Where (t => t.GetInterfaces ().Contains (typeof(IModule))));
+			foreach (Type tp in moduleTypes) {
 				if (tp.IsClass) {
-					IModule obj = Activator.CreateInstance (tp) as IModule;
-					_moduleList.Add (obj);
+					IModule module = Activator.CreateInstance (tp) as IModule;
+					_moduleList.Add (module);
 				}
 			}
 		}
