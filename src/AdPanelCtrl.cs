@@ -71,11 +71,11 @@ public class AdPanelCtrl : MonoBehaviour
         {
             if (code == 1)
             {
-                object obj2 = null;
-                JsonObject obj3 = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(msg);
-                if (obj3.TryGetValue("userId", out obj2))
+                object userId = null;
+                JsonObject answer = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(msg);
+                if (answer.TryGetValue("userId", out userId))
                 {
-                    PrefsData.SetUserId(obj2.ToString());
+                    PrefsData.SetUserId(userId.ToString());
                 }
                 SDK.Scripts.App.GameSDK.ModuleMgr.Module<GFW_Recommend>().ReqRecomd();
             }
@@ -115,7 +115,7 @@ public class AdPanelCtrl : MonoBehaviour
         }
         else if (methonName == "action")
         {
-            if (code == 0x7d6)
+            if (code == (int)platActionID.event_FaceTiming)
             {
                 AdManager.PlayAdVideo(600008);
                 AdManager.ReqShowAdvertismentType("4.2.8.9", 600008);
@@ -125,27 +125,27 @@ public class AdPanelCtrl : MonoBehaviour
                 object result = null;
                 if (SimpleJson.SimpleJson.TryDeserializeObject(msg, out result))
                 {
-                    JsonObject obj7 = (JsonObject)result;
-                    object obj8 = null;
+                    JsonObject answer = (JsonObject)result;
+                    object value = null;
                     int ret = 1;
                     int adType = 1;
                     int placementId = 600004;
-                    if (obj7 != null)
+                    if (answer != null)
                     {
-                        if (obj7.TryGetValue("ret", out obj8))
+                        if (answer.TryGetValue("ret", out value))
                         {
-                            int.TryParse(obj8.ToString(), out ret);
+                            int.TryParse(value.ToString(), out ret);
                         }
-                        if (obj7.TryGetValue("placementId", out obj8))
+                        if (answer.TryGetValue("placementId", out value))
                         {
-                            int.TryParse(obj8.ToString(), out placementId);
+                            int.TryParse(value.ToString(), out placementId);
                         }
                         switch (((platActionID) code))
                         {
                             case platActionID.event_CreateAdvert:
-                                if (obj7.TryGetValue("adType", out obj8))
+                                if (answer.TryGetValue("adType", out value))
                                 {
-                                    adType = int.Parse(obj8.ToString());
+                                    adType = int.Parse(value.ToString());
                                 }
                                 if ((placementId == 600005) && (ret == 1))
                                 {
@@ -264,13 +264,13 @@ public class AdPanelCtrl : MonoBehaviour
         {
             Debuger.LogError("成功了");
             Debuger.Log("登录回调：" + data.msg);
-            JsonObject obj2 = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(data.msg);
+            JsonObject answer = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(data.msg);
         }
     }
 
     public int OnStartTimer()
     {
-        this._mostTime = PrefsData.GetVideoSwitchKey(2);
+        this._mostTime = PrefsData.GetVideoSwitchKey((int)MobClickType.fullscreen);
         if (this._index == 0)
         {
             base.StopCoroutine("UpTimer");
