@@ -245,10 +245,10 @@ public class AdsManager
 	/// Handles only "action" callbacks; malformed JSON is dropped silently, without firing any
 	/// callback.
 	/// </summary>
-	private void OnEventBack (string methonName, int code, string msg)
+	private void OnEventBack (string methodName, int code, string msg)
 	{
-		Debug.Log (methonName + "-OnEventBack--" + code + "---" + msg);
-		if (methonName == "action") {
+		Debug.Log (methodName + "-OnEventBack--" + code + "---" + msg);
+		if (methodName == "action") {
 			object jsonOb = null;
 			if (!SimpleJson.SimpleJson.TryDeserializeObject (msg, out jsonOb)) {
 				return;

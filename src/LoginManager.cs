@@ -73,21 +73,21 @@ public class LoginManager
 		GamePlat.Login (false);
 	}
 
-	private void OnEventBack (string methonName, int code, string msg)
+	private void OnEventBack (string methodName, int code, string msg)
 	{
-		Debug.Log (methonName + "-OnEventBack--" + code + "---" + msg);
-		if (methonName == "login") {
+		Debug.Log (methodName + "-OnEventBack--" + code + "---" + msg);
+		if (methodName == "login") {
 			Debug.Log ("methonName == login");
 			(code == 1 ? LoginSuccess : LoginFail)?.Invoke ();
 			mWebData = new WebData ();
 			mWebData.InfoCallBack += CallBack;
 			mWebServer = new WebServer (mWebData);
 			mWebServer.MSwitchInfo.ReqSwitchInfo ();
-		} else if (methonName == "action") {		
+		} else if (methodName == "action") {		
 			Debug.LogError ("methonName == action");
 			// 131 is the login-result action code; its msg is JSON with code and msg, and msg
 			// holds more JSON.
-			if (code == 131) {
+			if (code == (int)platActionID.eventPlatLoginByYSDK) {
 				Debug.LogError ("code == platActionID.eventPlatLoginByYSDK");
 				var jsonOb = (JsonObject)SimpleJson.SimpleJson.DeserializeObject (msg);
 				var loginCode = 0;
