@@ -103,8 +103,7 @@ public class DataModule
                 Thread.Sleep(100);
             }
 
-            string str2 = FileUtil.GetUTF8String(www.bytes);
-            return str2;
+            return FileUtil.GetUTF8String(www.bytes);
         }
         catch (IOException e)
         {

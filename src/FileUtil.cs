@@ -88,29 +88,29 @@ public class FileUtil
 		}
 		// An empty postfixs splits into one empty string, which every name ends with, so all files
 		// are copied; the else branch is reached only if Split returns nothing.
-		string[] item = postfixs.Split(split);
+		string[] postfixList = postfixs.Split(split);
 		string[] fileLists = Directory.GetFiles(srcPath);
-		foreach (var item2 in fileLists)
+		foreach (var file in fileLists)
 		{
-			if (item.Length > 0)
+			if (postfixList.Length > 0)
 			{
-				for (int i = 0; i < item.Length; i++)
+				for (int i = 0; i < postfixList.Length; i++)
 				{
-					var postfix = item[i];
-					if (item2.EndsWith(postfix))
+					var postfix = postfixList[i];
+					if (file.EndsWith(postfix))
 					{
 						// desPath is joined by plain concatenation, so it must end with a
 						// separator.
-						string newDesPath = desPath + Path.GetFileName(item2);
-						CopyTo(item2, newDesPath, overwrite);
+						string newDesPath = desPath + Path.GetFileName(file);
+						CopyTo(file, newDesPath, overwrite);
 						break;
 					}
 				}
 			}
 			else
 			{
-				string newDesPath2 = desPath + Path.GetFileName(item2);
-				CopyTo(item2, newDesPath2, overwrite);
+				string newDesPath = desPath + Path.GetFileName(file);
+				CopyTo(file, newDesPath, overwrite);
 			}
 		}
 
@@ -129,13 +129,13 @@ public class FileUtil
             using FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
             byte[] bytes = new byte[fs.Length];
             int length = fs.Read(bytes, 0, bytes.Length);
-            string head = String.Empty;
+            string text = String.Empty;
             if (writeBom)
-                head = Encoding.UTF8.GetString(bytes, 3, bytes.Length - 3);
+                text = Encoding.UTF8.GetString(bytes, 3, bytes.Length - 3);
             else
-                head = Encoding.UTF8.GetString(bytes, 0, bytes.Length);
+                text = Encoding.UTF8.GetString(bytes, 0, bytes.Length);
             fs.Dispose();
-            return head;
+            return text;
         }
         catch (IOException ex)
         {

@@ -30,15 +30,15 @@ public class GameCommon
             }
 
             if (string.IsNullOrEmpty(jsonContent)) return;
-            JsonObject obj1 = SimpleJson.SimpleJson.DeserializeObject(jsonContent) as JsonObject;
-            if (obj1 != null)
+            JsonObject root = SimpleJson.SimpleJson.DeserializeObject(jsonContent) as JsonObject;
+            if (root != null)
             {
                 // Each top-level key must parse as an int, e.g. "101", or int.Parse throws; each
                 // value is reserialized and deserialized as T.
-                foreach (var item in obj1.Keys)
+                foreach (var item in root.Keys)
                 {
                     object value = new object();
-                    obj1.TryGetValue(item, out value);
+                    root.TryGetValue(item, out value);
                     T one = Json.Deserialize<T>(value.ToString());
                     dic.Add(int.Parse(item), one);
                 }
