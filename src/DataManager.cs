@@ -35,18 +35,18 @@ public class DataManager
 
    public static LevelDataModel GetDicLevelModel()
    {
-       int _playerval = PrefsData.GetInt("PlayerLevel");
+       int playerLevel = PrefsData.GetInt("PlayerLevel");
 
        // Levels above 24 wrap back into 13..24 in steps of 12, so the table only needs entries
        // 1..24. Example: level 30 becomes 18, level 37 becomes 25 and then 13.
-       while (_playerval>24)
+       while (playerLevel>24)
        {
-           _playerval -= 12;
+           playerLevel -= 12;
        }
 
        // Throws KeyNotFoundException if the stored level has no entry, e.g. level 0 or a negative
        // value, which the loop leaves untouched.
-       return LevleDic[_playerval];
+       return LevleDic[playerLevel];
 
    }
 

@@ -46,8 +46,8 @@ public class FailPanelCtrl : MonoBehaviour
 
     public void Onint(int curMoney, int limiMoney)
     {
-        int playevel = PrefsData.GetInt("PlayerLevel");
-        GameSDK.ModuleMgr.Module<GFW_Report>().SendGameCustomEvent(playevel, GFW_Report.ReportGameStyle.Fail, GFW_Report.ReportGameId.ParkingGame);
+        int playerLevel = PrefsData.GetInt("PlayerLevel");
+        GameSDK.ModuleMgr.Module<GFW_Report>().SendGameCustomEvent(playerLevel, GFW_Report.ReportGameStyle.Fail, GFW_Report.ReportGameId.ParkingGame);
 
         // The 1f factor forces float division; integer division would drop every partial value to
         // 0. A limiMoney of 0 gives infinity or NaN instead of throwing.

@@ -133,11 +133,11 @@ public class GameMainCtrl : MonoBehaviour
         if (url.Length > 10)
         {
 
-            int playevel = PrefsData.GetInt("PlayerLevel");
+            int playerLevel = PrefsData.GetInt("PlayerLevel");
             int count = PrefsData.GetAdGiftCount();
             // The gift panel appears only after level 1 and at most 3 times, and the count goes up
             // each time it is shown.
-            if (playevel > 1 && count < 3)
+            if (playerLevel > 1 && count < 3)
             {
                 PrefsData.SetAdGiftCount();
                 adGiftPanel.SetActive(true);
@@ -231,16 +231,16 @@ public class GameMainCtrl : MonoBehaviour
         {
             return;
         }
-        string DoAc = PrefsData.GetSwitchByKey("AllUserMatch");
+        string allUserMatch = PrefsData.GetSwitchByKey("AllUserMatch");
         // A switch containing "|" or "-" always opens the panel. Otherwise the panel opens only if
         // the platform exit callback returns anything other than "1".
-        if (DoAc.Contains("|"))
+        if (allUserMatch.Contains("|"))
         {
             AdManager.ReqShowAdvertismentType("2.9", 600002);
             this.configPanelCtrl.gameObject.SetActive(true);
             this.configPanelCtrl.OnOpen();
         }
-        else if (DoAc.Contains("-"))
+        else if (allUserMatch.Contains("-"))
         {
             AdManager.ReqShowAdvertismentType("2.9", 600002);
             this.configPanelCtrl.gameObject.SetActive(true);
@@ -248,8 +248,8 @@ public class GameMainCtrl : MonoBehaviour
         }
         else
         {
-            string b = GameSDK.GamePlat.DoAction(platActionID.actionExitGameCallBack, string.Empty);
-            if (!b.Equals("1"))
+            string exitAnswer = GameSDK.GamePlat.DoAction(platActionID.actionExitGameCallBack, string.Empty);
+            if (!exitAnswer.Equals("1"))
             {
                 AdManager.ReqShowAdvertismentType("2.9", 600002);
                 this.configPanelCtrl.gameObject.SetActive(true);
@@ -261,8 +261,8 @@ public class GameMainCtrl : MonoBehaviour
     void OnClickPanel()
     {
         GameSDK.ModuleMgr.Module<GFW_Report>().SendStandStartGame();
-        int playevel = PrefsData.GetInt("PlayerLevel");
-        GameSDK.ModuleMgr.Module<GFW_Report>().SendGameCustomEvent(playevel, GFW_Report.ReportGameStyle.Start, GFW_Report.ReportGameId.ParkingGame);
+        int playerLevel = PrefsData.GetInt("PlayerLevel");
+        GameSDK.ModuleMgr.Module<GFW_Report>().SendGameCustomEvent(playerLevel, GFW_Report.ReportGameStyle.Start, GFW_Report.ReportGameId.ParkingGame);
 
         this.gameObject.gameObject.SetActive(false);
         TrackManager.instance.SetIsStartGame(true);

@@ -39,8 +39,8 @@ public class SuccessCtrl : MonoBehaviour
 
     public void Onint(int curMoney,int limiMoney) 
     {
-        int sendInt = PrefsData.GetInt("PlayerLevel");
-        ModuleMgr.Module<GFW_Report>().SendGameCustomEvent(sendInt, GFW_Report.ReportGameStyle.Win, GFW_Report.ReportGameId.ParkingGame);
+        int playerLevel = PrefsData.GetInt("PlayerLevel");
+        ModuleMgr.Module<GFW_Report>().SendGameCustomEvent(playerLevel, GFW_Report.ReportGameStyle.Win, GFW_Report.ReportGameId.ParkingGame);
         // The ad is requested only after the player has passed level 1.
         if (PrefsData.GetInt("PlayerLevel") > 1)
         {
