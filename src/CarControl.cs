@@ -49,7 +49,7 @@ public class CarControl : MonoBehaviour
         MovePoliceCar();
     }
 
-    private void OnPlayAniamtion()
+    private void OnPlayAnimation()
     {
         if (isClose)
         {
@@ -362,7 +362,7 @@ public class CarControl : MonoBehaviour
                         {
                             if (inputTime < 0.1)
                             {
-                                OnPlayAniamtion();
+                                OnPlayAnimation();
                             }
                             inputTime = 0.0f;
 

@@ -14,10 +14,10 @@ public class ContinueCtrl : MonoBehaviour
     public tk2dSprite titleSprite, aliveSprite, noThankSprite, carNumSprite;
     public SalePanelCtrl salePanelCtrl;
     /// <summary>
-    /// isFristUp is set once a revive has been used; the next OnInit then goes straight to the fail
+    /// isFirstUp is set once a revive has been used; the next OnInit then goes straight to the fail
     /// panel.
     /// </summary>
-    private bool isFristUp, isCanMove;// 广告是否已经关闭 isCanMove广告是否请求成功
+    private bool isFirstUp, isCanMove;// 广告是否已经关闭 isCanMove广告是否请求成功
     public bool IsCanMove
     {
         get { return isCanMove; }
@@ -36,7 +36,7 @@ public class ContinueCtrl : MonoBehaviour
     public void OnInit(int carNum, int aimsCoin, int curCoin)
     {
         // Only one revive per run: after ContinueFunc the next failure skips the offer.
-        if (isFristUp)//广告已经关闭开始游戏
+        if (isFirstUp)//广告已经关闭开始游戏
         {
             StopCoroutine("TimeDownEnd");
             failPanel.gameObject.SetActive(true);
@@ -90,7 +90,7 @@ public class ContinueCtrl : MonoBehaviour
     }
     public void OnBackStyle()
     {
-        isFristUp = false;
+        isFirstUp = false;
     }
    /*请求广告*/
     void OnContinue()
@@ -111,7 +111,7 @@ public class ContinueCtrl : MonoBehaviour
      */
     public void ContinueFunc()
     {
-        isFristUp = true;
+        isFirstUp = true;
         StopCoroutine("TimeDownEnd");
         GameMainCtrl.instance.OnContinueStartGame();
         TrackManager.instance.FailGameAgain();
@@ -133,7 +133,7 @@ public class ContinueCtrl : MonoBehaviour
         {
             AdManager.PlayAdRandom(600003);//余光告
         }
-        isFristUp = false;
+        isFirstUp = false;
         StopCoroutine("TimeDownEnd");
         GameMainCtrl.instance.OnReStartGame();
         TrackManager.instance.FailGameAgain();

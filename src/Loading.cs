@@ -45,7 +45,7 @@ public class Loading : MonoBehaviour
 	{
 		AppStates.game = AppStates.GameType.Single;
 		AdsManager.Instance.Init();
-		LangugeSprite();
+		LanguageSprite();
 		LoginManager.Instance.LoginSuccess += LoginSuccessfull;
 		LoginManager.Instance.LoginFail += LoginFailed;
 		if (isYSDK)
@@ -61,7 +61,7 @@ public class Loading : MonoBehaviour
 		StartCoroutine("LoginFailCroutine");
 	}
 
-	void LangugeSprite()
+	void LanguageSprite()
 	{
 		loginTitle_Sptite.sprite = title_EnglishSprite;
 		loginTitle_Sptite.SetNativeSize();

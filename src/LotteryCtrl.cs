@@ -41,12 +41,12 @@ public class LotteryCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// proplity is "normal|rare|epic" weights out of 10. Only the rare and epic weights are used;
+    /// probability is "normal|rare|epic" weights out of 10. Only the rare and epic weights are used;
     /// normal takes whatever remains.
     /// </summary>
-    public void OnInit(string proplity, bool isNeddTrue = true)
+    public void OnInit(string probability, bool needAgain = true)
     {
-        isNeedAgain = isNeddTrue;
+        isNeedAgain = needAgain;
         upIndex = 0;
         downIndex = 0;
         ClearLotteryPanel();
@@ -59,7 +59,7 @@ public class LotteryCtrl : MonoBehaviour
         donwTransfrom.localPosition = new Vector3(-560, 350, 0);
         donwTransfrom.localEulerAngles = new Vector3(0, 0, -15);
 
-        string[] pArray = proplity.Split('|');
+        string[] pArray = probability.Split('|');
         normalCarProbility = int.Parse(pArray[0]);
         rareCarProbility = int.Parse(pArray[1]);
         epicCarProbility = int.Parse(pArray[2]);
@@ -90,14 +90,14 @@ public class LotteryCtrl : MonoBehaviour
 
     void StopFunc()
     {
-        List<GameObject> vsibleObjs = new List<GameObject>();
+        List<GameObject> visibleObjs = new List<GameObject>();
 
         for (int i = 0; i < upTransfrom.childCount; i++)
         {
             // Only cars within 335 world units of the centre on x can be picked.
             if (Mathf.Abs(upTransfrom.GetChild(i).position.x) <= 335)
             {
-                vsibleObjs.Add(upTransfrom.GetChild(i).gameObject);
+                visibleObjs.Add(upTransfrom.GetChild(i).gameObject);
             }
         }
 
@@ -105,16 +105,16 @@ public class LotteryCtrl : MonoBehaviour
         {
             if (Mathf.Abs(donwTransfrom.GetChild(i).position.x) <= 335)
             {
-                vsibleObjs.Add(donwTransfrom.GetChild(i).gameObject);
+                visibleObjs.Add(donwTransfrom.GetChild(i).gameObject);
             }
         }
 
-        if (vsibleObjs.Count > 0)
+        if (visibleObjs.Count > 0)
         {
             isCanMove = false;
             stopCarBtn.SetActive(false);
-            int index = Random.Range(0, vsibleObjs.Count);
-            StartCoroutine(GetMyCar(vsibleObjs[index]));
+            int index = Random.Range(0, visibleObjs.Count);
+            StartCoroutine(GetMyCar(visibleObjs[index]));
         }
     }
 
@@ -156,18 +156,18 @@ public class LotteryCtrl : MonoBehaviour
         // Each new car is placed 200 units further back than the last, so upIndex must reset in
         // OnInit.
         GameObject go = LotteryCarPoor.lotteryPool.Get(new Vector3(-200*upIndex, 0, 0), upTransfrom);
-        InstaceCar(go, true);
+        InstanceCar(go, true);
         upIndex++;
     }
 
     public void InstanceDownCar()
     {
         GameObject go = LotteryCarPoor.lotteryPool.Get(new Vector3(-200*downIndex, 0,0), donwTransfrom);
-        InstaceCar(go, false);
+        InstanceCar(go, false);
         downIndex++;
     }
 
-    private void InstaceCar(GameObject obj,bool isUp)
+    private void InstanceCar(GameObject obj,bool isUp)
     {
         int danliang = UnityEngine.Random.Range(1, 11);
 

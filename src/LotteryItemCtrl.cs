@@ -5,17 +5,17 @@ public class LotteryItemCtrl : MonoBehaviour
     public tk2dSprite carSprite;
     LotteryCtrl lotteryCtrl;
 
-    Transform carpoolTransfrom;
+    Transform carPoolTransform;
     private bool isUpParam = true;
 
     private int car_id = 1;
     private bool isDouble = true;
 
-    public void SetCarSprite(int carId, Transform carPoolTranf,bool isUp,LotteryCtrl ctrl)
+    public void SetCarSprite(int carId, Transform poolParent,bool isUp,LotteryCtrl ctrl)
     {
         isDouble = true;
         carSprite.SetSprite("car_" + carId.ToString());
-        carpoolTransfrom = carPoolTranf;
+        carPoolTransform = poolParent;
         lotteryCtrl = ctrl;
         isUpParam = isUp;
         car_id = carId;
@@ -35,8 +35,8 @@ public class LotteryItemCtrl : MonoBehaviour
         if (isDouble)
         {
             isDouble = false;
-            if (carpoolTransfrom != null)
-                LotteryCarPoor.lotteryPool.Free(this.gameObject, carpoolTransfrom);
+            if (carPoolTransform != null)
+                LotteryCarPoor.lotteryPool.Free(this.gameObject, carPoolTransform);
             else
                 Destroy(this.gameObject);
 
