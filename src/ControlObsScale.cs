@@ -13,8 +13,8 @@ public class ControlObsScale : MonoBehaviour
         {
             // For example, parkingnum 10 gives 27, times 0.217 = 5.859; a parkingnum of 0 gives
             // infinity.
-            float getRight = 270f / levelModel.parkingnum;
-            transform.localScale = new Vector3(transform.localScale.x, getRight * scaleProp, transform.localScale.z);
+            float spacing = 270f / levelModel.parkingnum;
+            transform.localScale = new Vector3(transform.localScale.x, spacing * scaleProp, transform.localScale.z);
         }
     }
 }

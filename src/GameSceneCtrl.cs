@@ -81,9 +81,9 @@ public class GameSceneCtrl : MonoBehaviour
                     // that format must not change.
                     string[] textArray = moneyText.text.Split('/');
                     // Random.Range with ints excludes the upper bound, so this gives 3 to 8.
-                    int ctime = UnityEngine.Random.Range(3, 9);
+                    int carNum = UnityEngine.Random.Range(3, 9);
                     continueCtrl.gameObject.SetActive(true);
-                    continueCtrl.OnInit(ctime, int.Parse(textArray[1]), int.Parse(textArray[0]));
+                    continueCtrl.OnInit(carNum, int.Parse(textArray[1]), int.Parse(textArray[0]));
                 }
                 isFinish = true;
             }

@@ -30,9 +30,9 @@ public class RotateCtrl : MonoBehaviour {
 		if(isRotate == true)
 		{
 			// Degrees per second, e.g. 360 / 5 = 72; totalTime of zero gives infinity.
-			float newA = rotateLen / totalTime;//1秒钟走了多少度 
+			float degreesPerSecond = rotateLen / totalTime;//1秒钟走了多少度 
 			// Scaling by deltaTime keeps speed frame-rate independent.
-			transform.Rotate(new Vector3(0,0,clockwise * newA) * Time.deltaTime);
+			transform.Rotate(new Vector3(0,0,clockwise * degreesPerSecond) * Time.deltaTime);
 		}
 
 	}
