@@ -35,9 +35,9 @@ namespace RoadCar.Sprite
             AdManager.ReqShowAdvertismentType("1.5", 700005);
         }
 
-        private void OnEventBack(string methonName, int code, string msg)
+        private void OnEventBack(string methodName, int code, string msg)
         {
-            if (methonName == "action")
+            if (methodName == "action")
             {
                 if (code == (int)platActionID.event_FaceTiming)
                 {
@@ -47,14 +47,14 @@ namespace RoadCar.Sprite
                 else
                 {
                     object result = null;
-                    bool serLizeResult = SimpleJson.SimpleJson.TryDeserializeObject(msg, out result);
-                    if (serLizeResult)
+                    bool parsed = SimpleJson.SimpleJson.TryDeserializeObject(msg, out result);
+                    if (parsed)
                     {
                         JsonObject jsonVal = (JsonObject)result;
 
                         object target = null;
                         int state = (int)AdState.none;
-                        int adTeyp = 1;
+                        int adType = 1;
                         int placementId = 600004;
                         if (jsonVal != null)
                         {
@@ -64,7 +64,7 @@ namespace RoadCar.Sprite
                             switch ((platActionID)code)
                             {
                                 case platActionID.event_CreateAdvert:
-                                    if (jsonVal.TryGetValue("adType", out target)) adTeyp = int.Parse(target.ToString());
+                                    if (jsonVal.TryGetValue("adType", out target)) adType = int.Parse(target.ToString());
                                     if (placementId == 700001 && state == 1)
                                     {
                                         continueSprite.IsCanMove = true;
@@ -92,7 +92,7 @@ namespace RoadCar.Sprite
                                     {
                                         failCtrlSprite.IsCanMove = false;
                                     }
-                                    AdManager.ReqAd(state, adTeyp, placementId);
+                                    AdManager.ReqAd(state, adType, placementId);
                                     break;
                                 case platActionID.event_ShowAdvert:
                                     if (placementId == 700001)
