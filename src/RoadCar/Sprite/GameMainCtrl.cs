@@ -114,17 +114,17 @@ namespace RoadCar.Sprite
             s_Instance = this;
             // The car pool must exist before any road is built, because roads take cars from it.
             RoadCarPooler.roadCarPool = new Pooler(carPrefab, 0, carPoolParent);
-            int times = LocalData.GetLevelInt();
+            int level = LocalData.GetLevelInt();
             // Level 0 means a first launch, so the tutorial scene is built in place of a normal
             // road.
-            if(times == 0)
+            if(level == 0)
             {
                 CreatorNewPlayer();
             }
             else
             {
-                ModuleMgr.Module<GFW_Report>().SendGameCustomEvent(times, GFW_Report.ReportGameStyle.Start, GFW_Report.ReportGameId.RoadGame);
-               CreatorRoad(times);
+                ModuleMgr.Module<GFW_Report>().SendGameCustomEvent(level, GFW_Report.ReportGameStyle.Start, GFW_Report.ReportGameId.RoadGame);
+               CreatorRoad(level);
             }
             if (PrefsData.BgMusic) {
                 SoundManager.GetInstance().PlayBgm(0.5f);
@@ -141,8 +141,8 @@ namespace RoadCar.Sprite
 
         public void GoNextLevel()
         {
-            int times = LocalData.GetLevelInt() + 1;
-            LocalData.SetLevelInt(times);
+            int level = LocalData.GetLevelInt() + 1;
+            LocalData.SetLevelInt(level);
             if (curRoadSprite != null)
             {
                 curRoadSprite.ClearAllCar();
@@ -153,7 +153,7 @@ namespace RoadCar.Sprite
             {
                 Destroy(roadParent.GetChild(a).gameObject);
             }
-            CreatorRoad(times);
+            CreatorRoad(level);
         }
 
         public void ClearCurRoad() {
@@ -169,10 +169,10 @@ namespace RoadCar.Sprite
             curRoadSprite.SetCdTime();
         }
 
-        void CreatorRoad(int paraIndex)
+        void CreatorRoad(int level)
         {
             // Levels reuse 11 road layouts, e.g. level 23 uses layout 1.
-            int index = paraIndex % 11;
+            int index = level % 11;
             GameObject roadObj = Instantiate(roadPrefabs[index]);
             roadObj.transform.SetParent(roadParent, false);
             roadObj.transform.localPosition = Vector3.zero;
@@ -181,12 +181,12 @@ namespace RoadCar.Sprite
             curRoadSprite = roadCtrl;
             if (roadCtrl != null)
             {
-                RoadDataModel dataRoad = GetRoadDataModel(paraIndex);
+                RoadDataModel dataRoad = GetRoadDataModel(level);
                 if (dataRoad != null)
                 {
                     roadCtrl.OnInit(dataRoad);
 
-                    progressCtrl.ReStartGame(paraIndex, dataRoad.overpoint);
+                    progressCtrl.ReStartGame(level, dataRoad.overpoint);
                 }
             }
         }
@@ -208,15 +208,15 @@ namespace RoadCar.Sprite
                 {
                     index -= 60;
                 }
-                var _curMode = DataManager.RoadDataDic[index];
+                var roadData = DataManager.RoadDataDic[index];
                 // Writes into the shared data entry, so later reads of that level return these
                 // values.
-                _curMode.roadspeed = 260;
-                _curMode.overpoint = overpoint;
-                _curMode.cdrandom = 80;
-                _curMode.ratenum = 5;
-                 _curMode.levellow = overpoint /25;
-                return _curMode;
+                roadData.roadspeed = 260;
+                roadData.overpoint = overpoint;
+                roadData.cdrandom = 80;
+                roadData.ratenum = 5;
+                 roadData.levellow = overpoint /25;
+                return roadData;
             }
         }
 

@@ -18,14 +18,14 @@ namespace RoadCar.Sprite
         private int _overPoint;
 
 
-        public void ReStartGame(int curLevel, int lastPoint)
+        public void ReStartGame(int curLevel, int overPoint)
         {
-            _overPoint = lastPoint;
+            _overPoint = overPoint;
             curLevelText.text = curLevel.ToString();
             nextLevelText.text = (curLevel + 1).ToString();
             yellowObj.SetActive(false);
             progressBar.Value = 0;
-            centerText.text = "0/" + lastPoint.ToString();
+            centerText.text = "0/" + overPoint.ToString();
         }
 
         public void ResetProgress() {
