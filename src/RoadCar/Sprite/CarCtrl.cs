@@ -132,12 +132,12 @@ namespace RoadCar.Sprite
         /// Shows only the particle child whose index equals the style; an out-of-range style hides
         /// them all.
         /// </summary>
-        private void OnParticleCtrol(int _index)
+        private void OnParticleCtrol(int style)
         {
             particleParent.SetActive(true);
             for(int a = 0;a < particles.Length;a++)
             {
-                if(a == _index)
+                if(a == style)
                 {
                     particles[a].SetActive(true);
                 }

@@ -126,21 +126,21 @@ namespace RoadCar.Sprite
                         {
                             // beLowCar must be non-empty here; Random.Range(0,0) gives 0 and the
                             // lookup throws on an empty list.
-                            string tempNum = beLowCar[Random.Range(0, beLowCar.Count)];
-                            carModel = DataManager.RoadCarDic[int.Parse(tempNum)];
+                            string carId = beLowCar[Random.Range(0, beLowCar.Count)];
+                            carModel = DataManager.RoadCarDic[int.Parse(carId)];
                         }
                         else
                         {
                             // With no car above the level value, fall back to the lower list.
                             if (aboveCar.Count > 0)
                             {
-                                string tempNum = aboveCar[Random.Range(0, aboveCar.Count)];
-                                carModel = DataManager.RoadCarDic[int.Parse(tempNum)];
+                                string carId = aboveCar[Random.Range(0, aboveCar.Count)];
+                                carModel = DataManager.RoadCarDic[int.Parse(carId)];
                             }
                             else
                             {
-                                string tempNum = beLowCar[Random.Range(0, beLowCar.Count)];
-                                carModel = DataManager.RoadCarDic[int.Parse(tempNum)];
+                                string carId = beLowCar[Random.Range(0, beLowCar.Count)];
+                                carModel = DataManager.RoadCarDic[int.Parse(carId)];
                             }
                         }
                     }

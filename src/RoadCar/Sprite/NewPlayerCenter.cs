@@ -10,11 +10,11 @@ namespace RoadCar.Sprite
     {
         public NewPlayerCtrl[] carPlayers;
 
-        public void SetCarStop(bool isStop)
+        public void SetCarStop(bool move)
         {
             for(int a = 0;a < carPlayers.Length;a++)
             {
-                carPlayers[a].SetCarStop(isStop);
+                carPlayers[a].SetCarStop(move);
             }
         }
 

@@ -22,10 +22,10 @@ namespace RoadCar.Sprite
         public GameObject colliderObj;
         public GameObject openPanel;
         private bool isClick;
-        public void SetCarStop(bool isStop)
+        public void SetCarStop(bool move)
         {
             // The argument is stored as isMove, so true means move.
-            isMove = isStop;
+            isMove = move;
         }
 
 

@@ -59,8 +59,8 @@ namespace RoadCar.Sprite
             }else if(systemStr.Contains ("-")){
 		    quitObj.SetActive(true);
 		    }else{
-            string names = GamePlat.DoAction(platActionID.actionExitGameCallBack, string.Empty);
-            if (!names.Equals("1"))
+            string answer = GamePlat.DoAction(platActionID.actionExitGameCallBack, string.Empty);
+            if (!answer.Equals("1"))
             {
              quitObj.SetActive(true);
             }
