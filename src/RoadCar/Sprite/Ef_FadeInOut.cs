@@ -69,11 +69,11 @@ namespace RoadCar.Sprite
                         {
                             runtime += Time.deltaTime;
                             float value = runtime / fadeParam.time * (fadeParam.to - fadeParam.from) + fadeParam.from;
-                            OnUpdatFadeIn(value);
+                            OnUpdateFadeIn(value);
                         }
                         else
                         {
-                            OnUpdatFadeIn(fadeParam.to);
+                            OnUpdateFadeIn(fadeParam.to);
                             runtime = 0;
                             if (fadeParam.loop == -1 || fadeParam.loop == 2)
                             {
@@ -148,7 +148,7 @@ namespace RoadCar.Sprite
             {
                 SetFade();
             }
-            OnUpdatFadeIn(from);
+            OnUpdateFadeIn(from);
             state = MState.run;
         }
 
@@ -195,7 +195,7 @@ namespace RoadCar.Sprite
             }
         }
 
-        private void OnUpdatFadeIn(float value)
+        private void OnUpdateFadeIn(float value)
         {
             for (int i = 0; i < spriteList.Count; i++)
             {

@@ -43,7 +43,7 @@ namespace RoadCar.Sprite
                 //开始移动
                 rigidBody.velocity = speedVec2;
                 // Resets the train once it passes the off-screen bound for its axis.
-                ResatTrain();
+                ResetTrain();
             }
             else
             {
@@ -64,7 +64,7 @@ namespace RoadCar.Sprite
         /// <summary>
         /// 还原位置
         /// </summary>
-        void ResatTrain()
+        void ResetTrain()
         {
             //横着
             if (Mathf.Abs(speedVec2.x) > 50.0f)
