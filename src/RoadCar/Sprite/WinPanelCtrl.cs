@@ -30,8 +30,7 @@ namespace RoadCar.Sprite
         public void SetMoney(int money)
         {
             int levelvalue = LocalData.GetLevelInt();
-            GFW_Report rep =ModuleMgr.Module<GFW_Report>();
-            rep.SendGameCustomEvent(levelvalue,GFW_Report.ReportGameStyle.Win,GFW_Report.ReportGameId.RoadGame);
+            ModuleMgr.Module<GFW_Report>().SendGameCustomEvent(levelvalue,GFW_Report.ReportGameStyle.Win,GFW_Report.ReportGameId.RoadGame);
             // Requests the ad that DoubleClick plays; IsCanMove is expected to be set once it is
             // ready.
             AdManager.ReqShowAdvertismentType("2.4.9",700002);
