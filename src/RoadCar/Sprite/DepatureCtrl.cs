@@ -118,7 +118,7 @@ namespace RoadCar.Sprite
                     }
                     else
                     {
-                        DistingSh(roadCtrlSprite.LevelLow);
+                        Distinguish(roadCtrlSprite.LevelLow);
                         // Roll 0..9 against RateNum: RateNum 7 picks a car at or below the level
                         // value 7 times in 10.
                         int pro = Random.Range(0, 10);
@@ -166,7 +166,7 @@ namespace RoadCar.Sprite
         /// Splits owned cars by carvalue against levelValue; runs once, only while both lists are
         /// empty, so a changed levelValue is ignored until they are cleared.
         /// </summary>
-        void DistingSh(int levelValue)
+        void Distinguish(int levelValue)
         {
             if (beLowCar.Count == 0 && aboveCar.Count == 0)
             {
