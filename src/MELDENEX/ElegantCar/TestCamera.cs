@@ -45,69 +45,68 @@ namespace MELDENEX.ElegantCar{
 			g.name="Section_"+num++;
 			g.tag="Ground";
 			var chars = secStr.ToCharArray();
-			var cars = secStr.Split('|');
 			// Unknown letters, including '|', are skipped and add no length.
 			for(int i = 0; i < chars.Length; i ++){
 				switch(chars[i]){
 					case 'A':{
-						var gameObject1 = Instantiate(APre);
-						gameObject1.name="A_"+i;
-						gameObject1.transform.SetParent(g.transform,false);
-						gameObject1.transform.localPosition = new Vector3(0,0,length);
+						var piece = Instantiate(APre);
+						piece.name="A_"+i;
+						piece.transform.SetParent(g.transform,false);
+						piece.transform.localPosition = new Vector3(0,0,length);
 						// Each prefab needs a SingleGround component; its length moves the next
 						// piece forward.
-						length += gameObject1.GetComponent<SingleGround>().length;
+						length += piece.GetComponent<SingleGround>().length;
 					}
 					break;
 					case 'B':{
-						var gameObject1 = Instantiate(BPre);
-						gameObject1.name="B_"+i;
-						gameObject1.transform.SetParent(g.transform,false);
-						gameObject1.transform.localPosition = new Vector3(0,0,length);
-						length += gameObject1.GetComponent<SingleGround>().length;
+						var piece = Instantiate(BPre);
+						piece.name="B_"+i;
+						piece.transform.SetParent(g.transform,false);
+						piece.transform.localPosition = new Vector3(0,0,length);
+						length += piece.GetComponent<SingleGround>().length;
 					}
 					break;
 					case 'C':{
-						var gameObject1 = Instantiate(CPre);
-						gameObject1.name="C_"+i;
-						gameObject1.transform.SetParent(g.transform,false);
-						gameObject1.transform.localPosition = new Vector3(0,0,length);
-						length += gameObject1.GetComponent<SingleGround>().length;
+						var piece = Instantiate(CPre);
+						piece.name="C_"+i;
+						piece.transform.SetParent(g.transform,false);
+						piece.transform.localPosition = new Vector3(0,0,length);
+						length += piece.GetComponent<SingleGround>().length;
 					}
 					break;
 					case 'D':{
-						var gameObject1 = Instantiate(DPre);
-						gameObject1.name="D_"+i;
-						gameObject1.transform.SetParent(g.transform,false);
-						gameObject1.transform.localPosition = new Vector3(0,0,length);
-						length += gameObject1.GetComponent<SingleGround>().length;
+						var piece = Instantiate(DPre);
+						piece.name="D_"+i;
+						piece.transform.SetParent(g.transform,false);
+						piece.transform.localPosition = new Vector3(0,0,length);
+						length += piece.GetComponent<SingleGround>().length;
 					}
 					break;
 					case 'E':{
-						var gameObject1 = Instantiate(EPre);
-						gameObject1.name="E_"+i;
-						gameObject1.transform.SetParent(g.transform,false);
-						gameObject1.transform.localPosition = new Vector3(0,0,length);
-						length += gameObject1.GetComponent<SingleGround>().length;
+						var piece = Instantiate(EPre);
+						piece.name="E_"+i;
+						piece.transform.SetParent(g.transform,false);
+						piece.transform.localPosition = new Vector3(0,0,length);
+						length += piece.GetComponent<SingleGround>().length;
 					}
 					break;
 					case 'F':{
-						var gameObject1 = Instantiate(FPre);
-						gameObject1.name="F_"+i;
-						gameObject1.transform.SetParent(g.transform,false);
-						gameObject1.transform.localPosition = new Vector3(0,0,length);
-						length += gameObject1.GetComponent<SingleGround>().length;
+						var piece = Instantiate(FPre);
+						piece.name="F_"+i;
+						piece.transform.SetParent(g.transform,false);
+						piece.transform.localPosition = new Vector3(0,0,length);
+						length += piece.GetComponent<SingleGround>().length;
 					}
 					break;
 					case 'G':{
-						var gameObject1 = makeGameObj(GPre, i, length, g.transform, "G");
-						length += gameObject1.GetComponent<SingleGround>().length;
+						var piece = makeGameObj(GPre, i, length, g.transform, "G");
+						length += piece.GetComponent<SingleGround>().length;
 						
 					}
 					break;
 					case 'H':{
-						var gameObject1 = makeGameObj(HPre, i, length, g.transform, "H");
-						length += gameObject1.GetComponent<SingleGround>().length;
+						var piece = makeGameObj(HPre, i, length, g.transform, "H");
+						length += piece.GetComponent<SingleGround>().length;
 					}
 					break;
 					default:
@@ -124,12 +123,12 @@ namespace MELDENEX.ElegantCar{
 		/// <summary>
 		/// Unlike the A–F cases, the name has no underscore, such as "G3".
 		/// </summary>
-		GameObject makeGameObj(GameObject gameObject, int i, float length, Transform go, string h){
-			var gameObject1 = Instantiate(gameObject);
-			gameObject1.name= h + i.ToString();
-			gameObject1.transform.SetParent(go,false);
-			gameObject1.transform.localPosition = new Vector3(0,0,length);
-			return gameObject1;
+		GameObject makeGameObj(GameObject prefab, int i, float length, Transform parent, string prefix){
+			var piece = Instantiate(prefab);
+			piece.name= prefix + i.ToString();
+			piece.transform.SetParent(parent,false);
+			piece.transform.localPosition = new Vector3(0,0,length);
+			return piece;
 		}
 	}
 }
