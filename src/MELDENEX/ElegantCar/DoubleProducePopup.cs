@@ -98,7 +98,7 @@ namespace MELDENEX.ElegantCar
             // Unsubscribed first so each request fires this handler once and repeated clicks don't
             // stack it.
             AdsManager.Instance.ReqAdsCallBackActions -= OnAdsReqCallBack;
-            if (ret == 1)
+            if (ret == (int)AdsEnum.AdsLoadState.LoadSucceed)
             {
                 AdsManager.Instance.ShowAdsCallBackActions += OnAdsPlayCallBack;
             }
@@ -114,17 +114,17 @@ namespace MELDENEX.ElegantCar
 
             switch (ret)
             {
-                case 2:
+                case (int)AdsEnum.RewardVideoPlayCode.Cancel:
                     Debug.Log("user cancel");
                     break;
                 // Only a completed view spends a daily view and grants time; other results change
                 // nothing.
-                case 3:
+                case (int)AdsEnum.RewardVideoPlayCode.Completed:
                     PlayerInfoManager.Instance.playerInfo.doubleLimitTimes--;
                     PlayerInfoManager.Instance.SaveData();
                     TimeManager.Instance.AddPlusProduceTime();
                     break;
-                case 6:
+                case (int)AdsEnum.RewardVideoPlayCode.PlayFailed:
                     Debug.Log("unexpected bug");
                     break;
             }

@@ -124,7 +124,7 @@ namespace MELDENEX.ElegantCar
         public void OnAdsReqCallBack(int ret)
         {
             AdsManager.Instance.ReqAdsCallBackActions -= OnAdsReqCallBack;
-            if (ret == 1)
+            if (ret == (int)AdsEnum.AdsLoadState.LoadSucceed)
             {
                 AdsManager.Instance.ShowAdsCallBackActions += OnAdsPlayCallBack;
             }

@@ -134,7 +134,7 @@ namespace MELDENEX.ElegantCar{
             // Unsubscribe first so that later ad requests from other screens do not call back into
             // this popup.
             AdsManager.Instance.ReqAdsCallBackActions -= this.OnAdsReqCallBack;
-            if (ret == 1) {
+            if (ret == (int)AdsEnum.AdsLoadState.LoadSucceed) {
                 //请求成功
                 AdsManager.Instance.ShowAdsCallBackActions += this.OnAdsPlayCallBack;
             }
@@ -151,7 +151,7 @@ namespace MELDENEX.ElegantCar{
             // Each play subscribes once and unsubscribes here, whatever the result.
             AdsManager.Instance.ShowAdsCallBackActions -= this.OnAdsPlayCallBack;
             switch (ret) {
-                case 2:
+                case (int)AdsEnum.RewardVideoPlayCode.Cancel:
                     //第三方种类说用户放弃奖励
                     Debug.Log("user cancel");
                     // A cancelled or failed ad still pays the single reward, so the level-up gift
@@ -159,11 +159,11 @@ namespace MELDENEX.ElegantCar{
                     // popup open.
                     this.OnAdsFailed();
                     break;
-                case 3:
+                case (int)AdsEnum.RewardVideoPlayCode.Completed:
                     //第三方种类说给予用户奖励
                     this.PayBonus();
                     break;
-                case 6:
+                case (int)AdsEnum.RewardVideoPlayCode.PlayFailed:
                     //第三方种类表示不可预期错误
                     Debug.Log("unexpected bug");
                     this.OnAdsFailed();

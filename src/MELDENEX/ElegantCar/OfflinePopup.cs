@@ -78,7 +78,7 @@ namespace MELDENEX.ElegantCar {
         /// <param name="ret"></param>
         public void OnAdsReqCallBack(int ret) {
             AdsManager.Instance.ReqAdsCallBackActions -= this.OnAdsReqCallBack;
-            if (ret == 1) {
+            if (ret == (int)AdsEnum.AdsLoadState.LoadSucceed) {
                 //请求成功
                 AdsManager.Instance.ShowAdsCallBackActions += this.OnAdsPlayCallBack;
             }
@@ -96,15 +96,15 @@ namespace MELDENEX.ElegantCar {
             switch (ret) {
                 // Unlike the level popup, a cancelled or failed ad pays nothing here and the popup
                 // stays open for a normal claim.
-                case 2:
+                case (int)AdsEnum.RewardVideoPlayCode.Cancel:
                     //第三方种类说用户放弃奖励
                     Debug.Log("user cancel");
                     break;
-                case 3:
+                case (int)AdsEnum.RewardVideoPlayCode.Completed:
                     //第三方种类说给予用户奖励
                     this.PayBonus();
                     break;
-                case 6:
+                case (int)AdsEnum.RewardVideoPlayCode.PlayFailed:
                     //第三方种类表示不可预期错误
                     Debug.Log("unexpected bug");
                     break;

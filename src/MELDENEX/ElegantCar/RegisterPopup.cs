@@ -64,7 +64,7 @@ namespace MELDENEX.ElegantCar
 		public void OnAdsReqCallBack(int ret)
         {
             AdsManager.Instance.ReqAdsCallBackActions -= OnAdsReqCallBack;
-            if (ret == 1)
+            if (ret == (int)AdsEnum.AdsLoadState.LoadSucceed)
             {
                 // The play handler is subscribed only after a successful request. Code 3 pays out,
                 // while 2 and 6 are only logged.
@@ -82,13 +82,13 @@ namespace MELDENEX.ElegantCar
             AdsManager.Instance.ShowAdsCallBackActions -= OnAdsPlayCallBack;
             switch (ret)
             {
-                case 2:
+                case (int)AdsEnum.RewardVideoPlayCode.Cancel:
                     Debug.Log("user cancel");
                     break;
-                case 3:
+                case (int)AdsEnum.RewardVideoPlayCode.Completed:
                     PayBonus();
                     break;
-                case 6:
+                case (int)AdsEnum.RewardVideoPlayCode.PlayFailed:
                     Debug.Log("unexpected bug");
                     break;
             }
