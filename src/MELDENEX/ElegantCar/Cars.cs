@@ -8,8 +8,7 @@ namespace MELDENEX.ElegantCar
     public class Cars
     {
         /// <summary>
-        /// Base coin output of the level 1 car; Init seeds the output chain from this, and the
-        /// level 16 entry also reads it as its gem price, so changing it moves both.
+        /// Base coin output of the level 1 car; Init seeds the output chain from this.
         /// </summary>
         public const int mPrimalyProduce = 25;  //初始产量
 
@@ -271,7 +270,7 @@ namespace MELDENEX.ElegantCar
                 {
                     level = 16,
                     name = "Chevrolet n71",
-                    diamondPrice = Cars.mPrimalyProduce,
+                    diamondPrice = 25,
                     ability = 175,
                     speed = Cars.mProduceCarTime,
                     driftSpeed = 22,
@@ -840,7 +839,7 @@ namespace MELDENEX.ElegantCar
 			mProduceTime + 0.3f,
 			mProduceTime + 0.25f,
 			mProduceTime + 0.2f,
-			mPriceUp,
+			mProduceTime + 0.15f,
 			mProduceTime + 0.1f,
 			mProduceTime + 0.05f,
 			mProduceTime,
