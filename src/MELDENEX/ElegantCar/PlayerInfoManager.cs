@@ -271,13 +271,13 @@ namespace MELDENEX.ElegantCar
                 }
                 // The coin price grows per purchase: 7% for Level2 and below, 17% above, so 1000
                 // becomes 1070 or 1170.
-                if ((int)type <= (int)CarType.Car_Level2)
+                if (type <= CarType.Car_Level2)
                 {
-                    CarsManager.Instance.mLatestCarPrice[type] = CarsManager.Instance.mLatestCarPrice[type] * 1.07f;
+                    CarsManager.Instance.mLatestCarPrice[type] = CarsManager.Instance.mLatestCarPrice[type] * Cars.mBuyPrimaryPriceUp;
                 }
                 else
                 {
-                    CarsManager.Instance.mLatestCarPrice[type] = CarsManager.Instance.mLatestCarPrice[type] * 1.17f;
+                    CarsManager.Instance.mLatestCarPrice[type] = CarsManager.Instance.mLatestCarPrice[type] * Cars.mBuyPriceUp;
                 }
             }
 

@@ -23,14 +23,13 @@ namespace MELDENEX.ElegantCar{
 		/// Prices rise ×3.15 per level above Level2, starting from 1500, so Level3 is 4725.
 		/// </summary>
 		void Init(){
-			int i = 1500;
-			BigInt midPrice = new BigInt(i);
+			BigInt midPrice = new BigInt(Cars.mPrimalyPrice);
 			foreach(var k in Cars.CarsModelData){
 				if(k.Value.level == (int)CarType.Car_Level2)
 					k.Value.price = midPrice;
 				if(k.Value.level > (int)CarType.Car_Level2){
-					k.Value.price = midPrice * 3.15f;
-					midPrice *= 3.15f;
+					k.Value.price = midPrice * Cars.mPriceUp;
+					midPrice *= Cars.mPriceUp;
 				}
 			}
 
