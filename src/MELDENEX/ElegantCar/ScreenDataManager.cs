@@ -51,7 +51,7 @@ namespace MELDENEX.ElegantCar
 
 			for (int i = 0; i < PlayerInfoManager.Instance.playerInfo.parkingList.Count; i++)
 			{
-				if ((int)PlayerInfoManager.Instance.playerInfo.parkingList[i] == 0)
+				if (PlayerInfoManager.Instance.playerInfo.parkingList[i] == CarType.Null)
 				{
 					emptyParkingList.Enqueue(i);
 				}
@@ -65,7 +65,7 @@ namespace MELDENEX.ElegantCar
 
 			for (int i = 0; i < parkingList.Count; i++)
 			{
-				if ((int) parkingList[i] == 0)
+				if (parkingList[i] == CarType.Null)
 					continue;
 
 				var model = Cars.CarsModelData[parkingList[i]];
@@ -81,7 +81,7 @@ namespace MELDENEX.ElegantCar
 			// evaluated before the slot is changed.
 			bool isNewCar = (int) car > PlayerInfoManager.Instance.playerInfo.currentLevel;
 			PlayerInfoManager.Instance.ChangeParkList(index, car);
-			if ((int) car == 0)
+			if (car == CarType.Null)
 			{
 				// Queueing may immediately fill this slot again, because EnqueueParkingList
 				// releases pending gift cars.

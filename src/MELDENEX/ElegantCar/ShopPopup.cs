@@ -36,8 +36,8 @@ namespace MELDENEX.ElegantCar
             }
             else
             {
-                int num = ((int)PlayerInfoManager.Instance.playerInfo.currentLevel - 8);
-                mContent.GetComponent<RectTransform>().anchoredPosition = new Vector2(-300, num*124);
+                int rows = PlayerInfoManager.Instance.playerInfo.currentLevel - 8;
+                mContent.GetComponent<RectTransform>().anchoredPosition = new Vector2(-300, rows*124);
                 
             }
         }
@@ -52,13 +52,13 @@ namespace MELDENEX.ElegantCar
 
             foreach (var kv in Cars.CarsModelData)
             {
-                GameObject tem = Instantiate<GameObject>(mShopItem);
-                tem.name = kv.Key.ToString();
-                tem.transform.SetParent(mContent, false);
+                GameObject item = Instantiate<GameObject>(mShopItem);
+                item.name = kv.Key.ToString();
+                item.transform.SetParent(mContent, false);
                 
                 
 
-                tem.GetComponent<ShopItem>().InitData((CarType)kv.Key);
+                item.GetComponent<ShopItem>().InitData(kv.Key);
             }
         }
 
