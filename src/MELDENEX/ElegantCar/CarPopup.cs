@@ -155,15 +155,15 @@ namespace MELDENEX.ElegantCar
         {
             mCar = (CarType)select;
             RefreshUI();
-            foreach (var VARIABLE in ScreenDataManager.Instance.carItemDic)
+            foreach (var pair in ScreenDataManager.Instance.carItemDic)
             {
-                if (VARIABLE.Key == (CarType)select)
+                if (pair.Key == (CarType)select)
                 {
-                    VARIABLE.Value.transform.localScale = Vector3.one * 1.2f;
+                    pair.Value.transform.localScale = Vector3.one * 1.2f;
                 }
                 else
                 {
-                    VARIABLE.Value.transform.localScale = Vector3.one * 0.8f;
+                    pair.Value.transform.localScale = Vector3.one * 0.8f;
                 }
             }
         }

@@ -25,23 +25,23 @@ namespace MELDENEX.ElegantCar
         [ContextMenu("ShowVers")]
         public void Test1()
         {
-            foreach (var VARIABLE in sectionsList)
+            foreach (var section in sectionsList)
             {
-                var collider = VARIABLE.GetComponent<BoxCollider>();
+                var collider = section.GetComponent<BoxCollider>();
                 if (collider != null)
                 {
                     collider.enabled = false;
                 }
-                foreach (Transform VARIABLE1 in VARIABLE.transform)
+                foreach (Transform child in section.transform)
                 {
-                    if (VARIABLE1.gameObject.name.Contains("A") || VARIABLE1.gameObject.name.Contains("B"))
+                    if (child.gameObject.name.Contains("A") || child.gameObject.name.Contains("B"))
                     {
-                        var collider1 = VARIABLE1.GetComponent<BoxCollider>();
+                        var childCollider = child.GetComponent<BoxCollider>();
 
-                        if (collider1 == null)
+                        if (childCollider == null)
                         {
-                            VARIABLE1.gameObject.AddComponent<BoxCollider>();
-                            Debug.Log(VARIABLE.name + ":" + VARIABLE1.name);
+                            child.gameObject.AddComponent<BoxCollider>();
+                            Debug.Log(section.name + ":" + child.name);
                         }
                     }
                 }
