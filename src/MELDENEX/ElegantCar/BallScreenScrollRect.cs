@@ -28,7 +28,6 @@ namespace MELDENEX.ElegantCar
 
         public override void OnEndDrag(PointerEventData eventData)
         {
-            int maxCount = content.childCount;
             base.OnEndDrag(eventData);
             StopMovement();
 

@@ -134,11 +134,11 @@ namespace MELDENEX.ElegantCar
         {
             //格式化剩余时间
             float floorH = Mathf.FloorToInt(PlayerInfoManager.Instance.playerInfo.leftPlusCoinsSeconds / (60 * 60f));
-            float floorJ = Mathf.FloorToInt(PlayerInfoManager.Instance.playerInfo.leftPlusCoinsSeconds / 60f - floorH * 60);
-            float floorS = Mathf.FloorToInt(PlayerInfoManager.Instance.playerInfo.leftPlusCoinsSeconds - floorJ * 60 - floorH * 3600);
+            float floorM = Mathf.FloorToInt(PlayerInfoManager.Instance.playerInfo.leftPlusCoinsSeconds / 60f - floorH * 60);
+            float floorS = Mathf.FloorToInt(PlayerInfoManager.Instance.playerInfo.leftPlusCoinsSeconds - floorM * 60 - floorH * 3600);
             // Minutes wrap at 60 because hours are computed but not shown; 754 seconds gives 0 h,
             // 12 min, 34 s and displays "12:34".
-            return floorJ.ToString("00") + ":" + floorS.ToString("00");
+            return floorM.ToString("00") + ":" + floorS.ToString("00");
         }
     }
 }

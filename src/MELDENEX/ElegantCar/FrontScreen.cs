@@ -389,8 +389,8 @@ namespace MELDENEX.ElegantCar
 		/// </summary>
 		public void OnClickBuy()
 		{
-			CarType seleceCarType = CarsManager.Instance.GetRecomendCar();
-			ScreenDataManager.Instance.BuyCar(seleceCarType, false);
+			CarType selectedCarType = CarsManager.Instance.GetRecomendCar();
+			ScreenDataManager.Instance.BuyCar(selectedCarType, false);
 			RefreshCoins();
 			if (!PlayerInfoManager.Instance.playerInfo.hasFinishedToturial)
 			{

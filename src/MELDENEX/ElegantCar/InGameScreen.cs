@@ -253,13 +253,13 @@ namespace MELDENEX.ElegantCar
             ScreenManager.Instance.PushScreen(Screens.FrontScreen);
         }
 
-        void RefreshUI(int num)
+        void RefreshUI(int progress)
         {
             // Progress above 100 is shown as 100%; values are not checked against a lower bound.
-            if(num > 100) {
-                num = 100;
+            if(progress > 100) {
+                progress = 100;
             }
-            mProgressNum.text = num.ToString() + "%";
+            mProgressNum.text = progress.ToString() + "%";
         }
 
         public void GetBonus()

@@ -44,7 +44,7 @@ namespace MELDENEX.ElegantCar
         /// </summary>
         private const float driftPercentage = 0.05f;
 
-        private Quaternion targetAngels;
+        private Quaternion targetAngles;
 
         void Start()
         {
@@ -132,25 +132,25 @@ namespace MELDENEX.ElegantCar
 
                 // The z euler angle is kept so any roll from physics is preserved while yaw is
                 // steered.
-                targetAngels = Quaternion.Euler(0, 90, transform.localRotation.eulerAngles.z);
-                transform.rotation = Quaternion.Slerp(transform.rotation, targetAngels, rotateSpeed * Time.deltaTime);
+                targetAngles = Quaternion.Euler(0, 90, transform.localRotation.eulerAngles.z);
+                transform.rotation = Quaternion.Slerp(transform.rotation, targetAngles, rotateSpeed * Time.deltaTime);
 
                 // Slerp by a fraction approaches the target without reaching it, so within 1
                 // degree the rotation snaps exactly; later checks test yaw for exact equality with
                 // 0 or 90.
-                if (Quaternion.Angle(targetAngels, transform.rotation) < 1)
+                if (Quaternion.Angle(targetAngles, transform.rotation) < 1)
                 {
-                    transform.rotation = targetAngels;
+                    transform.rotation = targetAngles;
                 }
             }
             else if (turnLeftAngles == true)
             {
-                targetAngels = Quaternion.Euler(0, 0, transform.localRotation.eulerAngles.z);
-                transform.rotation = Quaternion.Slerp(transform.rotation, targetAngels, rotateSpeed * Time.deltaTime);
+                targetAngles = Quaternion.Euler(0, 0, transform.localRotation.eulerAngles.z);
+                transform.rotation = Quaternion.Slerp(transform.rotation, targetAngles, rotateSpeed * Time.deltaTime);
 
-                if (Quaternion.Angle(targetAngels, transform.rotation) < 1)
+                if (Quaternion.Angle(targetAngles, transform.rotation) < 1)
                 {
-                    transform.rotation = targetAngels;
+                    transform.rotation = targetAngles;
                 }
             }
 
@@ -282,15 +282,15 @@ namespace MELDENEX.ElegantCar
         /// </summary>
         public void StartGame()
         {
-            float value = 1 / Time.deltaTime;
+            float fps = 1 / Time.deltaTime;
 
-            if (value < 30)
+            if (fps < 30)
             {
                 if (QualitySettings.shadows != UnityEngine.ShadowQuality.Disable)
                 {
                     QualitySettings.shadows = UnityEngine.ShadowQuality.Disable;
                     QualitySettings.shadowResolution = UnityEngine.ShadowResolution.Low;
-                    Debug.LogError("no shadows:" + value);
+                    Debug.LogError("no shadows:" + fps);
                 }
 
             }

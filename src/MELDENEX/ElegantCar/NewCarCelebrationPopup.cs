@@ -62,13 +62,13 @@ namespace MELDENEX.ElegantCar
             base.Show();
 
 
-            CarModel m = Cars.CarsModelData[ScreenDataManager.Instance.mNewCar];
-            mLevel.text = m.level.ToString();
-            mName.text = m.name;
-            mProfile.text = m.ability.ToString();
+            CarModel model = Cars.CarsModelData[ScreenDataManager.Instance.mNewCar];
+            mLevel.text = model.level.ToString();
+            mName.text = model.name;
+            mProfile.text = model.ability.ToString();
             // Reward is level minus one, e.g. a level 5 car gives 4 diamonds and a level 1 car
             // gives 0.
-            mDiamondGet = m.level - 1;
+            mDiamondGet = model.level - 1;
             mDiamondNum.text = "X" + mDiamondGet;
             mCar.overrideSprite = CarsManager.Instance.GetCarSprite(ScreenDataManager.Instance.mNewCar);
             mCar.SetNativeSize();

@@ -213,8 +213,8 @@ namespace MELDENEX.ElegantCar {
             icon1.transform.SetParent(transform, false);
             icon1.transform.SetAsLastSibling();
             Image image1 = icon1.AddComponent<Image>();
-            CanvasGroup canavasGroup1 = icon1.AddComponent<CanvasGroup>();
-            canavasGroup1.blocksRaycasts = false;
+            CanvasGroup canvasGroup1 = icon1.AddComponent<CanvasGroup>();
+            canvasGroup1.blocksRaycasts = false;
 
             // The sprite list is indexed from zero and levels start at one, so a level-1 car uses
             // entry 0.
@@ -224,8 +224,8 @@ namespace MELDENEX.ElegantCar {
             icon2.transform.SetParent(transform, false);
             icon2.transform.SetAsLastSibling();
             Image image2 = icon2.AddComponent<Image>();
-            CanvasGroup canavasGroup2 = icon2.AddComponent<CanvasGroup>();
-            canavasGroup2.blocksRaycasts = false;
+            CanvasGroup canvasGroup2 = icon2.AddComponent<CanvasGroup>();
+            canvasGroup2.blocksRaycasts = false;
             image2.sprite = CarsManager.Instance.mSpriteList[mLevel - 1].mCarSprite;
             image2.SetNativeSize();
             icon1.transform.localScale = Vector3.one * 0.6f;

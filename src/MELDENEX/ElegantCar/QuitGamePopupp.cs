@@ -145,14 +145,14 @@ namespace MELDENEX.ElegantCar
 
 		public void QuitGame()
 		{
-            var val = PrefsData.GetSwitchByKey("AllUserMatch");
+            var matchKey = PrefsData.GetSwitchByKey("AllUserMatch");
             // A switch value containing '|' or '-' sends the player to the Hall scene. Any other
             // value, including one with neither character, records the leave time and quits.
-            if (val.Contains("|"))
+            if (matchKey.Contains("|"))
             {
                 StartLoading();
             }
-            else if (val.Contains("-"))
+            else if (matchKey.Contains("-"))
             {
                 StartLoading();
             }

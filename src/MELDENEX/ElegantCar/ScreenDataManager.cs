@@ -101,12 +101,12 @@ namespace MELDENEX.ElegantCar
 							break;
 						}
 						//清理队列
-						var temp = emptyParkingList.Dequeue();
-						if (temp != index)
+						var queuedIndex = emptyParkingList.Dequeue();
+						if (queuedIndex != index)
 						{
 							// Re-queueing goes through EnqueueParkingList, which can try to place
 							// gift cars while the queue is only partly rebuilt.
-							EnqueueParkingList(temp);
+							EnqueueParkingList(queuedIndex);
 						}
 					}
 				}
