@@ -201,7 +201,7 @@ namespace MELDENEX.ElegantCar
 
 		IEnumerator ProduceMysteryBoxCroutine()
 		{
-			yield return new WaitForSeconds(60);
+			yield return new WaitForSeconds(ScreenDataManager.mysteryBoxTime);
 			ScreenDataManager.Instance.ProduceMysteryBox();
 			StartCoroutine("ProduceMysteryBoxCroutine");
 		}

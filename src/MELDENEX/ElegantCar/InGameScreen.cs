@@ -196,9 +196,9 @@ namespace MELDENEX.ElegantCar
 		Revive.SetActive(true);
 		// The tween runs on scaled time, so it stops while ClickRevive has time scale at 0 during
 		// the ad.
-		left = 3f;
+		left = mCountRevive;
 		reviveCountText.text = left.ToString();
-		reviveTween = DOTween.To(()=> left, x=> left = x, 0f, 3).
+		reviveTween = DOTween.To(()=> left, x=> left = x, 0f, mCountRevive).
 			OnComplete(() =>
 			{
 				// Skips the fail panel if the screen was deactivated before the timer ran out.
