@@ -225,6 +225,8 @@ public class SdkTests : SceneTest
 	{
 		LoadLoading();
 		var recommend = ModuleMgr.Module<GFW_Recommend>();
+		// The module outlives a test: an earlier 988 would let the wait end before this request's answer, which could then land after the failed one.
+		typeof(GFW_Recommend).GetField("itemId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(recommend, 0);
 		recommend.ReqRecomd();
 		Pump(() => recommend.GetItemId() == 988);
 		var proxy = WebRequest.DefaultWebProxy;
